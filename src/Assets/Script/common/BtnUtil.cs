@@ -1,6 +1,10 @@
 using UnityEngine;
 
 public class BtnUtil {
+	public const int BTN_IN    = 2;	// ON
+	public const int BTN_STC   = 4;	// ON2
+	public const int BTN_CLICK = 5;	// TOUCH
+
 	private Camera UICam;
 	
 	private int mTouchIdx;

@@ -1,0 +1,40 @@
+// The scene builders: each creates only the objects and inspector values that its scene's scripts
+// look up (the part of a Unity scene file that the scripts see).
+using UnityEngine;
+
+namespace UnityPlayer {
+	public static partial class Scenes {
+		public const string Boot = "Boot";
+
+		public static void Register() {
+			Host.RegisterScene(Boot, BuildBoot);
+			Host.RegisterScene("Title", BuildTitle);
+			Host.RegisterScene("title", BuildTitle);
+		}
+
+		// The objects that live through the whole game.
+		static void BuildBoot() {
+			GameObject gg = new GameObject("GameGlobal");
+			GameGlobal global = gg.AddComponent<GameGlobal>();
+			global._yabusameFont = Child(gg, "yabusame_font").AddComponent<tk2dFontData>();
+			global._yabusameFontSm = Child(gg, "yabusame_font_sm").AddComponent<tk2dFontData>();
+
+			GameObject banner = new GameObject("MelletiaBannerView");
+			banner.AddComponent<MelletiaAd>();
+			banner.AddComponent<MelletiaBannerView>();
+			new GameObject("MelletiaReview").AddComponent<MelletiaReview>();
+			new GameObject("MelletiaIcon").AddComponent<MelletiaIcon>();
+			new GameObject("TitleAd").AddComponent<TitleAd>();
+		}
+
+		// The title scene comes with the title issue.
+		static void BuildTitle() {
+		}
+
+		static GameObject Child(GameObject parent, string name) {
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			return go;
+		}
+	}
+}
