@@ -9,6 +9,11 @@ namespace UnityEngine
 		public float length { get; internal set; } = 1f;
 
 		internal static AudioClip Make(string name, float length) { return new AudioClip { name = name, length = length }; }
+
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
+		{
+			return Make(name, frequency > 0 ? (float)lengthSamples / frequency : 0f);
+		}
 	}
 
 	public class AudioSource : Behaviour

@@ -25,6 +25,10 @@ namespace UnityPlayer {
 			new GameObject("MelletiaReview").AddComponent<MelletiaReview>();
 			new GameObject("MelletiaIcon").AddComponent<MelletiaIcon>();
 			new GameObject("TitleAd").AddComponent<TitleAd>();
+
+			GameObject sound = new GameObject("SoundMgr");
+			sound.AddComponent<NonDestroy>();
+			sound.AddComponent<SoundMgr>().m_SePlayMax = 8;
 		}
 
 		// The title scene comes with the title issue.
