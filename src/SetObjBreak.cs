@@ -50,8 +50,8 @@ public class SetObjBreak : SetObject {
 		if( m_Object == null ) {
 			return false;
 		}
-		m_Object.transform.localPosition = new Vector3(0,0,0);
 		m_Object.transform.parent        = this.transform;
+		m_Object.transform.localPosition = new Vector3(0,0,0);
 
 		if( Application.isPlaying && AsbSetLoadMgr.IsAsbFile(m_TypeID,m_Type) ) {
 			m_Object.SetActive(false);
@@ -75,11 +75,13 @@ public class SetObjBreak : SetObject {
 		comp.m_WorkInt3        = m_WorkInt3;
 		comp.m_WorkInt4        = m_WorkInt4;
 		comp.m_WorkInt5        = m_WorkInt5;
+		comp.m_WorkInt6        = m_WorkInt6;
 		comp.m_WorkFloat1      = m_WorkFloat1;
 		comp.m_WorkFloat2      = m_WorkFloat2;
 		comp.m_WorkFloat3      = m_WorkFloat3;
 		comp.m_WorkFloat4      = m_WorkFloat4;
 		comp.m_WorkFloat5      = m_WorkFloat5;
+		comp.m_WorkFloat6      = m_WorkFloat6;
 		comp.m_WorkString1     = m_WorkString1;
 		comp.m_WorkString2     = m_WorkString2;
 		comp.m_WorkString3     = m_WorkString3;

@@ -2,10 +2,10 @@ using System;
 using UnityEngine;
 
 public class SetObjCollider : SetObject {
-	private enum COLLITYPE {
-		BOX,
-		SPHERE,
-		CAPSURE,
+	public enum emCollisionType {
+		TYPE_BOX,
+		TYPE_SPHERE,
+		TYPE_CAPSUL,
 	};
 
 	public enum COLLISTARTUP {

@@ -53,8 +53,8 @@ public class SetObjEnemy : SetObject {
 		if( m_Object == null ) {
 			return false;
 		}
-		m_Object.transform.localPosition = new Vector3(0,0,0);
 		m_Object.transform.parent        = this.transform;
+		m_Object.transform.localPosition = new Vector3(0,0,0);
 
 		if( Application.isPlaying && AsbSetLoadMgr.IsAsbFile(m_TypeID,m_Type) ) {
 			m_Object.SetActive(false);

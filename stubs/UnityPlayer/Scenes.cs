@@ -25,6 +25,13 @@ namespace UnityPlayer {
 			new GameObject("MelletiaReview").AddComponent<MelletiaReview>();
 			new GameObject("MelletiaIcon").AddComponent<MelletiaIcon>();
 			new GameObject("TitleAd").AddComponent<TitleAd>();
+
+			// The set system: the sets loaded by Sequence live under SetSystemMgr, kept across scenes.
+			GameObject keep = new GameObject("NonDestroy");
+			keep.AddComponent<NonDestroy>();
+			Child(keep, "SetSystemMgr").AddComponent<SetSystemMgr>();
+			new GameObject("AsbSetLoadMgr").AddComponent<AsbSetLoadMgr>();
+			new GameObject("StayAsb").AddComponent<StayAsb>().m_LoadState = 1;	// loads its resident bundles at start
 		}
 
 		// The title scene comes with the title issue.

@@ -472,7 +472,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 		{
 			if(s.CompareTo(string.Empty) != 0)
 			{
-				GameObject ld = AsbLoadMgr.DirectLoad(s,Application.dataPath+"/StreamingAssets/AssetBundle/SetSystem/Enemy/"+s+".asb");
+				GameObject ld = AsbLoadMgr.DirectLoad(s,AsbLoadMgr.ConvertURL("SetSystem/Enemy/"+s+".asb",m_uncomp));
 				ret[i] = ld;
 				i++;
 			}
@@ -506,7 +506,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 		}
 		List<SetAsbDat> list = null;
 		
-		if(type == 0)
+		if(type != (int)SetSystemMgr.SET_OBJTYPE.ENEMY)
 		{
 			list = m_ObjectList;
 		}

@@ -26,6 +26,19 @@ public class SetSystemMgr : MonoBehaviour {
 	private static NPCSetObjParam npcParam;
 	public static event System.Action<GameObject> setdeadAction;
 
+	//セットファイルのタイプ番号
+	public enum SET_OBJTYPE {
+		OBJ,
+		ENEMY,
+		SET_GROUP,
+		SET_COLLISION,
+	}
+	//セットファイルのオブジェクトタイプ 0:通常 1:セット
+	public enum OBJ_TYPE {
+		OBJECT,
+		SETOBJECT,
+	}
+
 	//初期化
 	void Awake () {
 		if(instance == null) {
@@ -52,13 +65,24 @@ public class SetSystemMgr : MonoBehaviour {
 		SetSystemLoadFile	file = new SetSystemLoadFile(setlabel);
 		m_LoadFileList.Add(file);
 		
-		//BuffArrayで保存してある場合
-		if(GetSetVersion(file.File()) >= 300) {
-			return file.LoadBuff(instance);
+		try {
+			//BuffArrayで保存してある場合
+			if(GetSetVersion(file.File()) >= 300) {
+				return file.LoadBuff(instance);
+			}
+			//従来形式
+			else {
+				return file.Load(instance);
+			}
 		}
-		//従来形式
-		else {
-			return file.Load(instance);
+		//ファイルが無い、壊れている
+		catch(System.Exception e) {
+			Debug.LogError("セットファイルを読み込めませんでした : " + setlabel + " : " + e.Message);
+			m_LoadFileList.Remove(file);
+			if(file.GetLeader() != null) {
+				Destroy(file.GetLeader().gameObject);
+			}
+			return false;
 		}
 	}
 	//セットシステムファイルを非同期で読み込む
@@ -546,7 +570,9 @@ public class SetSystemMgr : MonoBehaviour {
 	//セットシステムに登録された全てのオブジェクトを破棄
 	private void _AllDelete() {
 		foreach(SetSystemLoadFile loadfile in m_LoadFileList) {
-			loadfile.GetBuffObject().AssetBundleDelete();
+			if(loadfile.GetBuffObject() != null) {
+				loadfile.GetBuffObject().AssetBundleDelete();
+			}
 			if(loadfile.GetLeader() != null) {
 				Destroy(loadfile.GetLeader().gameObject);
 			}
@@ -621,6 +647,7 @@ public class SetSystemMgr : MonoBehaviour {
 		GameObject	setmgr = GameObject.Find("SetSystemMgr");
 		if(setmgr == null) {
 			Debug.LogError("SetSystemMgrが見つかりません。 メニューの New SetSystemから作成してください");
+			return instanceID;
 		}
 		SetObject[]	objs = setmgr.GetComponentsInChildren<SetObject>();
 		bool	found = true;
@@ -644,6 +671,7 @@ public class SetSystemMgr : MonoBehaviour {
 		GameObject	setmgr = GameObject.Find("SetSystemMgr");
 		if(setmgr == null) {
 			Debug.LogError("SetSystemMgrが見つかりません。 メニューの New SetSystemから作成してください");
+			return instanceID;
 		}
 		SetObject[]	objs = setmgr.GetComponentsInChildren<SetObject>();
 		bool	found = true;
@@ -673,6 +701,7 @@ public class SetSystemMgr : MonoBehaviour {
 		GameObject	setmgr = GameObject.Find("SetSystemMgr");
 		if(setmgr == null) {
 			Debug.LogError("SetSystemMgrが見つかりません。 メニューの New SetSystemから作成してください");
+			return instanceID;
 		}
 		SetObject[]	objs = setmgr.GetComponentsInChildren<SetObject>();
 		bool	found = true;

@@ -388,6 +388,7 @@ public class SetBuffToObject
 
 	public bool BuffToNoGroupData(GameObject obj)
 	{
+		m_group = null;
 		foreach (SetFileBuff.LBuffObject game_object in m_buff.game_object)
 		{
 			if (game_object.setobject == null)

@@ -20,6 +20,10 @@ public class SetObject : MonoBehaviour {
         ESET_GROUP,         // ぐるーぷ
 		ESET_COLLISION,		// こりじょん	
 		ESET_BREAK,			// ぶれーく
+		GIMMICK = ESET_OBJECT,
+		CHARACTER = ESET_ENEMY,
+		CAMERA = ESET_GROUP,
+		EVENTPOINT = ESET_COLLISION,
     }
 
     /// <summary>
@@ -956,13 +960,13 @@ public class SetObject : MonoBehaviour {
 		int tcnt = 0;
 
 		for (int i=0;i<count;++i) {
-            string outbundlename = SetSystemMgr.GetAsbFile(m_Object, 0);
+            string outbundlename = SetSystemMgr.GetAsbFile(m_Object, i);
             
             if (outbundlename == string.Empty)
             {
                 tcnt++;
             }
-			else if(!AsbLoadMgr.IsLoaded(SetSystemMgr.GetAssetName(m_Object,0),outbundlename))
+			else if(!AsbLoadMgr.IsLoaded(SetSystemMgr.GetAssetName(m_Object,i),outbundlename))
             {
                 wait = false;
                 break;

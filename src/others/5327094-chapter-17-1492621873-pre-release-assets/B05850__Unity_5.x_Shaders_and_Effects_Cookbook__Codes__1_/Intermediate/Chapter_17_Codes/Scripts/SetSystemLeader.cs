@@ -174,7 +174,7 @@ public class SetSystemLeader : MonoBehaviour
 	    int idx = -1;
 	    int c = 0;
 	    foreach (long lowID in m_GroupSetIDListLow) {
-	        if (lowID == low) {
+	        if (lowID == low && m_GroupSetIDListHigh[c] == high) {
 	            idx = c;
 	            break;
 	        }
@@ -183,7 +183,7 @@ public class SetSystemLeader : MonoBehaviour
 	    if (idx != -1) {
     	    c = 0;
     	    foreach (long highID in m_GroupSetIDListHigh) {
-    	        if (highID == high) {
+    	        if (highID == high && m_GroupSetIDListLow[c] == low) {
     	            idx = c;
     	            break;
     	        }

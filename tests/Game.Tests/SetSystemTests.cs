@@ -1,0 +1,270 @@
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+	public class SetSystemTests {
+		// Stands in for a placed script (Tutorial, Mato...) not yet in the build.
+		public class Bridge : MonoBehaviour, ISetSystemBridge {
+			public int WorkInt1 { get; set; }
+			public int WorkInt2 { get; set; }
+			public int WorkInt3 { get; set; }
+			public int WorkInt4 { get; set; }
+			public int WorkInt5 { get; set; }
+			public int WorkInt6 { get; set; }
+			public float WorkFloat1 { get; set; }
+			public float WorkFloat2 { get; set; }
+			public float WorkFloat3 { get; set; }
+			public float WorkFloat4 { get; set; }
+			public float WorkFloat5 { get; set; }
+			public float WorkFloat6 { get; set; }
+			public string WorkString1 { get; set; }
+			public string WorkString2 { get; set; }
+			public string WorkString3 { get; set; }
+		}
+
+		static string TempSet => Application.temporaryCachePath + "/tmp.set";
+
+		static void BridgeOn(string prefab) {
+			((GameObject)Resources.Load(prefab, typeof(GameObject))).AddComponent<Bridge>();
+		}
+
+		static GameObject Player(float z) {
+			GameObject p = new GameObject("Player");
+			p.AddComponent<Player>();
+			p.AddComponent<BoxCollider>();
+			p.AddComponent<Rigidbody>().isKinematic = true;
+			p.transform.position = new Vector3(0, 0, z);
+			return p;
+		}
+
+		// A version 203 file: group GroupA (started by the ENABLE collider ColliA) holding the tutorial object.
+		static void WriteLegacySet() {
+			using (BinaryWriter w = new BinaryWriter(File.Create(TempSet))) {
+				w.Write(203); w.Write("ogutemp"); w.Write(""); w.Write(1L); w.Write("OldSet");
+				w.Write(3); w.Write(1); w.Write(0); w.Write(0); w.Write(0);
+				Record(w, "GroupA", "OldSet", 2, 0); w.Write(""); w.Write(false); w.Write(0);
+				Record(w, "ColliA", "OldSet", 3, 5); w.Write(0); w.Write(0);
+				foreach (float f in new float[] { 0, 0, 0, 10, 10, 2 }) w.Write(f);
+				w.Write(1); w.Write("GroupA");
+				Record(w, "Tuto", "GroupA", 0, 9); w.Write(3); w.Write("inst"); Transform(w, 0);
+			}
+		}
+
+		static void Record(BinaryWriter w, string name, string parent, int type, float z) {
+			w.Write(1); w.Write(name); w.Write(parent); Transform(w, z);
+			w.Write(0); w.Write(type); w.Write(37); w.Write(type + 1); w.Write(7); w.Write(type == 2 ? name : "");
+			for (int i = 0; i < 6; i++) w.Write(type == 0 && i == 0 ? 3 : 0);
+			for (int i = 0; i < 6; i++) w.Write(i == 3 ? 1.5f : 0f);
+			w.Write(""); w.Write(""); w.Write(""); w.Write(0L); w.Write(0L); w.Write(0L); w.Write("");
+		}
+
+		static void Transform(BinaryWriter w, float z) {
+			foreach (float f in new float[] { 0, 0, z, 0, 0, z, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0, 0, 1, 1, 1, 1 }) w.Write(f);
+		}
+
+		[Fact]
+		public void LoadPlacesTheV3FileUnderItsLeader() {
+			TestGame.Boot();
+			BridgeOn("Prefab/Object/Obj_Tutorial");
+
+			Assert.True(SetSystemMgr.Load("Chpter01_N"));
+
+			SetSystemLeader leader = SetSystemMgr.GetLeader("Chpter01_N");
+			Assert.Equal("Chpter01_N", leader.name);
+			Assert.Same(SetSystemMgr.GetGameObject().transform, leader.transform.parent);
+			SetObjGroup group = SetSystemMgr.GetGroup("Chpter01_N", "Group11");
+			Assert.False(group.ChildMake);
+			Assert.False(group.gameObject.activeSelf);
+			BoxCollider colli = GameObject.Find("Colli11").GetComponent<BoxCollider>();
+			Assert.True(colli.isTrigger);
+			Assert.Equal(new Vector3(0, 0, 50), colli.transform.position);
+			GameObject lesson = GameObject.Find("Tutorial3");
+			Assert.Equal(new Vector3(0, 0, 60), lesson.transform.position);
+			Assert.Equal(2, lesson.GetComponentInChildren<Bridge>().WorkInt1);
+			Assert.Equal(lesson.transform.position, lesson.GetComponentInChildren<Bridge>().transform.position);
+		}
+
+		[Fact]
+		public void LegacyFilesLoadThroughSetLoadAndAsynchronously() {
+			TestGame.Boot();
+			BridgeOn(SetFileName.ObjFileTest[3]);
+			WriteLegacySet();
+
+			Assert.True(SetSystemMgr.Load("ogutemp"));
+			SetSystemLeader leader = SetSystemMgr.GetLeader("ogutemp");
+			Assert.Equal("OldSet", leader.name);
+			Assert.Same(SetSystemMgr.GetGameObject().transform, leader.transform.parent);
+			Assert.True(GameObject.Find("ColliA").GetComponent<BoxCollider>().isTrigger);
+			Bridge placed = leader.GetComponentsInChildren<Bridge>(true).Single();
+			Assert.Equal(3, placed.WorkInt1);
+			Assert.Equal(1.5f, placed.WorkFloat4);
+			Assert.Equal(new Vector3(0, 0, 9), placed.transform.position);
+			SetSystemMgr.GroupStart("ogutemp", "GroupA");
+			Assert.True(placed.gameObject.activeInHierarchy);
+
+			SetSystemMgr.AllDelete();
+			Host.Step();
+			SetSystemMgr.LoadAsync("ogutemp");
+			leader = SetSystemMgr.GetLeader("ogutemp");
+			Assert.Empty(leader.GetComponentsInChildren<Bridge>(true));
+			for (int i = 0; i < 500 && leader.GetComponentsInChildren<Bridge>(true).Length == 0; i++) {
+				Thread.Sleep(2);
+				Host.Step();
+			}
+			placed = leader.GetComponentsInChildren<Bridge>(true).Single();
+			Assert.Equal(3, placed.WorkInt1);
+			Assert.Equal(1.5f, placed.WorkFloat4);
+			Assert.Equal(new Vector3(0, 0, 9), placed.transform.position);
+			Assert.Equal(0, Host.ExceptionCount);
+		}
+
+		[Fact]
+		public void GroupsStartDisableEnableAndDelete() {
+			TestGame.Boot();
+			Assert.True(SetSystemMgr.Load("Chpter02_N"));
+			Assert.True(SetSystemMgr.Load("Chpter03_N"));
+			Assert.Null(SetSystemMgr.GetSetObject("Chpter02_N", "Group1", "Mato1"));
+
+			SetSystemMgr.GroupStart("Chpter02_N", "Group1");
+			SetObject mato = SetSystemMgr.GetSetObject("Chpter02_N", "Group1", "Mato1");
+			Assert.Equal(new Vector3(-3, 0, 50), mato.transform.position);
+			SetObjGroup group = SetSystemMgr.GetGroup("Chpter02_N", "Group1");
+			Assert.True(group.gameObject.activeSelf);
+			SetSystemMgr.GroupDisable("Chpter02_N", "Group1");
+			Host.Step();
+			Assert.False(group.gameObject.activeSelf);
+			SetSystemMgr.GroupEnable("Chpter02_N", "Group1");
+			Assert.True(group.gameObject.activeSelf);
+			SetSystemMgr.GroupDelete("Chpter02_N", "Group1");
+			Host.Step();
+			Assert.True(SetSystemMgr.GetGroup("Chpter02_N", "Group1") == null);
+			Assert.True(mato == null);
+
+			SetSystemLeader other = SetSystemMgr.GetLeader("Chpter03_N");
+			SetSystemMgr.SetDelete("Chpter02_N");
+			Host.Step();
+			Assert.True(SetSystemMgr.GetLeader("Chpter02_N") == null);
+			Assert.True(other != null);
+			SetSystemMgr.AllDelete();
+			Host.Step();
+			Assert.True(other == null);
+			Assert.Null(SetSystemMgr.GetLeader("Chpter03_N"));
+		}
+
+		[Fact]
+		public void ThePlayerInATriggerStartsDisablesOrClosesItsGroups() {
+			TestGame.Boot();
+			SetSystemMgr.Load("Chpter02_N");
+			SetObjGroup group = SetSystemMgr.GetGroup("Chpter02_N", "Group1");
+			SetObjCollider colli = GameObject.Find("Colli1").GetComponent<SetObjCollider>();
+			GameObject player = Player(-50);
+			Host.Step();
+			Assert.False(group.gameObject.activeSelf);
+
+			player.transform.position = new Vector3(0, 0, 30);
+			Host.Step();
+			Assert.True(group.ChildMake);
+			Assert.True(group.gameObject.activeSelf);
+			SetObject mato = group.GetChildSetObject("Mato1");
+			Assert.NotNull(mato);
+
+			colli.m_CollisionStartup = (int)SetObjCollider.COLLISTARTUP.DISABLE;
+			player.transform.position = new Vector3(0, 0, -50);
+			Host.Step();
+			player.transform.position = new Vector3(0, 0, 30);
+			Host.Step(2);
+			Assert.False(group.gameObject.activeSelf);
+
+			colli.m_CollisionStartup = (int)SetObjCollider.COLLISTARTUP.CLOSE;
+			player.transform.position = new Vector3(0, 0, -50);
+			Host.Step();
+			player.transform.position = new Vector3(0, 0, 30);
+			Host.Step();
+			Assert.True(mato == null);
+			Assert.Null(group.GetChildSetObject("Mato1"));
+		}
+
+		[Fact]
+		public void AnInfPopGroupRepopsItsDeadUntilItsEndCount() {
+			TestGame.Boot();
+			SetSystemMgr.Load("Chpter021_N");
+			SetObjGroup group = SetSystemMgr.GetGroup("Chpter021_N", "Group2");
+			Assert.False(group.gameObject.activeSelf);
+			SetSystemMgr.GroupStart("Chpter021_N", "Group2");
+			SetObject enemy = group.GetChildSetObject("Enemy3");
+			Vector3 placed = enemy.transform.position;
+
+			// the group ends after 5 defeats (m_popendcount), re-popping one second (m_popputtim) after each
+			for (int dead = 1; dead <= 5; dead++) {
+				SetSystemMgr.SetDead(enemy.m_Object, true);
+				Host.Step(30);
+				Assert.Same(enemy, group.GetChildSetObject("Enemy3"));
+				Host.Step(40);
+				SetObject popped = group.GetChildSetObject("Enemy3");
+				if (dead == 5) {
+					Assert.Same(enemy, popped);
+					break;
+				}
+				Assert.NotSame(enemy, popped);
+				Assert.False(popped.m_dead);
+				Assert.Equal(placed, popped.transform.position);
+				Assert.Same(SetSystemMgr.GetLeader("Chpter021_N"), popped.GetLeader());
+				enemy = popped;
+			}
+		}
+
+		[Fact]
+		public void PlacedObjectsWaitForTheirBundlesAndAreCulledByDistance() {
+			TestGame.Boot(3);
+			Assert.True(StayAsb.IsLoaded);
+			Assert.True(AsbLoadMgr.IsLoaded("enemy_mdl_030", AsbLoadMgr.ConvertURL("SetSystem/Enemy/enemy_mdl_030.asb", false)));
+			Assert.True(AsbSetLoadMgr.IsAsbFile(33, 0));
+			Assert.False(AsbSetLoadMgr.IsAsbFile(37, 0));
+			GameObject cam = new GameObject("Main Camera");
+			cam.tag = "MainCamera";
+			cam.AddComponent<Camera>();
+
+			SetSystemMgr.Load("Chpter02_N");
+			SetSystemMgr.GroupStart("Chpter02_N", "Group1");
+			SetObject mato = SetSystemMgr.GetSetObject("Chpter02_N", "Group1", "Mato1");
+			SetObject enemy = SetSystemMgr.GetSetObject("Chpter02_N", "Group1", "Enemy1");
+			Assert.False(mato.gameObject.activeSelf);
+			Assert.False(AsbSetLoadMgr.IsLoaded());
+			Host.Step(3);
+			Assert.True(AsbSetLoadMgr.IsLoaded());
+			Assert.True(mato.m_Object.activeInHierarchy);
+			Assert.True(enemy.m_Object.activeInHierarchy);
+			// Mato's miss ring, slot 3 of its TypeID in ObjectAsb.tsv
+			GameObject ring = AsbLoadMgr.GetGameObject(SetSystemMgr.GetAssetName(mato.m_Object, 3), SetSystemMgr.GetAsbFile(mato.m_Object, 3));
+			Assert.NotNull(ring.transform.Find("hazure").GetComponent<MatoCol>());
+
+			cam.transform.position = new Vector3(0, 0, 170 + SetSystemMgr.CullingDis);
+			Host.Step(2);
+			Assert.False(enemy.m_Object.activeSelf);
+			Assert.True(enemy.gameObject.activeSelf);
+			cam.transform.position = new Vector3(0, 0, 100);
+			Host.Step(2);
+			Assert.True(enemy.m_Object.activeSelf);
+		}
+
+		[Fact]
+		public void UnknownMissingOrTruncatedSetsFailWithoutThrowing() {
+			TestGame.Boot();
+			File.Delete(TempSet);
+
+			Assert.False(SetSystemMgr.Load("NoSuchSet"));
+			Assert.False(SetSystemMgr.Load("ogutemp"));
+			byte[] data = File.ReadAllBytes(Application.streamingAssetsPath + "/SetSystem/Chpter02_N.set");
+			File.WriteAllBytes(TempSet, data.Take(data.Length / 2).ToArray());
+			Assert.False(SetSystemMgr.Load("ogutemp"));
+			Host.Step();
+
+			Assert.Null(SetSystemMgr.GetLeader("ogutemp"));
+			Assert.Empty(SetSystemMgr.GetGameObject().GetComponentsInChildren<SetSystemLeader>(true));
+			Assert.Equal(0, Host.ExceptionCount);
+		}
+	}
+}
