@@ -26,9 +26,13 @@ namespace UnityPlayer {
 			new GameObject("MelletiaIcon").AddComponent<MelletiaIcon>();
 			new GameObject("TitleAd").AddComponent<TitleAd>();
 
-			GameObject sound = new GameObject("SoundMgr");
-			sound.AddComponent<NonDestroy>();
-			sound.AddComponent<SoundMgr>().m_SePlayMax = 8;
+			// The set system (the sets loaded by Sequence live under SetSystemMgr) and the sound, kept across scenes.
+			GameObject keep = new GameObject("NonDestroy");
+			keep.AddComponent<NonDestroy>();
+			Child(keep, "SetSystemMgr").AddComponent<SetSystemMgr>();
+			Child(keep, "SoundMgr").AddComponent<SoundMgr>().m_SePlayMax = 8;
+			new GameObject("AsbSetLoadMgr").AddComponent<AsbSetLoadMgr>();
+			new GameObject("StayAsb").AddComponent<StayAsb>().m_LoadState = 1;	// loads its resident bundles at start
 		}
 
 		// The title scene comes with the title issue.
