@@ -123,7 +123,7 @@ public class Ougi : MonoBehaviour, ISetSystemBridge
 
 	private void OugiHit(Collider collider)
 	{
-		if( m_Ougi == null ) return;
+		if( m_OugiBreak == null ) return;
 
 		EffectMgr.PlayOneShot(EffectMgr.COMMON, EffectMgr.HITMARK_EFF, m_OugiCol.gameObject, 0.5f);
 		SoundMgr.SEPlay( SoundID.SE_OUGIHIT );

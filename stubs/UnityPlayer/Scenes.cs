@@ -10,6 +10,8 @@ namespace UnityPlayer {
 			Host.RegisterScene(Boot, BuildBoot);
 			Host.RegisterScene("Title", BuildTitle);
 			Host.RegisterScene("title", BuildTitle);
+			for (int i = 1; i <= 26; i++)
+				Host.RegisterScene("chapter" + i.ToString("000"), BuildChapter);
 		}
 
 		// The objects that live through the whole game.
