@@ -312,6 +312,7 @@ public class Onmyouji : MonsterBase, ISetSystemBridge
 			if( IsGround() == true )
 			{
 				ChangeMotion( "deth3" );
+				mTim = 0f;
 				mState = (int)EOnmyoujiState.DEAD_SHAKE;
 			}
 			break;

@@ -314,6 +314,7 @@ public class Suzaku : MonsterBase,ISetSystemBridge{
 			
 		case 12:						//ランダム生成 時間差調整
 			mHaneTim += Time.deltaTime;
+			if( mHaneTim < 0.3f ) break;
 			mHaneTim = 0f;
 			mHaneState = 11;
 			break;

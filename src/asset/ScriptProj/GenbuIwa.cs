@@ -181,7 +181,7 @@ public class GenbuIwa : MonoBehaviour {
 	/// </summary>
 	private void SkillCheck()
 	{
-		if(PlayerMgr.IsSkillDmg()){
+		if(PlayerMgr.IsSkillDmg() && mState != 10){
 			Damage();
 		}
 	}

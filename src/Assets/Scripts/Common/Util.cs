@@ -15,4 +15,16 @@ public static class Util {
 		}
 		return null;
 	}
+
+	/// 角度の差 a - b (度、-180より大きく180以下)
+	public static float SubAngDeg( float a, float b ){
+		float sub = (a - b) % 360.0f;
+		if( sub > 180.0f ){
+			sub -= 360.0f;
+		}
+		else if( sub <= -180.0f ){
+			sub += 360.0f;
+		}
+		return sub;
+	}
 }

@@ -15,6 +15,15 @@ public class BossCtl {
 
 	int		m_ExeNo;
 
+	public enum eChara {
+		JASHIN,		// 邪神 (ハンドプレス、目ビーム、岩投げ)
+	}
+
+	static readonly int[] m_CharaActTbl = { 3 };	// キャラごとのアクション数
+
+	public BossCtl( eChara chara ) : this( m_CharaActTbl[(int)chara] ) {
+	}
+
 	public BossCtl( int actnum ) {
 		m_ExeNo   = -1;
 

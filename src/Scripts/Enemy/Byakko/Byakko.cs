@@ -378,6 +378,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 
 		if( IsMarkerBreak() ) {
 			DiveMiss();
+			return;
 		}
 
 		if( IsAnimationEnd(0.1f) ) {

@@ -298,7 +298,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 	private void HandPressMiss(){
 		mHandPress = false;
 		BossSound.SEPlay(SoundID.JASHIN_MARKBREAK);
-		Damage(yubi_null.Length);
+		Damage(-yubi_null.Length);
 		ChangeMotion("L_handpress3");
 		if(mLastAtk){
 			mState = (int)EAct.DEAD;
@@ -451,9 +451,9 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 		Destroy(mBeamReadyR.gameObject);
 		mBeamReadyL = null;
 		mBeamReadyR = null;
-		mHandPress = false;
+		mBeamFlg = false;
 		BossSound.SEPlay(SoundID.JASHIN_MARKBREAK);
-		Damage(yubi_null.Length);
+		Damage(-yubi_null.Length);
 		ChangeMotion("eye3");
 		if(mLastAtk){
 			mState = (int)EAct.DEAD;
@@ -469,7 +469,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 		BossSound.SEPlay(SoundID.JASHIN_ROCKATTACK3,6.0f);
 		ChangeMotion("L_rock");
 
-		int rnd = Random.Range(0,1);
+		int rnd = Random.Range(0,2);
 		mIwaTbl = (rnd == 0) ? mIwaTypeTbl1 : mIwaTypeTbl2;
 		mIwaIndex = 0;
 		mIwaState = 0;

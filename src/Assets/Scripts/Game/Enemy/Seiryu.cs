@@ -178,6 +178,7 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
         PlayerAfter();
         SkillDamage();
 
+        mAtkCollider.enabled = false;    // 尻尾の攻撃判定は振り終わりの1フレームだけ
         switch (mState)
         {
             // 通常状態
@@ -628,13 +629,13 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
     // 死んだ時のエフェクト発生
     void DeadEff()
     {
-        if (mMizuEff != null && mMizuEff.IsEnd() == false)
+        if (mMizuEff != null)
         {
             mMizuEff.transform.localEulerAngles = Vector3.zero;
             mMizuEff.transform.eulerAngles = Vector3.zero;
             if (mMizuEff.IsEnd())
             {
-                Destroy(mMizuEff);
+                Destroy(mMizuEff.gameObject);
                 mMizuEff = null;
             }
         }
@@ -644,7 +645,7 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
     {
         var obj = collider.transform.parent.gameObject;
 
-        var markerobj = Util.FindChild(mdl.transform, obj.name).gameObject;
+        var markerobj = Util.FindChild(mdl.transform, obj.name);
 
         if (markerobj != null)
         {
@@ -652,7 +653,7 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
             var eff = EffectMgr.PlayOneShot(
                 EffectMgr.COMMON,
                 EffectMgr.HITMARK_EFF,
-                markerobj,
+                markerobj.gameObject,
                 0.2f);
 
             eff.SizeScale(2.0f);
