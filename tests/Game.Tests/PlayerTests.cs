@@ -21,7 +21,7 @@ namespace Game.Tests {
 
 			PlayerMgr.RunStart();
 			Host.Step(60);
-			Assert.Equal(z + PlayerMgr.GetParam().walkSpeed, p.transform.position.z, 1);
+			Assert.Equal(z + PlayerMgr.GetParam().walkSpeed * PlayerMgr.GetParam().walkSpeed, p.transform.position.z, 1);
 			PlayerMgr.RunStop();
 			z = p.transform.position.z;
 			Host.Step(10);

@@ -115,10 +115,10 @@ namespace Game.Tests {
 			p.transform.position = new Vector3(0, 0, 25);
 			Host.Step(120);
 
-			// Mato1 breaks; the big Mato2 (30 HP) takes the skill's 20 once
+			// Mato1 breaks (and both Nobusumas, a zeni each); the big Mato2 (30 HP) takes the skill's 20 once
 			PlayerMgr.Skill_SouyouTotsugeki();
-			Host.Step(60);
-			Assert.Equal(2, GameGlobal.StageKoban);
+			Host.Step(90);
+			Assert.Equal(4, GameGlobal.StageKoban);
 			Assert.NotNull(Util.FindChild(Placed<Mato>("Chpter02_N", "Group1", "Mato2").transform, "atari"));
 			Assert.True(toge.GetComponentsInChildren<Toge_Col>(true).All(t => t.gameObject.activeSelf));
 
@@ -126,7 +126,7 @@ namespace Game.Tests {
 			Host.Step();
 			PlayerMgr.Skill_SouyouTotsugeki();
 			Host.Step(90);
-			Assert.Equal(12, GameGlobal.StageKoban);
+			Assert.Equal(14, GameGlobal.StageKoban);
 
 			p.transform.position = new Vector3(0, 0, 70);
 			Host.Step();

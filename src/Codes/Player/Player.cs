@@ -51,6 +51,13 @@ public class Player : MonoBehaviour {
 		m_GroundY = transform.position.y;
 	}
 
+	/// 敵の攻撃 (pldmg) に当たった
+	void OnTriggerEnter(Collider col){
+		if( col.gameObject.tag.CompareTo("pldmg") == 0 ){
+			PlayerMgr.Damage(1);
+		}
+	}
+
 	void Update(){
 		// チュートリアルが２段ジャンプまで済んだら自分で跳ぶ
 		if( SwipeMgr.GetSwipeDirection() > 0 && !FinishFlg && GameGlobal.EndTutorial(GameGlobal.Tutorial_WJump) ){
@@ -64,7 +71,9 @@ public class Player : MonoBehaviour {
 
 		Vector3 pos = transform.position;
 		if( m_Run ){
-			pos.z += PlayerMgr.GetParam().walkSpeed * Time.deltaTime;
+			// 毎秒 walkSpeed の２乗 (敵が並走する速さと同じ)
+			float spd = PlayerMgr.GetParam().walkSpeed;
+			pos.z += spd * spd * Time.deltaTime;
 		}
 		if( m_JumpCnt > 0 ){
 			m_SpeedY -= GRAVITY * Time.deltaTime;

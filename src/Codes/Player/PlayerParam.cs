@@ -3,7 +3,7 @@ using UnityEngine;
 /// プレイヤーのパラメータ
 public class PlayerParam {
 
-	public float walkSpeed = 8.0f;			///< 走る速さ (毎秒)
+	public float walkSpeed = 2.828427f;		///< 走る速さ (２乗が毎秒の距離: 8)
 	public float SkillTim1 = 0.0f;			///< 必殺技１のゲージ (1で満タン)
 	private bool m_Tutorial = false;		///< チュートリアル中はゲージが溜まらない
 
