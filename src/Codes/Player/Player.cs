@@ -55,6 +55,7 @@ public class Player : MonoBehaviour {
 	void OnTriggerEnter(Collider col){
 		if( col.gameObject.tag.CompareTo("pldmg") == 0 ){
 			PlayerMgr.Damage(1);
+			col.gameObject.layer = 0;		// 当たった物は狙えなくなる (朱雀の羽はこれで燃え尽きる)
 		}
 	}
 
