@@ -10,6 +10,8 @@ namespace UnityPlayer {
 			Host.RegisterScene(Boot, BuildBoot);
 			Host.RegisterScene("Title", BuildTitle);
 			Host.RegisterScene("title", BuildTitle);
+			for (int i = 1; i <= 26; i++)
+				Host.RegisterScene("chapter" + i.ToString("000"), BuildChapter);
 		}
 
 		// The objects that live through the whole game.
@@ -25,6 +27,14 @@ namespace UnityPlayer {
 			new GameObject("MelletiaReview").AddComponent<MelletiaReview>();
 			new GameObject("MelletiaIcon").AddComponent<MelletiaIcon>();
 			new GameObject("TitleAd").AddComponent<TitleAd>();
+
+			// The set system (the sets loaded by Sequence live under SetSystemMgr) and the sound, kept across scenes.
+			GameObject keep = new GameObject("NonDestroy");
+			keep.AddComponent<NonDestroy>();
+			Child(keep, "SetSystemMgr").AddComponent<SetSystemMgr>();
+			Child(keep, "SoundMgr").AddComponent<SoundMgr>().m_SePlayMax = 8;
+			new GameObject("AsbSetLoadMgr").AddComponent<AsbSetLoadMgr>();
+			new GameObject("StayAsb").AddComponent<StayAsb>().m_LoadState = 1;	// loads its resident bundles at start
 		}
 
 		// The title scene comes with the title issue.
