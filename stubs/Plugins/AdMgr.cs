@@ -10,5 +10,7 @@ public static class AdMgr {
 		s_InterstitalEnd = true;
 	}
 
+	public static void InterstitalDraw() { }
+
 	public static bool IsInterstitalEnd() { return s_InterstitalEnd; }
 }

@@ -12,6 +12,7 @@ namespace UnityPlayer {
 			Host.RegisterScene("title", BuildTitle);
 			for (int i = 1; i <= 26; i++)
 				Host.RegisterScene("chapter" + i.ToString("000"), BuildChapter);
+			RegisterMovies();
 		}
 
 		// The objects that live through the whole game.
@@ -35,10 +36,17 @@ namespace UnityPlayer {
 			Child(keep, "SoundMgr").AddComponent<SoundMgr>().m_SePlayMax = 8;
 			new GameObject("AsbSetLoadMgr").AddComponent<AsbSetLoadMgr>();
 			new GameObject("StayAsb").AddComponent<StayAsb>().m_LoadState = 1;	// loads its resident bundles at start
+
+			// The stage flow and the windows it opens in every scene, kept across scenes.
+			UI();
+			new GameObject("Sequence").AddComponent<Sequence>();
+			new GameObject("AlertUI").AddComponent<AlertUI>().alert_prefab = Prefab("Prefab/UI/AlertUI");
+			new GameObject("TipsUI").AddComponent<TipsUI>().tips_prefab = Prefab("Prefab/UI/TipsUI");
 		}
 
-		// The title scene comes with the title issue.
+		// The title scene comes with the title issue; the stage flow fades out of it.
 		static void BuildTitle() {
+			UI();
 		}
 
 		static GameObject Child(GameObject parent, string name) {

@@ -4,6 +4,7 @@ public static class SoundID
 	// BGM
 	public const int BGM_TITLE			= 0;	///< タイトル (ストアからは 0 で鳴らす)
 	public const int BGM_SOUGEN			= 1;	///< 草原
+	public const int BGM_BOSS			= 2;	///< ボス戦 (BossSound)
 
 	// 共通SE (UI)
 	public const int COM_OK				= 10;

@@ -67,6 +67,9 @@ public class PlayerMgr : MonoBehaviour {
 	}
 
 	public static void StageClr(){
+		if( instance == null ){		// Sequence はステージ以外 (タイトル) からも呼ぶ
+			return;
+		}
 		instance.m_Player.FinishFlg = true;
 	}
 
@@ -127,7 +130,7 @@ public class PlayerMgr : MonoBehaviour {
 	}
 
 	public static bool IsKaburaya(){
-		return instance.m_KaburayaTim > 0.0f;
+		return instance != null && instance.m_KaburayaTim > 0.0f;		// 次のステージの読み込み中は無い
 	}
 
 	//--- ダメージ ---
@@ -138,12 +141,14 @@ public class PlayerMgr : MonoBehaviour {
 		}
 		mgr.m_HP -= dmg;
 		mgr.m_Player.m_StageDmg = true;
+		DamageFlash.On();
 		if( mgr.m_HP <= 0 ){
 			// ゲームオーバー
 			mgr.m_Dead = true;
 			RunStop();
 			InputDisable();
 			mgr.animation.CrossFade("Die", 0.1f);
+			Sequence.GameOver();
 		}
 	}
 
@@ -185,6 +190,22 @@ public class PlayerMgr : MonoBehaviour {
 		}
 		if( m_Player.m_Run && !m_Player.FinishFlg ){
 			PlayTimer += Time.deltaTime;
+			// コースの終わりでリザルト (ボス戦はボスを倒して終わる)
+			if( !GameGlobal.IsBossStage() && GameGlobal.Chapter < 26 && IsCourseEnd() ){
+				StageClr();
+				Sequence.Result();
+			}
 		}
+	}
+
+	/// コースの終わり: セットで置かれた物を全部過ぎた
+	bool IsCourseEnd(){
+		SetObject[] objs = SetSystemMgr.GetGameObject().GetComponentsInChildren<SetObject>(true);
+		foreach( SetObject obj in objs ){
+			if( obj.transform.position.z > transform.position.z ){
+				return false;
+			}
+		}
+		return objs.Length > 0;
 	}
 }

@@ -827,7 +827,7 @@ public class Sequence : MonoBehaviour
 				}
 		
 				mTipsFlg = true;
-				int random = UnityEngine.Random.Range (0, 12);
+				int random = UnityEngine.Random.Range (0, 13);
 			
 				switch (random) {
 				case 0:

@@ -1,0 +1,54 @@
+// The movie scenes: "OpMovie" (the OP, full screen), the boss intros "<Boss>_RT", "BossMovie",
+// "EDMovie" and "GameClear" (each a movie on a texture with a skip button), and the UI that each
+// scene's scripts look up (the UI camera and UIMgr with its fades).
+using UnityEngine;
+
+namespace UnityPlayer {
+	public static partial class Scenes {
+		static readonly string[] Movies = { "Genbu_RT", "Byakko_RT", "Seiryu_RT", "Suzaku_RT", "Onmyouji_RT", "BossMovie", "EDMovie", "GameClear" };
+
+		static void RegisterMovies() {
+			Host.RegisterScene("OpMovie", BuildOpMovie);
+			foreach (string name in Movies) {
+				string movie = name;
+				Host.RegisterScene(movie, () => BuildMovie(movie));
+			}
+		}
+
+		static void BuildOpMovie() {
+			UI();
+			new GameObject("MovieTex").AddComponent<MovieTex>();
+		}
+
+		static void BuildMovie(string name) {
+			UI();
+			GameObject movie = new GameObject("Movie");
+			movie.AddComponent<MobileMovieTexture>().m_path = "Movie/" + name + ".ogv";
+			movie.AddComponent<MovieTex>();
+
+			GameObject skip = new GameObject("SkipBtnUI");
+			skip.AddComponent<SkipBtnUI>().skipbtn_prefab = Prefab("Prefab/UI/SkipBtn");
+			GameObject colli = Child(skip, "btn_colli");
+			colli.layer = UILayer;
+			colli.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.2f, 0.5f);
+		}
+
+		// The UI camera (tk2d's orthographic camera, one unit to half the screen height) and UIMgr.
+		const int UILayer = 10;
+
+		static void UI() {
+			GameObject cam = new GameObject("GUI_Camera");
+			cam.transform.localPosition = new Vector3(0f, 0f, -50f);
+			Camera c = cam.AddComponent<Camera>();
+			c.orthographic = true;
+			c.orthographicSize = 1f;
+			c.cullingMask = 1 << UILayer;
+			c.depth = 1f;
+			new GameObject("UIMgr").AddComponent<UIMgr>();
+		}
+
+		static GameObject Prefab(string path) {
+			return (GameObject)Resources.Load(path, typeof(GameObject));
+		}
+	}
+}

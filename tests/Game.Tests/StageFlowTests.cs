@@ -1,0 +1,135 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityPlayer;
+using Xunit;
+
+namespace Game.Tests {
+	public class StageFlowTests {
+		static void Until(Func<bool> cond, int frames = 3000) {
+			for (int i = 0; i < frames && !cond(); i++)
+				Host.Step();
+			Assert.True(cond());
+		}
+
+		// Waits for a window's button, lets its animation end and taps it.
+		static void Tap(string button) {
+			Until(() => GameObject.Find(button) != null);
+			Host.Step(40);
+			Commands.Tap(button);
+		}
+
+		static bool Running(string scene) {
+			return Application.loadedLevelName == scene && PlayerMgr.GetPlayer() != null && PlayerMgr.GetPlayer().m_Run;
+		}
+
+		static void StartChapter(int chapter) {
+			TestGame.Boot();
+			GameGlobal.Chapter = chapter;
+			Sequence.StartStage();
+			Until(() => Running("chapter" + chapter.ToString("000")));
+		}
+
+		static string Text(string name) {
+			return GameObject.Find(name).GetComponent<tk2dTextMesh>().text;
+		}
+
+		[Fact]
+		public void StartStageLoadsTheChaptersSetAndSceneShowsATipThenStartsTheRun() {
+			TestGame.Boot();
+			GameGlobal.Chapter = 2;
+			Sequence.StartStage();
+			Host.Step(30);
+			Assert.False(FadeOut.IsEnd());
+			Until(() => Application.loadedLevelName == "chapter002");
+			Assert.NotNull(SetSystemMgr.GetLeader("Chpter02_N"));
+			string[] tips = typeof(YbText).GetFields().Where(f => f.Name.StartsWith("Tips")).Select(f => YbText.GetLang((string[])f.GetValue(null))).ToArray();
+			Assert.Contains(Text("TipsUI(Clone)/text"), tips);
+			Assert.False(PlayerMgr.GetPlayer().m_Run);
+			Until(() => Running("chapter002"));
+			Assert.Null(GameObject.Find("TipsUI(Clone)"));
+
+			TestGame.Boot();
+			GameGlobal.GameMode = GameGlobal.HARD;
+			GameGlobal.Chapter = 2;
+			Sequence.StartStage();
+			Until(() => Running("chapter002"));
+			Assert.NotNull(SetSystemMgr.GetLeader("Chpter02"));
+			Assert.Equal(0, Host.ExceptionCount);
+		}
+	
+		[Fact]
+		public void ClearingAChapterShowsItsStarsAndKobanThenGoesNextRetriesOrBackToTheTitle() {
+			StartChapter(2);
+			GameGlobal.StageKoban = 7;
+			Until(() => GameObject.Find("btn_next") != null);
+			Assert.True(GameObject.Find("star1/new") != null && GameObject.Find("star2/new") != null);
+			Assert.Null(GameObject.Find("star3"));
+			Assert.Equal("407", Text("koban"));		// 7 picked up + 100 x chapter 2 x 2 new stars
+			Assert.Equal(407, GameGlobal.Koban);
+			Assert.True(GameGlobal.ResultDat[2].NewStar2 && !GameGlobal.ResultDat[2].NewStar3);
+			Tap("btn_next");
+			Until(() => Running("chapter003"));
+
+			Tap("btn_retry");
+			Until(() => GameObject.Find("btn_next") == null && Running("chapter003"));
+			Until(() => GameObject.Find("btn_next") != null);
+			Assert.Null(GameObject.Find("star1/new"));
+			Assert.Equal("0", Text("koban"));			// no new star, no clear koban
+			Tap("btn_title");
+			Until(() => Application.loadedLevelName == "title");
+			Assert.Equal(0, GameGlobal.StageSelPage);
+			Assert.Equal(0, Host.ExceptionCount);
+		}
+	
+		static void Die() {
+			for (int i = 0; i < GameGlobal.HPMax; i++)
+				PlayerMgr.Damage(1);
+		}
+
+		[Fact]
+		public void WhenHpRunsOutTheGameOverMenuRetriesOpensTheUpgradeScreenOrGoesToTheTitle() {
+			StartChapter(7);
+			Die();
+			Until(() => GameObject.Find("gameover") != null);
+			Assert.Null(GameObject.Find("btn_upgrade"));
+			Tap("btn_upgrade");
+			Tap("btn_back");
+			Assert.Null(GameObject.Find("btn_back"));
+			Tap("btn_restart");
+			Until(() => Running("chapter007") && !PlayerMgr.IsDead());
+
+			Die();
+			Tap("btn_mainmenu");
+			Until(() => Application.loadedLevelName == "title");
+			Assert.Equal(1, GameGlobal.StageSelPage);
+			Assert.Equal(0, GameGlobal.Chapter);
+			Assert.Equal(0, Host.ExceptionCount);
+		}
+
+		[Fact]
+		public void MoviesOpenTheBossChaptersAndTheEnding() {
+			TestGame.Boot();
+			Sequence.StartStage();
+			Until(() => Application.loadedLevelName == "OpMovie");
+			Until(() => Running("chapter001"));
+
+			GameGlobal.Chapter = 5;
+			Sequence.StartStage();
+			Until(() => Application.loadedLevelName == "Genbu_RT");
+			Until(() => Running("chapter005"));
+
+			GameGlobal.Chapter = 26;
+			Sequence.StartStage();
+			Until(() => Application.loadedLevelName == "BossMovie");
+			Tap("btn_colli");
+			Until(() => Running("chapter026"), 200);
+
+			Sequence.NextScene();
+			Until(() => Application.loadedLevelName == "EDMovie");
+			Until(() => Application.loadedLevelName == "GameClear");
+			Until(() => Application.loadedLevelName == "title");
+			Assert.Equal(0, Host.ExceptionCount);
+		}
+	}
+}
