@@ -63,7 +63,7 @@ public class Player : MonoBehaviour {
 		}
 
 		Vector3 pos = transform.position;
-		if( m_Run ){
+		if( m_Run && PlayerMgr.instance != null ){		// 次のステージの読み込み中は止まる
 			pos.z += PlayerMgr.GetParam().walkSpeed * Time.deltaTime;
 		}
 		if( m_JumpCnt > 0 ){
