@@ -1,6 +1,5 @@
 // The movie scenes: "OpMovie" (the OP, full screen), the boss intros "<Boss>_RT", "BossMovie",
-// "EDMovie" and "GameClear" (each a movie on a texture with a skip button), and the UI that each
-// scene's scripts look up (the UI camera and UIMgr with its fades).
+// "EDMovie" and "GameClear" (each a movie on a texture with a skip button).
 using UnityEngine;
 
 namespace UnityPlayer {
@@ -31,24 +30,6 @@ namespace UnityPlayer {
 			GameObject colli = Child(skip, "btn_colli");
 			colli.layer = UILayer;
 			colli.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.2f, 0.5f);
-		}
-
-		// The UI camera (tk2d's orthographic camera, one unit to half the screen height) and UIMgr.
-		const int UILayer = 10;
-
-		static void UI() {
-			GameObject cam = new GameObject("GUI_Camera");
-			cam.transform.localPosition = new Vector3(0f, 0f, -50f);
-			Camera c = cam.AddComponent<Camera>();
-			c.orthographic = true;
-			c.orthographicSize = 1f;
-			c.cullingMask = 1 << UILayer;
-			c.depth = 1f;
-			new GameObject("UIMgr").AddComponent<UIMgr>();
-		}
-
-		static GameObject Prefab(string path) {
-			return (GameObject)Resources.Load(path, typeof(GameObject));
 		}
 	}
 }

@@ -37,7 +37,8 @@ namespace UnityPlayer {
 			new GameObject("AsbSetLoadMgr").AddComponent<AsbSetLoadMgr>();
 			new GameObject("StayAsb").AddComponent<StayAsb>().m_LoadState = 1;	// loads its resident bundles at start
 
-			// The stage flow and the windows it opens in every scene, kept across scenes.
+			// The stage flow and the windows it opens in every scene (they keep themselves), and the UI
+			// camera that AlertUI starts with.
 			UI();
 			new GameObject("Sequence").AddComponent<Sequence>();
 			new GameObject("AlertUI").AddComponent<AlertUI>().alert_prefab = Prefab("Prefab/UI/AlertUI");
@@ -47,6 +48,24 @@ namespace UnityPlayer {
 		// The title scene comes with the title issue; the stage flow fades out of it.
 		static void BuildTitle() {
 			UI();
+		}
+
+		// The UI camera (tk2d's orthographic camera, one unit to half the screen height) and UIMgr.
+		const int UILayer = 10;
+
+		static void UI() {
+			GameObject cam = new GameObject("GUI_Camera");
+			cam.transform.localPosition = new Vector3(0f, 0f, -50f);
+			Camera c = cam.AddComponent<Camera>();
+			c.orthographic = true;
+			c.orthographicSize = 1f;
+			c.cullingMask = 1 << UILayer;
+			c.depth = 1f;
+			new GameObject("UIMgr").AddComponent<UIMgr>();
+		}
+
+		static GameObject Prefab(string path) {
+			return (GameObject)Resources.Load(path, typeof(GameObject));
 		}
 
 		static GameObject Child(GameObject parent, string name) {
