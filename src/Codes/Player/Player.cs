@@ -71,7 +71,7 @@ public class Player : MonoBehaviour {
 		}
 
 		Vector3 pos = transform.position;
-		if( m_Run ){
+		if( m_Run && PlayerMgr.instance != null ){		// 次のステージの読み込み中は止まる
 			// 毎秒 walkSpeed の２乗 (敵が並走する速さと同じ)
 			float spd = PlayerMgr.GetParam().walkSpeed;
 			pos.z += spd * spd * Time.deltaTime;
