@@ -200,6 +200,7 @@ public class TofuKozou : MonsterBase ,ISetSystemBridge
 				break;
 			case (int)ETofuState.DEAD:
 				Heisou(speed);
+				Dead();
 				if(DeadTimerCount())
 				{
 					mState = (int)ETofuState.DESTROY;

@@ -198,6 +198,7 @@ public class Umibouzu : MonsterBase ,ISetSystemBridge
 			case (int)EUmiState.EATKWAIT : 
 				
 				mTim += Time.deltaTime;
+				if(mTim < REDY_TIME) break;
 				SoundMgr.SEPlay(SoundID.SE_UMIBEAM);
 				mBeamNext = PlayerMgr.GetPlayer().FrontPosition();
 				mBeamNext.z -= 1.0f;
