@@ -1,8 +1,6 @@
 // The chapter scenes "chapter001".."chapter026": the player (with its camera) and the swipe input;
 // the stage flow's HUD, result, banners, game-over menu and upgrade screen; on boss chapters the
-// boss rig with the nodes the bosses look up, and the boss sound.
-using System.Collections.Generic;
-using System.Linq;
+// boss rig (Prefab/Boss/BossControl: the nodes the bosses look up) and the boss sound.
 using UnityEngine;
 
 namespace UnityPlayer {
@@ -18,31 +16,11 @@ namespace UnityPlayer {
 			new GameObject("GameOverUI").AddComponent<GameOverUI>().go_prefab = Prefab("Prefab/UI/GameOverUI");
 			new GameObject("UpgradeUI").AddComponent<UpgradeUI>().upgrade_prefab = Prefab("Prefab/UI/UpgradeUI");
 
-			IEnumerable<string> nodes = BossNodes(int.Parse(Application.loadedLevelName.Substring("chapter".Length)));
-			if (nodes != null) {
-				GameObject rig = new GameObject("BossControl");
-				rig.AddComponent<BossControl>();
-				foreach (string node in nodes)
-					Child(rig, node);
+			int chapter = int.Parse(Application.loadedLevelName.Substring("chapter".Length));
+			if (chapter % 5 == 0 || chapter == 26) {
+				Object.Instantiate(Resources.Load("Prefab/Boss/BossControl")).name = "BossControl";
 				new GameObject("BossSound").AddComponent<BossSound>().m_SePlayMax = 8;
 			}
-		}
-
-		// The nodes of the boss rig that each boss looks up by name (BossControl.GetNode).
-		static IEnumerable<string> BossNodes(int chapter) {
-			switch (chapter) {
-			case 5: return new[] { "IwaNode" };
-			case 10: return new[] { "ByakkoNode", "DamageNode" };
-			case 15: return new[] { "SeiryuNode", "MizueffNode" };
-			case 20: return new[] { "SuzakuNode" }.Concat(Numbered("HaneNode", 6)).Concat(Numbered("RainNode", 7));
-			case 25: return new[] { "BossNode", "TensyoNextNode" }.Concat(Numbered("TensyouNode", 5));
-			case 26: return new[] { "BossNode", "BeamNode", "RockNode1", "PlayerNode" }.Concat(Numbered("RockTarget", 5));
-			default: return null;
-			}
-		}
-
-		static IEnumerable<string> Numbered(string name, int count) {
-			return Enumerable.Range(1, count).Select(i => name + i);
 		}
 	}
 }

@@ -21,6 +21,35 @@ public class BossSound : SoundBase
 		instance._BGMPlay( SoundID.BGM_BOSS );
 	}
 
+	public static void BgmStop()
+	{
+		if( instance != null ) instance._BGMStop();
+	}
+
+	public static void SEPlay( int no )
+	{
+		if( instance != null ) instance._SEPlay( no );
+	}
+
+	public static void SEPlay( int no, float delay )
+	{
+		if( instance != null ) instance._SEPlay( no, delay );
+	}
+
+	/// <summary>
+	/// 繰り返し再生 (戻り値はSEStopに渡す制御番号)
+	/// </summary>
+	public static int SELoop( int no )
+	{
+		if( instance != null ) return instance._SELoop( no );
+		return -1;
+	}
+
+	public static void SEStop( int ctlno )
+	{
+		if( instance != null ) instance._SEStop( ctlno );
+	}
+
 	/// <summary>
 	/// ボス戦のサウンドを消す (ボスチャプターを出る時)
 	/// </summary>
