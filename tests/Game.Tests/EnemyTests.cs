@@ -105,7 +105,7 @@ namespace Game.Tests {
 		}
 
 		[Fact]
-		public void UmibouzuRisesFiresItsBeamAtTheRiderAndFallsToAnArrow() {
+		public void UmibouzuRisesToFireItsBeamTensyouUnfoldsToStrikeAndBothFallToArrows() {
 			Player p = TargetTests.Stage("Chpter016_N");
 			Host.Step(300);
 			Umibouzu u = Object.FindObjectOfType<Umibouzu>();
@@ -113,15 +113,17 @@ namespace Game.Tests {
 			Host.Step(100);
 			Assert.Equal(0, u.transform.position.y, 1);
 			Until(() => p.IsStageDmg());
+			Assert.Equal(0, Object.FindObjectOfType<Tensyou>().gameObject.layer);	// the beam, the Tensyou is still paper
 
-			TargetTests.Stage("Chpter016_N");
+			p = TargetTests.Stage("Chpter016_N");
+			GameGlobal.Skill_AtkUp = 30;	// an arrow of 70, the Umibouzu's HP
 			Host.Step(400);
-			u = Object.FindObjectOfType<Umibouzu>();
-			GameGlobal.Skill_AtkUp = 30;	// an arrow of 70, its HP
-			Shoot(u);
-			Host.Step(90);
-			Assert.Equal(300, GameGlobal.StageKoban);
-			Assert.True(u == null);
+			Shoot(Object.FindObjectOfType<Umibouzu>());
+			Tensyou t = Object.FindObjectOfType<Tensyou>();
+			Until(() => p.IsStageDmg());	// the Tensyou's blow
+			Shoot(t);
+			Until(() => t == null);
+			Assert.Equal(300 + 400, GameGlobal.StageKoban);
 		}
 
 		// A kitchen knife thrown from the rider's left, as its thrower would make it: the knife that hurts,

@@ -18,6 +18,13 @@ public class BossControl : MonoBehaviour {
 		instance.m_Start = true;
 	}
 
+/// <summary>
+/// リグのノードを名前で得る
+/// </summary>
+	public static GameObject GetNode(string name) {
+		return Util.FindChild(instance.transform, name).gameObject;
+	}
+
 	void Awake() {
 		instance = this.gameObject.GetComponent<BossControl>();
 	}
