@@ -10,6 +10,12 @@ namespace Game.Tests {
 			return Object.FindObjectsOfType<T>().OrderBy(e => e.transform.position.z).ToArray();
 		}
 
+		static void Until(System.Func<bool> cond) {
+			for (int i = 0; i < 600 && !cond(); i++)
+				Host.Step();
+			Assert.True(cond());
+		}
+
 		// An arrow at the enemy's body; it lands within half a second.
 		static void Shoot(Component enemy) {
 			Commands.TapScreen(Camera.main.WorldToScreenPoint(enemy.collider.bounds.center));
@@ -29,8 +35,7 @@ namespace Game.Tests {
 			Assert.Equal(1, GameGlobal.StageKoban);
 			Assert.True(n[0] == null);
 			Assert.False(p.IsStageDmg());
-			Host.Step(200);
-			Assert.True(p.IsStageDmg());
+			Until(() => p.IsStageDmg());		// the other one strikes
 			Assert.Equal(0, Host.ExceptionCount);
 		}
 
@@ -73,16 +78,16 @@ namespace Game.Tests {
 		[Fact]
 		public void OtoroshiDropsInFrontOfTheRiderAndFallsToAnArrow() {
 			Player p = TargetTests.Stage("Chpter011_N");
-			Host.Step(500);
+			GameGlobal.Skill_AtkUp = 5;	// an arrow of 20
+			Host.Step(450);
+			Shoot(Object.FindObjectOfType<Nobusuma>());	// the TypeID 19 one of the group, out of the way (3 zeni)
 			Otoroshi o = Object.FindObjectOfType<Otoroshi>();
 			Assert.Equal(8, o.transform.position.y);
-			Host.Step(100);
+			Until(() => p.IsStageDmg());
 			Assert.Equal(0, o.transform.position.y);
-			Assert.True(p.IsStageDmg());
 			Shoot(o);
-			Host.Step(90);
-			Assert.Equal(200, GameGlobal.StageKoban);
-			Assert.True(o == null);
+			Until(() => o == null);
+			Assert.Equal(203, GameGlobal.StageKoban);
 		}
 
 		[Fact]
@@ -91,34 +96,34 @@ namespace Game.Tests {
 			Host.Step(550);
 			Shoot(Enemies<Nobusuma>()[0]);	// the Nobusuma of the group, out of the way (a zeni)
 			TofuKozou t = Object.FindObjectOfType<TofuKozou>();
-			Host.Step(250);
-			Assert.NotNull(Object.FindObjectOfType<Tofu>());
-			GameGlobal.Skill_AtkUp = 5;
+			Until(() => Object.FindObjectOfType<Tofu>().collider.enabled);		// thrown
+			Until(() => p.IsStageDmg());
+			GameGlobal.Skill_AtkUp = 5;	// an arrow of 20, its HP
 			Shoot(t);
-			Host.Step(90);
-			Assert.True(p.IsStageDmg());
+			Until(() => t == null);
 			Assert.Equal(6, GameGlobal.StageKoban);
-			Assert.True(t == null);
 		}
 
 		[Fact]
-		public void UmibouzuRisesFiresItsBeamAtTheRiderAndFallsToAnArrow() {
+		public void UmibouzuRisesToFireItsBeamTensyouUnfoldsToStrikeAndBothFallToArrows() {
 			Player p = TargetTests.Stage("Chpter016_N");
 			Host.Step(300);
 			Umibouzu u = Object.FindObjectOfType<Umibouzu>();
 			Assert.Equal(-7, u.transform.position.y);
-			Host.Step(300);
+			Host.Step(100);
 			Assert.Equal(0, u.transform.position.y, 1);
-			Assert.True(p.IsStageDmg());
+			Until(() => p.IsStageDmg());
+			Assert.Equal(0, Object.FindObjectOfType<Tensyou>().gameObject.layer);	// the beam, the Tensyou is still paper
 
-			TargetTests.Stage("Chpter016_N");
+			p = TargetTests.Stage("Chpter016_N");
+			GameGlobal.Skill_AtkUp = 30;	// an arrow of 70, the Umibouzu's HP
 			Host.Step(400);
-			u = Object.FindObjectOfType<Umibouzu>();
-			GameGlobal.Skill_AtkUp = 30;	// an arrow of 70, its HP
-			Shoot(u);
-			Host.Step(90);
-			Assert.Equal(300, GameGlobal.StageKoban);
-			Assert.True(u == null);
+			Shoot(Object.FindObjectOfType<Umibouzu>());
+			Tensyou t = Object.FindObjectOfType<Tensyou>();
+			Until(() => p.IsStageDmg());	// the Tensyou's blow
+			Shoot(t);
+			Until(() => t == null);
+			Assert.Equal(300 + 400, GameGlobal.StageKoban);
 		}
 
 		// A kitchen knife thrown from the rider's left, as its thrower would make it: the knife that hurts,

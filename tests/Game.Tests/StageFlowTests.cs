@@ -64,7 +64,7 @@ namespace Game.Tests {
 		[Fact]
 		public void ClearingAChapterShowsItsStarsAndKobanThenGoesNextRetriesOrBackToTheTitle() {
 			StartChapter(2);
-			PlayerMgr.Muteki();
+			PlayerMgr.Muteki();		// the chapter's Nobusumas would cost the no-damage star
 			GameGlobal.StageKoban = 7;
 			Until(() => GameObject.Find("btn_next") != null);
 			Assert.True(GameObject.Find("star1/new") != null && GameObject.Find("star2/new") != null);

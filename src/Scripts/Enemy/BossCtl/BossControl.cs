@@ -37,6 +37,9 @@ public class BossControl : MonoBehaviour {
 		instance.m_Dead = true;
 	}
 
+/// <summary>
+/// リグのノードを名前で得る
+/// </summary>
 	public static GameObject GetNode( string name ) {
 		return Util.FindChild( instance.transform, name ).gameObject;
 	}
