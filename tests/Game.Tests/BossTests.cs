@@ -46,13 +46,19 @@ namespace Game.Tests {
 			}
 		}
 
-		// An arrow at a boss part once it can be hit.
-		static void Shoot(string part) {
-			Until(() => GameObject.Find(part) != null && GameObject.Find(part).collider.enabled);
-			Commands.Tap(part);
+		// An arrow at a part of the boss once the bow can aim at it.
+		static void Shoot(Component boss, string part) {
+			Collider c = Util.FindChild(boss.transform, part).collider;
+			Until(() => c.gameObject.activeInHierarchy && c.enabled && c.gameObject.layer == 8);
+			TapAt(c.bounds.center);
 			Host.Step(30);
 		}
 
+		// Waits for the boss's attack to hurt the rider, then keeps the rider from harm.
+		static void Hurt() {
+			Until(() => PlayerMgr.GetPlayer().IsStageDmg());
+			PlayerMgr.Muteki();
+		}
 
 		// The banner, the boss's koban flying in, then the result screen.
 		static void Victory(int koban) {
@@ -71,14 +77,102 @@ namespace Game.Tests {
 
 			Start();
 			Until(() => GameObject.Find("genbu_shock(Clone)") != null);
-			Until(() => PlayerMgr.GetPlayer().IsStageDmg());		// the shock wave, not jumped over
-			PlayerMgr.Muteki();
+			Hurt();		// the shock wave, not jumped over
 			GameGlobal.Skill_AtkUp = 745;		// 1500 an arrow: half its HP
-			Shoot("Head");
+			Shoot(g, "Head");
 			Until(() => Object.FindObjectOfType<GenbuIwa>() != null);
-			Shoot("Head");
+			Shoot(g, "Head");
 			Assert.True(a.IsPlaying("deth"));
 			Victory(500);
+		}
+
+		[Fact]
+		public void ByakkoClawsAndDivesWithMarkersThatMakeItMissAndGetsQuickerWhenAngry() {
+			Byakko b = Chapter<Byakko>(10, "Chpter10_N");
+			Animation a = b.GetComponentInChildren<Animation>();
+			Start();
+			Hurt();		// its claw, in the hit window at the rider's place
+			ShootMarkers();
+			Assert.True(a.IsPlaying("dive_miss"));
+			GameGlobal.Skill_AtkUp = 195;		// 400 an arrow
+			Shoot(b, "Body");
+			Until(() => new[] { "tume", "kiba", "dive_in" }.Any(m => a.IsPlaying(m) && a[m].speed == 1.5f));
+			Shoot(b, "Body");
+			Assert.True(a.IsPlaying("deth"));
+			Victory(1000);
+		}
+
+		[Fact]
+		public void SeiryuSweepsItsTailAndBreathesWithMarkersThatStopItAndSweepsFasterWhenAngry() {
+			Seiryu s = Chapter<Seiryu>(15, "Chpter15_N");
+			Animation a = s.GetComponentInChildren<Animation>();
+			Start();
+			Hurt();		// the tail sweeps the rider's place
+			ShootMarkers();
+			Assert.True(a.IsPlaying("attackB3"));
+			GameGlobal.Skill_AtkUp = 445;		// 900 an arrow
+			Shoot(s, "Head");
+			Until(() => new[] { "attackA", "attackA2" }.Any(m => a.IsPlaying(m) && a[m].speed > 1f));
+			Shoot(s, "Head");
+			Assert.True(a.IsPlaying("deth"));
+			Victory(1500);
+		}
+
+		[Fact]
+		public void SuzakuSendsFeathersThatBurnOutOnTheRiderOrFallToArrowsAndMoreWhenAngry() {
+			Suzaku z = Chapter<Suzaku>(20, "Chpter20_N");
+			Start();
+			Hurt();
+			Until(() => Object.FindObjectOfType<SuzakuHane>() == null, 300);		// the feathers burn out on the rider
+			SuzakuHane h = null;
+			Until(() => (h = Object.FindObjectOfType<SuzakuHane>()) != null && h.gameObject.layer == 13);
+			TapAt(h.transform.position);
+			Until(() => h == null, 60);
+			GameGlobal.Skill_AtkUp = 370;		// 750 an arrow
+			Shoot(z, "Body");
+			Until(() => GameObject.Find("HaneNode4").transform.childCount + GameObject.Find("RainNode7").transform.childCount > 0);
+			Shoot(z, "Body");
+			Victory(2000);
+		}
+
+		[Fact]
+		public void OnmyoujiFiresLasersSummonsTensyouAndFeintsWhenAngry() {
+			Onmyouji m = Chapter<Onmyouji>(25, "Chpter25_N");
+			Animation a = m.GetComponentInChildren<Animation>();
+			Start();
+			Hurt();		// a laser, in the hit window at the rider's place
+			Tensyou t = null;
+			Until(() => (t = Object.FindObjectOfType<Tensyou>()) != null);
+			GameGlobal.Skill_AtkUp = 745;		// 1500 an arrow
+			Shoot(m, "Body");
+			Until(() => a.IsPlaying("L_fake"));
+			Shoot(m, "Body");
+			Assert.True(a.IsPlaying("deth1"));
+			Until(() => a.IsPlaying("deth3"));
+			Victory(2500);
+		}
+
+		[Fact]
+		public void JashinsMarkersHurtItWhenAllAreShotAndTheLastHandPressEndsTheGame() {
+			Jashin j = Chapter<Jashin>(26, "Chpter26_N");
+			Animation a = j.GetComponentInChildren<Animation>();
+			Random.seed = 2;		// a rock throw, the eye beam twice, then a hand press
+			Start();
+			Until(() => Object.FindObjectOfType<JashinRock>() != null);
+			Hurt();		// a rock thrown at the rider
+			ShootMarkers();
+			Assert.True(a.IsPlaying("eye3"));
+			Until(() => a.IsPlaying("idle"));
+			ShootMarkers();
+			Until(() => a.IsPlaying("idle"));
+			// the skill's 7990 finishes it only if both misses took 9 and the beam no longer guards it
+			GameGlobal.Skill_Taka = 797;
+			PlayerMgr.Skill_SouyouTotsugeki();
+			ShootMarkers();		// the last hand press
+			Until(() => GameObject.Find("victory") != null);
+			Until(() => Application.loadedLevelName == "EDMovie", 600);
+			Assert.True(GameGlobal.GameClear);
+			Assert.Equal(0, Host.ExceptionCount);
 		}
 	}
 }
