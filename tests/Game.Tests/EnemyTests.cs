@@ -90,18 +90,31 @@ namespace Game.Tests {
 			Assert.Equal(203, GameGlobal.StageKoban);
 		}
 
-		[Fact]
-		public void TofuKozouThrowsATofuAtTheRiderAndFallsForFiveZeni() {
-			Player p = TargetTests.Stage("Chpter06_N");
+		// Chapter 6 until the TofuKozou throws its tofu, its group's Nobusuma shot out of the way (a zeni).
+		static Tofu Thrown() {
+			TargetTests.Stage("Chpter06_N");
 			Host.Step(550);
-			Shoot(Enemies<Nobusuma>()[0]);	// the Nobusuma of the group, out of the way (a zeni)
+			Shoot(Enemies<Nobusuma>()[0]);
+			Until(() => Object.FindObjectOfType<Tofu>().collider.enabled);
+			return Object.FindObjectOfType<Tofu>();
+		}
+
+		[Fact]
+		public void TofuKozouThrowsATofuThatHurtsUnlessShotAndFallsForFiveZeni() {
+			Thrown();
+			Until(() => PlayerMgr.GetPlayer().IsStageDmg());
 			TofuKozou t = Object.FindObjectOfType<TofuKozou>();
-			Until(() => Object.FindObjectOfType<Tofu>().collider.enabled);		// thrown
-			Until(() => p.IsStageDmg());
 			GameGlobal.Skill_AtkUp = 5;	// an arrow of 20, its HP
 			Shoot(t);
 			Until(() => t == null);
 			Assert.Equal(6, GameGlobal.StageKoban);
+
+			Tofu tofu = Thrown();
+			Host.Step(40);
+			Shoot(tofu);
+			Assert.True(tofu == null);
+			Host.Step(60);
+			Assert.False(PlayerMgr.GetPlayer().IsStageDmg());
 		}
 
 		[Fact]
