@@ -1,6 +1,6 @@
 // The chapter scenes "chapter001".."chapter026": the player (with its camera) and the swipe input;
-// the stage flow's HUD, result, banners, game-over menu and upgrade screen; on boss chapters the
-// boss rig with the nodes the bosses look up, and the boss sound.
+// the stage flow's HUD, result, banners, game-over menu and upgrade screen; chapter 1's tutorial
+// window; on boss chapters the boss rig with the nodes the bosses look up, and the boss sound.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -17,6 +17,12 @@ namespace UnityPlayer {
 			new GameObject("ResultTextUI").AddComponent<ResultTextUI>().text_prefab = Prefab("Prefab/UI/ResultTextUI");
 			new GameObject("GameOverUI").AddComponent<GameOverUI>().go_prefab = Prefab("Prefab/UI/GameOverUI");
 			new GameObject("UpgradeUI").AddComponent<UpgradeUI>().upgrade_prefab = Prefab("Prefab/UI/UpgradeUI");
+			if (Application.loadedLevelName == "chapter001") {
+				TutorialUI tutorial = new GameObject("TutorialUI").AddComponent<TutorialUI>();
+				tutorial.tutorial_prefab = Prefab("Prefab/UI/tutorial_prefab");
+				tutorial.tutorial_haichi = Prefab("Prefab/UI/tutorial_haichi");
+				tutorial.tutorial_arrow = Prefab("Prefab/UI/tutorial_arrow");
+			}
 
 			IEnumerable<string> nodes = BossNodes(int.Parse(Application.loadedLevelName.Substring("chapter".Length)));
 			if (nodes != null) {

@@ -6,30 +6,7 @@ using Xunit;
 
 namespace Game.Tests {
 	public class SetSystemTests {
-		// Stands in for a placed script (Tutorial, Mato...) not yet in the build.
-		public class Bridge : MonoBehaviour, ISetSystemBridge {
-			public int WorkInt1 { get; set; }
-			public int WorkInt2 { get; set; }
-			public int WorkInt3 { get; set; }
-			public int WorkInt4 { get; set; }
-			public int WorkInt5 { get; set; }
-			public int WorkInt6 { get; set; }
-			public float WorkFloat1 { get; set; }
-			public float WorkFloat2 { get; set; }
-			public float WorkFloat3 { get; set; }
-			public float WorkFloat4 { get; set; }
-			public float WorkFloat5 { get; set; }
-			public float WorkFloat6 { get; set; }
-			public string WorkString1 { get; set; }
-			public string WorkString2 { get; set; }
-			public string WorkString3 { get; set; }
-		}
-
 		static string TempSet => Application.temporaryCachePath + "/tmp.set";
-
-		static void BridgeOn(string prefab) {
-			((GameObject)Resources.Load(prefab, typeof(GameObject))).AddComponent<Bridge>();
-		}
 
 		static GameObject Player(float z) {
 			GameObject p = new GameObject("Player");
@@ -68,8 +45,6 @@ namespace Game.Tests {
 		[Fact]
 		public void LoadPlacesTheV3FileUnderItsLeader() {
 			TestGame.Boot();
-			BridgeOn("Prefab/Object/Obj_Tutorial");
-
 			Assert.True(SetSystemMgr.Load("Chpter01_N"));
 
 			SetSystemLeader leader = SetSystemMgr.GetLeader("Chpter01_N");
@@ -83,14 +58,13 @@ namespace Game.Tests {
 			Assert.Equal(new Vector3(0, 0, 50), colli.transform.position);
 			GameObject lesson = GameObject.Find("Tutorial3");
 			Assert.Equal(new Vector3(0, 0, 60), lesson.transform.position);
-			Assert.Equal(2, lesson.GetComponentInChildren<Bridge>().WorkInt1);
-			Assert.Equal(lesson.transform.position, lesson.GetComponentInChildren<Bridge>().transform.position);
+			Assert.Equal(2, lesson.GetComponentInChildren<Tutorial>().WorkInt1);
+			Assert.Equal(lesson.transform.position, lesson.GetComponentInChildren<Tutorial>().transform.position);
 		}
 
 		[Fact]
 		public void LegacyFilesLoadThroughSetLoadAndAsynchronously() {
 			TestGame.Boot();
-			BridgeOn(SetFileName.ObjFileTest[3]);
 			WriteLegacySet();
 
 			Assert.True(SetSystemMgr.Load("ogutemp"));
@@ -98,9 +72,9 @@ namespace Game.Tests {
 			Assert.Equal("OldSet", leader.name);
 			Assert.Same(SetSystemMgr.GetGameObject().transform, leader.transform.parent);
 			Assert.True(GameObject.Find("ColliA").GetComponent<BoxCollider>().isTrigger);
-			Bridge placed = leader.GetComponentsInChildren<Bridge>(true).Single();
+			Tutorial placed = leader.GetComponentsInChildren<Tutorial>(true).Single();
 			Assert.Equal(3, placed.WorkInt1);
-			Assert.Equal(1.5f, placed.WorkFloat4);
+			Assert.Equal(1.5f, placed.transform.parent.GetComponent<SetObject>().m_WorkFloat4);
 			Assert.Equal(new Vector3(0, 0, 9), placed.transform.position);
 			SetSystemMgr.GroupStart("ogutemp", "GroupA");
 			Assert.True(placed.gameObject.activeInHierarchy);
@@ -109,14 +83,14 @@ namespace Game.Tests {
 			Host.Step();
 			SetSystemMgr.LoadAsync("ogutemp");
 			leader = SetSystemMgr.GetLeader("ogutemp");
-			Assert.Empty(leader.GetComponentsInChildren<Bridge>(true));
-			for (int i = 0; i < 500 && leader.GetComponentsInChildren<Bridge>(true).Length == 0; i++) {
+			Assert.Empty(leader.GetComponentsInChildren<Tutorial>(true));
+			for (int i = 0; i < 500 && leader.GetComponentsInChildren<Tutorial>(true).Length == 0; i++) {
 				Thread.Sleep(2);
 				Host.Step();
 			}
-			placed = leader.GetComponentsInChildren<Bridge>(true).Single();
+			placed = leader.GetComponentsInChildren<Tutorial>(true).Single();
 			Assert.Equal(3, placed.WorkInt1);
-			Assert.Equal(1.5f, placed.WorkFloat4);
+			Assert.Equal(1.5f, placed.transform.parent.GetComponent<SetObject>().m_WorkFloat4);
 			Assert.Equal(new Vector3(0, 0, 9), placed.transform.position);
 			Assert.Equal(0, Host.ExceptionCount);
 		}

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests {
 	public class StageFlowTests {
-		static void Until(Func<bool> cond, int frames = 3000) {
+		internal static void Until(Func<bool> cond, int frames = 3000) {
 			for (int i = 0; i < frames && !cond(); i++)
 				Host.Step();
 			Assert.True(cond());

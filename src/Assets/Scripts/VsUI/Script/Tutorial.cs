@@ -99,6 +99,7 @@ public class Tutorial : MonoBehaviour, ISetSystemBridge
 				TutorialUI.Out();
 				PlayerMgr.Jump();
 				ReStart();
+				GameGlobal.TutorialStep = GameGlobal.Tutorial_Jump;
 				mTim = 0;
 				mState++;
 			}
