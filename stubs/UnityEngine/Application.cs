@@ -40,6 +40,13 @@ namespace UnityEngine
 		FaceDown = 6
 	}
 
+	public enum NetworkReachability
+	{
+		NotReachable = 0,
+		ReachableViaCarrierDataNetwork = 1,
+		ReachableViaLocalAreaNetwork = 2
+	}
+
 	public enum FullScreenMovieControlMode
 	{
 		Full = 0,
@@ -88,6 +95,7 @@ namespace UnityEngine
 		internal static RuntimePlatform s_Platform = RuntimePlatform.LinuxPlayer;
 		internal static SystemLanguage s_SystemLanguage = SystemLanguage.English;
 		internal static string s_LoadedLevelName = "";
+		internal static NetworkReachability s_InternetReachability = NetworkReachability.NotReachable;
 
 		public static string dataPath { get { return Host.AssetsPath; } }
 		public static string streamingAssetsPath { get { return Host.AssetsPath + "/StreamingAssets"; } }
@@ -97,6 +105,8 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage { get { return s_SystemLanguage; } }
 		public static bool isPlaying { get { return true; } }
 		public static string loadedLevelName { get { return s_LoadedLevelName; } }
+		// There is no network here unless the host says so.
+		public static NetworkReachability internetReachability { get { return s_InternetReachability; } }
 
 		static string Folder(ref string path, string kind)
 		{
@@ -135,6 +145,7 @@ namespace UnityEngine
 			s_Platform = RuntimePlatform.LinuxPlayer;
 			s_SystemLanguage = SystemLanguage.English;
 			s_LoadedLevelName = "";
+			s_InternetReachability = NetworkReachability.NotReachable;
 		}
 	}
 

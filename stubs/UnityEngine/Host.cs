@@ -59,6 +59,7 @@ namespace UnityEngine
 		public static void SetScreen(int width, int height) { Screen.SetResolution(width, height, true); }
 		public static void SetPlatform(RuntimePlatform platform) { Application.s_Platform = platform; }
 		public static void SetSystemLanguage(SystemLanguage language) { Application.s_SystemLanguage = language; }
+		public static void SetInternetReachability(NetworkReachability reachability) { Application.s_InternetReachability = reachability; }
 		public static void SetDeviceModel(string model) { SystemInfo.s_DeviceModel = model; }
 		public static void SetSystemMemorySize(int megabytes) { SystemInfo.s_SystemMemorySize = megabytes; }
 

@@ -193,7 +193,7 @@ public class CommonGesture : MonoBehaviour
 				PageIndex++;
 				if( PageIndex >= PageMax )
 				{
-					PageIndex = PageMax;
+					PageIndex = PageMax - 1;
 				}
 				m_PageMov = true;
 			}
@@ -226,7 +226,7 @@ public class CommonGesture : MonoBehaviour
 						PageIndex++;
 						if( PageIndex >= PageMax )
 						{
-							PageIndex = PageMax;
+							PageIndex = PageMax - 1;
 						}
 					}
 				}
@@ -479,7 +479,7 @@ public class CommonGesture : MonoBehaviour
 			}
 			else if( decval < 0 )
 			{
-				if(decval >= 0.01f)
+				if(decval >= -0.01f)
 				{
 					decval = 0.0f;
 				}
@@ -514,7 +514,7 @@ public class CommonGesture : MonoBehaviour
 			}
 			else if( decval < 0 )
 			{
-				if(decval >= 0.01f)
+				if(decval >= -0.01f)
 				{
 					decval = 0.0f;
 				}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// ネットワーク
+public static class NetUtil {
+	/// ネットワークにつながっているか
+	public static bool IsNetAvailable(){
+		return Application.internetReachability != NetworkReachability.NotReachable;
+	}
+}
