@@ -13,6 +13,8 @@ public static class AdMgr {
 		s_InterstitalEnd = true;
 	}
 
+	public static void InterstitalDraw() { }
+
 	public static bool IsInterstitalEnd() { return s_InterstitalEnd; }
 
 	// バナー
