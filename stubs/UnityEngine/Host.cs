@@ -366,12 +366,13 @@ namespace UnityEngine
 					continue;
 				if (!b.m_Started)
 				{
-					if (!startFirst)
-						continue;
-					b.m_Started = true;
-					Send(b, "Start");
-					if (!b.m_Live || b.m_Destroyed)
-						continue;
+					// Enabled during this frame's updates: it starts now and updates from the next frame.
+					if (startFirst)
+					{
+						b.m_Started = true;
+						Send(b, "Start");
+					}
+					continue;
 				}
 				Send(b, message);
 			}

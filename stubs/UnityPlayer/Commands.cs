@@ -19,18 +19,31 @@ namespace UnityPlayer {
 			}
 		}
 
-		// Press and release on the named object's collider, through the camera that sees its layer.
+		// Press and release on the named object's collider, through the camera that sees its layer; of
+		// the objects of that name (stage select's pages repeat theirs) the first one on the screen.
 		public static void Tap(string name) {
-			GameObject go = GameObject.Find(name);
-			if (go == null) throw new ArgumentException("no active object named " + name);
+			GameObject[] named = name.Contains("/") ? new[] { GameObject.Find(name) }
+				: UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).ToArray();
+			if (named.Length == 0 || named[0] == null) throw new ArgumentException("no active object named " + name);
+			Vector3[] points = named.Select(ScreenPoint).ToArray();
+			foreach (Vector3 p in points)
+				if (p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height) {
+					TapScreen(p);
+					return;
+				}
+			TapScreen(points[0]);
+		}
+
+		static Vector3 ScreenPoint(GameObject go) {
 			Collider col = go.GetComponentInChildren<Collider>();
 			Vector3 point = col != null ? col.bounds.center : go.transform.position;
+			int layer = col != null ? col.gameObject.layer : go.layer;
 			Camera cam = Camera.allCameras
-				.Where(c => c.enabled && (c.cullingMask & (1 << go.layer)) != 0)
+				.Where(c => c.enabled && (c.cullingMask & (1 << layer)) != 0)
 				.OrderByDescending(c => c.depth)
 				.FirstOrDefault();
-			if (cam == null) throw new ArgumentException("no camera sees layer " + go.layer);
-			TapScreen(cam.WorldToScreenPoint(point));
+			if (cam == null) throw new ArgumentException("no camera sees layer " + layer);
+			return cam.WorldToScreenPoint(point);
 		}
 
 		public static void TapScreen(Vector3 pos) {

@@ -1,5 +1,5 @@
 // The chapter scenes "chapter001".."chapter026": the player (with its camera) and the swipe input;
-// the stage flow's HUD, result, banners, game-over menu and upgrade screen; on boss chapters the
+// the stage flow's HUD, result, banners, game-over menu and upgrade screen (with the store it opens); on boss chapters the
 // boss rig with the nodes the bosses look up, and the boss sound.
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +16,7 @@ namespace UnityPlayer {
 			new GameObject("ResultMgr").AddComponent<ResultMgr>().result_prefab = Prefab("Prefab/UI/ResultMgr");
 			new GameObject("ResultTextUI").AddComponent<ResultTextUI>().text_prefab = Prefab("Prefab/UI/ResultTextUI");
 			new GameObject("GameOverUI").AddComponent<GameOverUI>().go_prefab = Prefab("Prefab/UI/GameOverUI");
-			new GameObject("UpgradeUI").AddComponent<UpgradeUI>().upgrade_prefab = Prefab("Prefab/UI/UpgradeUI");
+			UpgradeAndStore();
 
 			IEnumerable<string> nodes = BossNodes(int.Parse(Application.loadedLevelName.Substring("chapter".Length)));
 			if (nodes != null) {

@@ -45,11 +45,6 @@ namespace UnityPlayer {
 			new GameObject("TipsUI").AddComponent<TipsUI>().tips_prefab = Prefab("Prefab/UI/TipsUI");
 		}
 
-		// The title scene comes with the title issue; the stage flow fades out of it.
-		static void BuildTitle() {
-			UI();
-		}
-
 		// The UI camera (tk2d's orthographic camera, one unit to half the screen height) and UIMgr.
 		const int UILayer = 10;
 

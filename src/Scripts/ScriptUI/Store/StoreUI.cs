@@ -142,7 +142,6 @@ public class StoreUI : MonoBehaviour {
 					mState = (int)EState.ALERTWAIT;
 					break;
 				}
-				mState = (int)EState.SEL;
 			}
 			break;
 		case (int)EState.RESTORE:	// リストア操作が終わるのを待つ
@@ -202,8 +201,8 @@ public class StoreUI : MonoBehaviour {
 
 	private void _In()
 	{
-		storeui.SetActive(true);
 		if(storeui!=null) {
+			storeui.SetActive(true);
 			storeui.animation["ShopIN"].time = 0.0f;
 			storeui.animation.Play("ShopIN");
 			mListCtl.ActiveBtn();

@@ -179,7 +179,7 @@ public class TitleUI : MonoBehaviour
 		
 		case 10:
 			if ( m_MoreView.isClose ) {
-				GameObject.Destroy(m_MoreView);
+				GameObject.Destroy(m_MoreView.gameObject);
 				m_MoreView = null;
 				mState = 2;
 			}
