@@ -59,6 +59,7 @@ namespace UnityEngine
 		public static void SetScreen(int width, int height) { Screen.SetResolution(width, height, true); }
 		public static void SetPlatform(RuntimePlatform platform) { Application.s_Platform = platform; }
 		public static void SetSystemLanguage(SystemLanguage language) { Application.s_SystemLanguage = language; }
+		public static void SetInternetReachability(NetworkReachability reachability) { Application.s_InternetReachability = reachability; }
 		public static void SetDeviceModel(string model) { SystemInfo.s_DeviceModel = model; }
 		public static void SetSystemMemorySize(int megabytes) { SystemInfo.s_SystemMemorySize = megabytes; }
 
@@ -365,12 +366,13 @@ namespace UnityEngine
 					continue;
 				if (!b.m_Started)
 				{
-					if (!startFirst)
-						continue;
-					b.m_Started = true;
-					Send(b, "Start");
-					if (!b.m_Live || b.m_Destroyed)
-						continue;
+					// Enabled during this frame's updates: it starts now and updates from the next frame.
+					if (startFirst)
+					{
+						b.m_Started = true;
+						Send(b, "Start");
+					}
+					continue;
 				}
 				Send(b, message);
 			}
