@@ -47,7 +47,7 @@ namespace Game.Tests {
 			PlayerMgr.RunStart();
 			PlayerMgr.Damage(1);
 			Assert.True(p.IsStageDmg());
-			PlayerMgr.Skill_Guard();
+			Commands.Tap("btn_uma");
 			PlayerMgr.Damage(5);
 			Assert.False(PlayerMgr.IsDead());
 
@@ -74,8 +74,7 @@ namespace Game.Tests {
 			TargetTests.Stage("Chpter02_N");
 			Host.Step(300);
 			GameGlobal.Skill_Ya = 1;
-			PlayerMgr.Skill_Kaburaya();
-			Host.Step();
+			Commands.Tap("btn_kaburaya");
 			Assert.True(PlayerMgr.IsKaburaya());
 			Assert.Equal(GameGlobal.KaburayaTimeScale, Time.timeScale);
 			Commands.Tap("atari");

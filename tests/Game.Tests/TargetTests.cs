@@ -94,6 +94,8 @@ namespace Game.Tests {
 		public void SpikesBreakAgainstTheGuardOnly() {
 			Player p = Stage("Chpter02_N");
 			TogeSetA toge = Placed<TogeSetA>("Chpter02_N", "", "Toge1");
+			GameGlobal.Skill_Uma = 0;
+			Commands.Tap("btn_uma");		// no guard before its upgrade
 			p.transform.position = new Vector3(0, 0, 95);
 			Host.Step(90);
 			Assert.All(toge.GetComponentsInChildren<Toge_Col>(true), t => Assert.True(t.gameObject.activeSelf));
@@ -101,7 +103,7 @@ namespace Game.Tests {
 			p = Stage("Chpter02_N");
 			toge = Placed<TogeSetA>("Chpter02_N", "", "Toge1");
 			GameGlobal.Skill_Uma = 1;
-			PlayerMgr.Skill_Guard();
+			Commands.Tap("btn_uma");
 			p.transform.position = new Vector3(0, 0, 95);
 			Host.Step(90);
 			Assert.All(toge.GetComponentsInChildren<Toge_Col>(true), t => Assert.False(t.gameObject.activeSelf));

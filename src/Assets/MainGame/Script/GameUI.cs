@@ -76,13 +76,20 @@ public class GameUI : MonoBehaviour
 	void Start()
 	{
 		UICam = CameraMgr.GetCameraGameObject(CameraMgr.eCamID.UI).GetComponent<Camera>();
-		BoxCollider cbox = taka_btn.AddComponent<BoxCollider>();
+		AddBtn( taka_btn , 1 );
+		AddBtn( Util.FindChild( game_ui.transform , "btn_uma" ).gameObject , 2 );
+		AddBtn( Util.FindChild( game_ui.transform , "btn_kaburaya" ).gameObject , 3 );
+		mBtnUtil = new BtnUtil( UICam , mDepth );
+	}
+
+	private void AddBtn( GameObject btn , int idx )
+	{
+		BoxCollider cbox = btn.AddComponent<BoxCollider>();
 		cbox.isTrigger = true;
 		cbox.size = new Vector3( 0.4f , 0.4f , 0.5f );
-		BtnUI tBtn = taka_btn.AddComponent<BtnUI>();
-		tBtn.BtnIndex = 1;
+		BtnUI tBtn = btn.AddComponent<BtnUI>();
+		tBtn.BtnIndex = idx;
 		tBtn.Depth = mDepth;
-		mBtnUtil = new BtnUtil( UICam , mDepth );
 	}
 
 	void Update()
@@ -107,6 +114,16 @@ public class GameUI : MonoBehaviour
 				TakaSkillOn();
 				PlayerMgr.Skill_SouyouTotsugeki();
 				PlayerMgr.Skill1Clr();
+			}
+		}
+
+		// 跳馬 (ガード) と鏑矢: アップグレードしてあれば使える
+		if( mBtnUtil.TouchState() == BtnUtil.BTN_CLICK ){
+			if( mBtnUtil.TouchIndex() == 2 && GameGlobal.Skill_Uma > 0 && !PlayerMgr.IsGuard() ){
+				PlayerMgr.Skill_Guard();
+			}
+			if( mBtnUtil.TouchIndex() == 3 && GameGlobal.Skill_Ya > 0 && !PlayerMgr.IsKaburaya() ){
+				PlayerMgr.Skill_Kaburaya();
 			}
 		}
 	}
