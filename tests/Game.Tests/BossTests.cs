@@ -141,8 +141,7 @@ namespace Game.Tests {
 			Animation a = m.GetComponentInChildren<Animation>();
 			Start();
 			Hurt();		// a laser, in the hit window at the rider's place
-			Tensyou t = null;
-			Until(() => (t = Object.FindObjectOfType<Tensyou>()) != null);
+			Until(() => Object.FindObjectOfType<Tensyou>() != null);		// summoned to the rider's side
 			GameGlobal.Skill_AtkUp = 745;		// 1500 an arrow
 			Shoot(m, "Body");
 			Until(() => a.IsPlaying("L_fake"));
