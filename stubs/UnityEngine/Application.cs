@@ -96,6 +96,7 @@ namespace UnityEngine
 		internal static SystemLanguage s_SystemLanguage = SystemLanguage.English;
 		internal static string s_LoadedLevelName = "";
 		internal static NetworkReachability s_InternetReachability = NetworkReachability.NotReachable;
+		internal static bool s_Paused;
 
 		public static string dataPath { get { return Host.AssetsPath; } }
 		public static string streamingAssetsPath { get { return Host.AssetsPath + "/StreamingAssets"; } }
@@ -125,10 +126,14 @@ namespace UnityEngine
 			return op;
 		}
 
+		// On a phone the page opens in another app, which pauses the game until the player comes back;
+		// nothing opens here, so the game resumes on the next frame.
 		public static void OpenURL(string url)
 		{
 			Debug.Log("[OpenURL] " + url);
 			Host.OpenedURLs.Add(url);
+			Engine.Broadcast("OnApplicationPause", true);
+			s_Paused = true;
 		}
 
 		public static void Quit()
@@ -146,6 +151,7 @@ namespace UnityEngine
 			s_SystemLanguage = SystemLanguage.English;
 			s_LoadedLevelName = "";
 			s_InternetReachability = NetworkReachability.NotReachable;
+			s_Paused = false;
 		}
 	}
 
@@ -234,20 +240,29 @@ namespace UnityEngine
 	{
 		static int s_Width = 1136;
 		static int s_Height = 640;
+		static int s_NextWidth = 1136;
+		static int s_NextHeight = 640;
 
 		public static int width { get { return s_Width; } }
 		public static int height { get { return s_Height; } }
 
+		// As in Unity, the new resolution takes effect at the end of the frame.
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
-			s_Width = width;
-			s_Height = height;
+			s_NextWidth = width;
+			s_NextHeight = height;
+		}
+
+		internal static void EndFrame()
+		{
+			s_Width = s_NextWidth;
+			s_Height = s_NextHeight;
 		}
 
 		internal static void Reset()
 		{
-			s_Width = 1136;
-			s_Height = 640;
+			s_Width = s_NextWidth = 1136;
+			s_Height = s_NextHeight = 640;
 		}
 	}
 

@@ -63,8 +63,6 @@ namespace UnityEngine
 		public static void SetDeviceModel(string model) { SystemInfo.s_DeviceModel = model; }
 		public static void SetSystemMemorySize(int megabytes) { SystemInfo.s_SystemMemorySize = megabytes; }
 
-		public static void SendApplicationPause(bool paused) { Engine.Broadcast("OnApplicationPause", paused); }
-
 		public static void Reset()
 		{
 			Engine.Reset();
@@ -324,6 +322,11 @@ namespace UnityEngine
 			{
 				Time.BeginFrame();
 				Input.BeginFrame();
+				if (Application.s_Paused)
+				{
+					Application.s_Paused = false;
+					Broadcast("OnApplicationPause", false);
+				}
 				RunStarts();
 				Physics.Simulate();
 				RunUpdate("Update", true);
@@ -333,6 +336,7 @@ namespace UnityEngine
 				RunUpdate("LateUpdate", false);
 				RunUpdate("OnGUI", false);
 				ProcessDestroys();
+				Screen.EndFrame();
 			}
 			finally
 			{

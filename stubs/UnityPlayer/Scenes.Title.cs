@@ -48,10 +48,10 @@ namespace UnityPlayer {
 			Colli(go, "hard_colli", 1f, 0.3f);
 
 			go = new GameObject("StageSelUI");
+			go.AddComponent<CommonGesture>();	// before StageSelUI: it sees the release before StageSelUI disables it
 			StageSelUI stage = go.AddComponent<StageSelUI>();
 			stage.stgsel_prefab = Prefab("Prefab/UI/StageSel");
 			stage.setnull = Prefab("Prefab/UI/StageSelNull");
-			go.AddComponent<CommonGesture>();
 			for (int i = 1; i <= 5; i++) {
 				GameObject map = Child(go, "Map" + i);
 				MapSelUI m = map.AddComponent<MapSelUI>();

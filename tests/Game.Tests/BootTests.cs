@@ -90,8 +90,10 @@ namespace Game.Tests {
 			Host.SetDeviceModel("iPhone3,1");
 			UnityPlayer.Scenes.Register();
 			Host.LoadScene(UnityPlayer.Scenes.Boot);
+			Host.Step();
 			Assert.True(GameGlobal.LowSpec());
 			Assert.True(GameGlobal.ResolutionHalf());
+			Assert.Equal(568, GameGlobal.ResolutionWidth);
 			Assert.Equal(568, Screen.width);
 
 			Host.SetDeviceModel("iPhone5,2");

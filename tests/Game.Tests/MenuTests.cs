@@ -125,19 +125,19 @@ namespace Game.Tests {
 			Assert.True(Shown("StageBtn1/star2ON"));
 			Assert.False(Shown("StageBtn1/star3ON") || Shown("StageBtn2/star2ON"));
 			Assert.True(Shown("btn_R") && !Shown("btn_L"));
-			Tap("R_colli");
+			Commands.Swipe("left");
+			Host.Step(30);
+			Commands.Swipe("left");
+			Host.Step(30);
 			Assert.True(Shown("btn_L") && !Shown("btn_R"));
-			Assert.Equal("Menu_ch02", Sprite("subtitle"));
 			Commands.Swipe("right");
 			Host.Step(30);
 			Assert.Equal("Menu_ch01", Sprite("subtitle"));
-			Commands.Swipe("left");
-			Host.Step(30);
-			Commands.Swipe("left");
-			Host.Step(30);
+			Tap("R_colli");
 			Assert.True(Shown("btn_L") && !Shown("btn_R"));
+			Assert.Equal("Menu_ch02", Sprite("subtitle"));
 
-			Tap("back_colli");
+			Tap("back_colli");					// at once after a page change
 			Assert.Equal(1, GameGlobal.StageSelPage);
 			Tap("start_colli");
 			Assert.Equal("Menu_ch02", Sprite("subtitle"));

@@ -148,10 +148,9 @@ namespace Game.Tests {
 			Tap("btn02");
 			Until(() => Host.OpenedURLs.Count == 1);
 			Assert.True(GameGlobal.ReviewPoint);
-			Host.SendApplicationPause(true);
-			Host.SendApplicationPause(false);
+			Until(() => GameObject.Find("btn03") != null);
+			Assert.Equal(YbText.GetLang(YbText.ReviewThankyou), Text("AlertUI(Clone)/text"));
 			Tap("btn03");
-			Host.SendApplicationPause(false);
 			Until(() => Running("chapter006"));
 			Assert.Equal(koban + 3000, GameGlobal.Koban);
 			Assert.True(GameGlobal.ReviewFlg && !GameGlobal.ReviewPoint);

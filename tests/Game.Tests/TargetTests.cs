@@ -21,8 +21,6 @@ namespace Game.Tests {
 
 		static GameObject Child(Component c, string name) { return Util.FindChild(c.transform, name).gameObject; }
 
-		static void TapAt(Vector3 world) { Commands.TapScreen(Camera.main.WorldToScreenPoint(world)); }
-
 		[Fact]
 		public void ShotMatosBreakIntoKobanThatFlyToThePlayer() {
 			Stage("Chpter02_N");
@@ -54,8 +52,7 @@ namespace Game.Tests {
 		public void AShotAtTheRingIsAMissWorthOneKoban() {
 			Stage("Chpter03_N");
 			Host.Step(300);
-			Mato mato1 = Placed<Mato>("Chpter03_N", "Group1", "Mato1");
-			TapAt(Child(mato1, "hazure").collider.bounds.center + new Vector3(1.1f, 0, 0));
+			Commands.Tap("Mato1 0 30");		// beside the hit, on the ring
 			Host.Step(60);
 			Assert.Equal(1, GameGlobal.StageKoban);
 		}
