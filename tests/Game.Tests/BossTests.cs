@@ -77,7 +77,9 @@ namespace Game.Tests {
 
 			Start();
 			Until(() => GameObject.Find("genbu_shock(Clone)") != null);
-			Hurt();		// the shock wave, not jumped over
+			Until(() => GameObject.Find("genbu_shock(Clone)") == null);
+			Assert.True(PlayerMgr.GetPlayer().IsStageDmg() && !PlayerMgr.IsDead());		// the shock wave, not jumped over, hurts once
+			PlayerMgr.Muteki();
 			GameGlobal.Skill_AtkUp = 745;		// 1500 an arrow: half its HP
 			Shoot(g, "Head");
 			Until(() => Object.FindObjectOfType<GenbuIwa>() != null);
