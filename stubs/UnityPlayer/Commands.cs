@@ -20,14 +20,16 @@ namespace UnityPlayer {
 		}
 
 		// Press and release on the named object's collider, through the camera that sees its layer; of
-		// the objects of that name (stage select's pages repeat theirs) the first one on the screen.
+		// the objects of that name (stage select's pages repeat theirs, Jashin throws its rocks by the ten) the
+		// first one on the screen, before those whose collider is off (a rock already shot lies there a while).
 		// "NAME DX DY" touches DX, DY pixels beside its centre on the screen.
 		public static void Tap(string arg) {
 			string[] w = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			string name = w[0];
 			Vector3 offset = w.Length == 3 ? new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0) : Vector3.zero;
 			GameObject[] named = name.Contains("/") ? new[] { GameObject.Find(name) }
-				: UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).ToArray();
+				: UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name)
+					.OrderBy(g => { Collider c = g.GetComponentInChildren<Collider>(); return c != null && !c.enabled; }).ToArray();
 			if (named.Length == 0 || named[0] == null) throw new ArgumentException("no active object named " + name);
 			Vector3[] points = named.Select(g => ScreenPoint(g) + offset).ToArray();
 			foreach (Vector3 p in points)

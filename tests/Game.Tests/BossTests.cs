@@ -154,13 +154,21 @@ namespace Game.Tests {
 		}
 
 		[Fact]
-		public void JashinsMarkersHurtItWhenAllAreShotAndTheLastHandPressEndsTheGame() {
+		public void JashinsRocksFallToArrowsItsMarkersHurtItAndTheLastHandPressEndsTheGameOpeningHardAndTheEpilogue() {
 			Jashin j = Chapter<Jashin>(26, "Chpter26_N");
 			Animation a = j.GetComponentInChildren<Animation>();
 			Random.seed = 2;		// a rock throw, the eye beam twice, then a hand press
 			Start();
 			Until(() => Object.FindObjectOfType<JashinRock>() != null);
-			Hurt();		// a rock thrown at the rider
+			// each rock tapped by its name once its marker shows: none reaches the rider
+			for (int i = 0; i < 3000 && !(a.IsPlaying("idle") && Object.FindObjectsOfType<JashinRock>().All(r => !r.collider.enabled)); i++) {
+				JashinRock rock = Object.FindObjectsOfType<JashinRock>().FirstOrDefault(r => r.collider.enabled && r.GetComponentInChildren<JashinRockMarker>() != null);
+				if (rock != null)
+					Commands.Tap(rock.name);
+				else
+					Host.Step();
+			}
+			Assert.False(PlayerMgr.GetPlayer().IsStageDmg());
 			ShootMarkers();
 			Assert.True(a.IsPlaying("eye3"));
 			Until(() => a.IsPlaying("idle"));
@@ -172,7 +180,9 @@ namespace Game.Tests {
 			ShootMarkers();		// the last hand press
 			Until(() => GameObject.Find("victory") != null);
 			Until(() => Application.loadedLevelName == "EDMovie", 600);
-			Assert.True(GameGlobal.GameClear);
+			GameGlobal.HardPlay = GameGlobal.EDMovie = false;
+			BackUp.Load();
+			Assert.True(GameGlobal.GameClear && GameGlobal.HardPlay && GameGlobal.EDMovie);		// Hard and the Epilogue open
 			Assert.Equal(0, Host.ExceptionCount);
 		}
 	}

@@ -778,6 +778,8 @@ public class GameGlobal : MonoBehaviour {
 			HardClear = true;
 		}
 		GameClear = true;
+		HardPlay = true;
+		EDMovie = true;
 
 		BackUp.Save();
 	}
