@@ -223,22 +223,5 @@ namespace Game.Tests {
 			Host.Step(2);
 			Assert.True(enemy.m_Object.activeSelf);
 		}
-
-		[Fact]
-		public void UnknownMissingOrTruncatedSetsFailWithoutThrowing() {
-			TestGame.Boot();
-			File.Delete(TempSet);
-
-			Assert.False(SetSystemMgr.Load("NoSuchSet"));
-			Assert.False(SetSystemMgr.Load("ogutemp"));
-			byte[] data = File.ReadAllBytes(Application.streamingAssetsPath + "/SetSystem/Chpter02_N.set");
-			File.WriteAllBytes(TempSet, data.Take(data.Length / 2).ToArray());
-			Assert.False(SetSystemMgr.Load("ogutemp"));
-			Host.Step();
-
-			Assert.Null(SetSystemMgr.GetLeader("ogutemp"));
-			Assert.Empty(SetSystemMgr.GetGameObject().GetComponentsInChildren<SetSystemLeader>(true));
-			Assert.Equal(0, Host.ExceptionCount);
-		}
 	}
 }

@@ -65,24 +65,13 @@ public class SetSystemMgr : MonoBehaviour {
 		SetSystemLoadFile	file = new SetSystemLoadFile(setlabel);
 		m_LoadFileList.Add(file);
 		
-		try {
-			//BuffArrayで保存してある場合
-			if(GetSetVersion(file.File()) >= 300) {
-				return file.LoadBuff(instance);
-			}
-			//従来形式
-			else {
-				return file.Load(instance);
-			}
+		//BuffArrayで保存してある場合
+		if(GetSetVersion(file.File()) >= 300) {
+			return file.LoadBuff(instance);
 		}
-		//ファイルが無い、壊れている
-		catch(System.Exception e) {
-			Debug.LogError("セットファイルを読み込めませんでした : " + setlabel + " : " + e.Message);
-			m_LoadFileList.Remove(file);
-			if(file.GetLeader() != null) {
-				Destroy(file.GetLeader().gameObject);
-			}
-			return false;
+		//従来形式
+		else {
+			return file.Load(instance);
 		}
 	}
 	//セットシステムファイルを非同期で読み込む

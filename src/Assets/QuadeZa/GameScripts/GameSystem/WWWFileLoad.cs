@@ -11,10 +11,6 @@ public static class WWWFileLoad {
 		if(idx >= 0) {
 			path = Application.streamingAssetsPath + path.Substring(idx + 8);
 		}
-		if(!File.Exists(path)) {
-			Debug.LogError("ファイルがありません : " + path);
-			return new MemoryStream();
-		}
 		return new MemoryStream(File.ReadAllBytes(path));
 	}
 }
