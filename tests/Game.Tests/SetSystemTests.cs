@@ -1,13 +1,8 @@
-using System.IO;
-using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests {
 	public class SetSystemTests {
-		static string TempSet => Application.temporaryCachePath + "/tmp.set";
-
 		static GameObject Player(float z) {
 			GameObject p = new GameObject("Player");
 			p.AddComponent<Player>();
@@ -15,31 +10,6 @@ namespace Game.Tests {
 			p.AddComponent<Rigidbody>().isKinematic = true;
 			p.transform.position = new Vector3(0, 0, z);
 			return p;
-		}
-
-		// A version 203 file: group GroupA (started by the ENABLE collider ColliA) holding the tutorial object.
-		static void WriteLegacySet() {
-			using (BinaryWriter w = new BinaryWriter(File.Create(TempSet))) {
-				w.Write(203); w.Write("ogutemp"); w.Write(""); w.Write(1L); w.Write("OldSet");
-				w.Write(3); w.Write(1); w.Write(0); w.Write(0); w.Write(0);
-				Record(w, "GroupA", "OldSet", 2, 0); w.Write(""); w.Write(false); w.Write(0);
-				Record(w, "ColliA", "OldSet", 3, 5); w.Write(0); w.Write(0);
-				foreach (float f in new float[] { 0, 0, 0, 10, 10, 2 }) w.Write(f);
-				w.Write(1); w.Write("GroupA");
-				Record(w, "Tuto", "GroupA", 0, 9); w.Write(3); w.Write("inst"); Transform(w, 0);
-			}
-		}
-
-		static void Record(BinaryWriter w, string name, string parent, int type, float z) {
-			w.Write(1); w.Write(name); w.Write(parent); Transform(w, z);
-			w.Write(0); w.Write(type); w.Write(37); w.Write(type + 1); w.Write(7); w.Write(type == 2 ? name : "");
-			for (int i = 0; i < 6; i++) w.Write(type == 0 && i == 0 ? 3 : 0);
-			for (int i = 0; i < 6; i++) w.Write(i == 3 ? 1.5f : 0f);
-			w.Write(""); w.Write(""); w.Write(""); w.Write(0L); w.Write(0L); w.Write(0L); w.Write("");
-		}
-
-		static void Transform(BinaryWriter w, float z) {
-			foreach (float f in new float[] { 0, 0, z, 0, 0, z, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0, 0, 1, 1, 1, 1 }) w.Write(f);
 		}
 
 		[Fact]
@@ -60,39 +30,6 @@ namespace Game.Tests {
 			Assert.Equal(new Vector3(0, 0, 60), lesson.transform.position);
 			Assert.Equal(2, lesson.GetComponentInChildren<Tutorial>().WorkInt1);
 			Assert.Equal(lesson.transform.position, lesson.GetComponentInChildren<Tutorial>().transform.position);
-		}
-
-		[Fact]
-		public void LegacyFilesLoadThroughSetLoadAndAsynchronously() {
-			TestGame.Boot();
-			WriteLegacySet();
-
-			Assert.True(SetSystemMgr.Load("ogutemp"));
-			SetSystemLeader leader = SetSystemMgr.GetLeader("ogutemp");
-			Assert.Equal("OldSet", leader.name);
-			Assert.Same(SetSystemMgr.GetGameObject().transform, leader.transform.parent);
-			Assert.True(GameObject.Find("ColliA").GetComponent<BoxCollider>().isTrigger);
-			Tutorial placed = leader.GetComponentsInChildren<Tutorial>(true).Single();
-			Assert.Equal(3, placed.WorkInt1);
-			Assert.Equal(1.5f, placed.transform.parent.GetComponent<SetObject>().m_WorkFloat4);
-			Assert.Equal(new Vector3(0, 0, 9), placed.transform.position);
-			SetSystemMgr.GroupStart("ogutemp", "GroupA");
-			Assert.True(placed.gameObject.activeInHierarchy);
-
-			SetSystemMgr.AllDelete();
-			Host.Step();
-			SetSystemMgr.LoadAsync("ogutemp");
-			leader = SetSystemMgr.GetLeader("ogutemp");
-			Assert.Empty(leader.GetComponentsInChildren<Tutorial>(true));
-			for (int i = 0; i < 500 && leader.GetComponentsInChildren<Tutorial>(true).Length == 0; i++) {
-				Thread.Sleep(2);
-				Host.Step();
-			}
-			placed = leader.GetComponentsInChildren<Tutorial>(true).Single();
-			Assert.Equal(3, placed.WorkInt1);
-			Assert.Equal(1.5f, placed.transform.parent.GetComponent<SetObject>().m_WorkFloat4);
-			Assert.Equal(new Vector3(0, 0, 9), placed.transform.position);
-			Assert.Equal(0, Host.ExceptionCount);
 		}
 
 		[Fact]

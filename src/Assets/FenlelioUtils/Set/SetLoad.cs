@@ -368,18 +368,15 @@ public class SetLoad
 				SetObjGroup setobj_group = data.AddComponent<SetObjGroup>();
 				setobj_group.m_Type = (int)SetDef.SetObjectType.SETOBJ_GROUP;
 				setobj = setobj_group;
-				top.GetComponent<SetSystemLeader>().AddGroup(setobj_group);
 				break;
 			case (int)SetDef.SetObjectType.SETOBJ_COLLIDER:		// コライダー
 				SetObjCollider setobj_collider = data.AddComponent<SetObjCollider>();
 				setobj_collider.m_Type = (int)SetDef.SetObjectType.SETOBJ_COLLIDER;
 				setobj = setobj_collider;
-				top.GetComponent<SetSystemLeader>().AddCollider(setobj_collider);
 				break;
 		}
 		
 		setobj.m_Deptype = dep_type;
-		setobj.Leader = top.GetComponent<SetSystemLeader>();
 		
 		// オプションパラメータ
 		if(save_version >= 110)
@@ -788,7 +785,6 @@ public class SetLoad
 
 		// セーブバージョン読み込み
 		buff.save_version = read.ReadInt32();
-		save_version = buff.save_version;
 
 		if(buff.save_version != SetSystemMgr.save_version)
 		{
@@ -797,10 +793,6 @@ public class SetLoad
 		// リーダー設定読み込み
 		buff.Leader_SetLabel = read.ReadString();
 		buff.Leader_Comment = read.ReadString();
-		if(save_version >= 201)
-		{
-			read.ReadInt64();		// リーダーID
-		}
 		buff.Leader_name = read.ReadString();
 
 		buff.m_setNum = read.ReadInt32();			// セット数読み込み	
@@ -931,11 +923,12 @@ public class SetLoad
 		buff_set = new LoadBuff.LBuffObject.LBuffSet();
 		data.setobject = buff_set;
 		
+		buff_set.type = read.ReadInt32();
+		
 		if(save_version >= 200)
 		{
 			buff_set.m_Deptype = read.ReadInt32();
 		}
-		buff_set.type = read.ReadInt32();
 		if(save_version >= 110)
 		{
 			buff_set.m_TypeID = read.ReadInt32();			// 独自オブジェクトタイプ
@@ -958,7 +951,7 @@ public class SetLoad
 			buff_set.m_SetID = read.ReadInt64();		// セットＩＤ
 		}
 		
-		if(save_version >= 202)
+		if(save_version == 202)
 		{
 			buff_set.m_SetIDLow = read.ReadInt32();			// セットＩＤ
 			buff_set.m_SetIDHigh = read.ReadInt32();			// セットＩＤ
@@ -1240,7 +1233,6 @@ public class SetLoad
 	private bool _BuffToObject(LoadBuff buff, Object obj)
 	{		
 		GameObject game_object = obj as GameObject;
-		save_version = buff.save_version;
 
 		// セットセッティング読み込み
 		SetSystemLeader sys_leader = game_object.GetComponent<SetSystemLeader>();
@@ -1534,7 +1526,6 @@ public class SetLoad
 				// インファイトポップ
 				case (int)SetObjGroup.emGroupType.GTYPE_INFPOP:
 					_BuffToSetObjInfpop(buff, group);
-					obj.AddComponent<SetInfPop>();
 					break;
 				// 入れ替わりポップ
 				case (int)SetObjGroup.emGroupType.GTYPE_UPDOWNPOP:

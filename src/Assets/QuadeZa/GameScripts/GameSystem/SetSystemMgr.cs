@@ -559,9 +559,7 @@ public class SetSystemMgr : MonoBehaviour {
 	//セットシステムに登録された全てのオブジェクトを破棄
 	private void _AllDelete() {
 		foreach(SetSystemLoadFile loadfile in m_LoadFileList) {
-			if(loadfile.GetBuffObject() != null) {
-				loadfile.GetBuffObject().AssetBundleDelete();
-			}
+			loadfile.GetBuffObject().AssetBundleDelete();
 			if(loadfile.GetLeader() != null) {
 				Destroy(loadfile.GetLeader().gameObject);
 			}
