@@ -123,8 +123,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int GetClipCount() { return m_States.Count; }
-
 		AnimationState Find(string name)
 		{
 			foreach (AnimationState s in m_States)

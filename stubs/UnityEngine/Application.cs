@@ -159,7 +159,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return s_TimeScale * FrameTime; } }
 		public static float time { get { return s_Time; } }
 		public static float realtimeSinceStartup { get { return s_FrameCount * FrameTime; } }
-		public static int frameCount { get { return s_FrameCount; } }
 
 		public static float timeScale
 		{
@@ -190,7 +189,6 @@ namespace UnityEngine
 		static readonly bool[] s_Buttons = new bool[3];
 		static readonly bool[] s_PrevButtons = new bool[3];
 		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_PrevKeys = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get { return s_MousePosition; } }
 		public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Unknown; } }
@@ -200,8 +198,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return Valid(button) && !s_Buttons[button] && s_PrevButtons[button]; }
 
 		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key) && !s_PrevKeys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !s_Keys.Contains(key) && s_PrevKeys.Contains(key); }
 
 		static bool Valid(int button) { return button >= 0 && button < 3; }
 
@@ -213,8 +209,6 @@ namespace UnityEngine
 				s_PrevButtons[i] = s_Buttons[i];
 				s_Buttons[i] = s_NextButtons[i];
 			}
-			s_PrevKeys.Clear();
-			s_PrevKeys.UnionWith(s_Keys);
 			s_Keys.Clear();
 			s_Keys.UnionWith(s_NextKeys);
 		}
@@ -226,7 +220,6 @@ namespace UnityEngine
 				s_NextButtons[i] = s_Buttons[i] = s_PrevButtons[i] = false;
 			s_NextKeys.Clear();
 			s_Keys.Clear();
-			s_PrevKeys.Clear();
 		}
 	}
 

@@ -101,8 +101,6 @@ namespace UnityEngine
 			return new AssetBundle { name = Path.GetFileNameWithoutExtension(key), m_Assets = assets, m_Key = key };
 		}
 
-		public Object mainAsset { get { return m_Unloaded || m_Assets.Count == 0 ? null : m_Assets[0]; } }
-
 		public bool Contains(string name) { return !m_Unloaded && Find(name) != null; }
 
 		public Object Load(string name) { return Load(name, typeof(Object)); }

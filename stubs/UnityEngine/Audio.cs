@@ -28,9 +28,6 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public float time { get; set; }
 
 		public bool isPlaying { get { return m_Playing || m_OneShots.Count > 0; } }
@@ -82,7 +79,7 @@ namespace UnityEngine
 
 		internal override void EngineAwake()
 		{
-			if (playOnAwake && clip != null)
+			if (clip != null)
 				Play();
 		}
 
@@ -128,9 +125,6 @@ namespace UnityEngine
 			clip = s.clip;
 			loop = s.loop;
 			volume = s.volume;
-			pitch = s.pitch;
-			mute = s.mute;
-			playOnAwake = s.playOnAwake;
 		}
 	}
 }

@@ -22,8 +22,6 @@ namespace UnityEngine
 			set { m_Aspect = value; }
 		}
 
-		public void ResetAspect() { m_Aspect = null; }
-
 		public static Camera main
 		{
 			get
@@ -76,11 +74,6 @@ namespace UnityEngine
 			Vector2 e = HalfExtent(position.z);
 			Vector3 c = new Vector3((position.x * 2f - 1f) * e.x, (position.y * 2f - 1f) * e.y, position.z);
 			return t.position + t.rotation * c;
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
 		}
 
 		public Ray ScreenPointToRay(Vector3 position)

@@ -21,7 +21,6 @@ namespace UnityEngine
 		public static bool QuitRequested { get; internal set; }
 		public static List<string> OpenedURLs { get; } = new List<string>();
 		public static int ExceptionCount { get; internal set; }
-		public static Exception LastException { get; internal set; }
 
 		public static event Action<string> SceneLoaded;
 
@@ -56,9 +55,7 @@ namespace UnityEngine
 				Input.s_NextKeys.Remove(key);
 		}
 
-		public static void SetScreen(int width, int height) { Screen.SetResolution(width, height, true); }
 		public static void SetPlatform(RuntimePlatform platform) { Application.s_Platform = platform; }
-		public static void SetSystemLanguage(SystemLanguage language) { Application.s_SystemLanguage = language; }
 		public static void SetInternetReachability(NetworkReachability reachability) { Application.s_InternetReachability = reachability; }
 		public static void SetDeviceModel(string model) { SystemInfo.s_DeviceModel = model; }
 		public static void SetSystemMemorySize(int megabytes) { SystemInfo.s_SystemMemorySize = megabytes; }
@@ -81,7 +78,6 @@ namespace UnityEngine
 			QuitRequested = false;
 			OpenedURLs.Clear();
 			ExceptionCount = 0;
-			LastException = null;
 		}
 
 		internal static void RaiseSceneLoaded(string name) { SceneLoaded?.Invoke(name); }
@@ -110,7 +106,6 @@ namespace UnityEngine
 		static readonly List<Object> s_PendingDestroy = new List<Object>();
 		static readonly List<KeyValuePair<Object, float>> s_TimedDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-		internal static readonly List<PendingInvoke> s_Invokes = new List<PendingInvoke>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static readonly Dictionary<Type, FieldInfo[]> s_SerializedFields = new Dictionary<Type, FieldInfo[]>();
 
@@ -119,13 +114,6 @@ namespace UnityEngine
 		static string s_PendingLevel;
 		static AsyncOperation s_PendingOp;
 		static int s_PendingFrame;
-
-		internal struct PendingInvoke
-		{
-			public MonoBehaviour owner;
-			public string method;
-			public float due;
-		}
 
 		// ---- construction, Awake/OnEnable/OnDisable ----
 
@@ -296,7 +284,6 @@ namespace UnityEngine
 		internal static void ReportException(Exception e)
 		{
 			Host.ExceptionCount++;
-			Host.LastException = e;
 			Console.Out.WriteLine("Error: " + e.GetType().FullName + ": " + e.Message);
 			Console.Out.WriteLine(e.StackTrace);
 			Console.Out.Flush();
@@ -380,7 +367,7 @@ namespace UnityEngine
 
 		// ---- coroutines and Invoke ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null)
 				throw new NullReferenceException("routine is null");
@@ -389,7 +376,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { m_Owner = owner, m_MethodName = methodName, m_Routine = routine };
+			Coroutine c = new Coroutine { m_Owner = owner };
 			c.m_Stack.Push(routine);
 			s_Coroutines.Add(c);
 			Advance(c);
@@ -433,8 +420,6 @@ namespace UnityEngine
 					continue;
 				}
 				c.m_Wait = y;
-				if (y is WaitForSeconds w)
-					c.m_WaitUntil = Time.s_Time + w.m_Seconds;
 				return;
 			}
 		}
@@ -445,7 +430,6 @@ namespace UnityEngine
 				return false;
 			switch (c.m_Wait)
 			{
-				case WaitForSeconds _: return Time.s_Time >= c.m_WaitUntil;
 				case WWW w: return w.isDone;
 				case AsyncOperation a: return a.isDone;
 				case Coroutine k: return k.m_Done;
@@ -472,19 +456,6 @@ namespace UnityEngine
 					Advance(c);
 			}
 			s_Coroutines.RemoveAll(c => c.m_Done);
-
-			List<PendingInvoke> due = s_Invokes.FindAll(i => i.due <= Time.s_Time);
-			s_Invokes.RemoveAll(i => i.due <= Time.s_Time);
-			foreach (PendingInvoke i in due)
-			{
-				if (i.owner.m_Destroyed || !i.owner.m_GameObject.activeInHierarchy)
-					continue;
-				MethodInfo m = FindMethod(i.owner.GetType(), i.method, 0);
-				if (m == null)
-					Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
-				else
-					Call(i.owner, m, null);
-			}
 		}
 
 		// ---- destroy ----
@@ -522,7 +493,6 @@ namespace UnityEngine
 			s_Components.RemoveAll(o => o.m_Destroyed);
 			s_Behaviours.RemoveAll(o => o.m_Destroyed);
 			s_TimedDestroy.RemoveAll(p => p.Key.m_Destroyed);
-			s_Invokes.RemoveAll(i => i.owner.m_Destroyed);
 			foreach (Coroutine c in s_Coroutines)
 				if (c.m_Owner.m_Destroyed)
 					c.m_Done = true;
@@ -656,7 +626,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Unity's serialised state of a script: public instance fields and [SerializeField] private ones.
+		// Unity's serialised state of a script: public instance fields.
 		internal static void CopySerializedFields(object source, object target, Dictionary<Object, Object> map)
 		{
 			foreach (FieldInfo f in SerializedFields(source.GetType()))
@@ -674,7 +644,7 @@ namespace UnityEngine
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType))
 						continue;
-					if (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
+					if (f.IsPublic)
 						list.Add(f);
 				}
 			fields = list.ToArray();
@@ -813,7 +783,6 @@ namespace UnityEngine
 			s_PendingDestroy.Clear();
 			s_TimedDestroy.Clear();
 			s_Coroutines.Clear();
-			s_Invokes.Clear();
 			s_InFrame = false;
 			s_Loading = 0;
 			s_PendingLevel = null;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: MonoBehaviour, coroutines and Invoke.
+// Stand-in for the Unity engine: MonoBehaviour and coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ namespace UnityEngine
 	{
 		internal bool m_Started;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null, false); }
 
@@ -36,26 +36,8 @@ namespace UnityEngine
 				Engine.ReportException(e.InnerException ?? e);
 				return null;
 			}
-			return Engine.StartCoroutine(this, routine, methodName);
+			return Engine.StartCoroutine(this, routine);
 		}
-
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.m_MethodName == methodName); }
-
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_Routine == routine); }
-
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
-
-		public void Invoke(string methodName, float time) { Engine.s_Invokes.Add(new Engine.PendingInvoke { owner = this, method = methodName, due = Time.time + time }); }
-
-		public void CancelInvoke() { Engine.s_Invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
-
-		public void CancelInvoke(string methodName) { Engine.s_Invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
-
-		public bool IsInvoking(string methodName) { return Engine.s_Invokes.Exists(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 
 		internal override void EngineAwake() { Engine.Send(this, "Awake"); }
 		internal override void EngineEnable() { Engine.Send(this, "OnEnable"); }
@@ -81,20 +63,10 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
-		internal string m_MethodName;
-		internal IEnumerator m_Routine;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal object m_Wait;
-		internal float m_WaitUntil;
 		internal int m_LastFrame;
 		internal bool m_Done;
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal readonly float m_Seconds;
-
-		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
 	public class AsyncOperation : YieldInstruction

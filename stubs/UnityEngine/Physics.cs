@@ -4,14 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode
-	{
-		Force = 0,
-		Acceleration = 5,
-		Impulse = 1,
-		VelocityChange = 2
-	}
-
 	[Flags]
 	public enum RigidbodyConstraints
 	{
@@ -25,28 +17,6 @@ namespace UnityEngine
 		FreezePosition = 14,
 		FreezeRotation = 112,
 		FreezeAll = 126
-	}
-
-	public struct LayerMask
-	{
-		int m_Mask;
-
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-		public static implicit operator LayerMask(int mask) { return new LayerMask { m_Mask = mask }; }
-
-		public static int NameToLayer(string layerName)
-		{
-			switch (layerName)
-			{
-				case "Default": return 0;
-				case "TransparentFX": return 1;
-				case "Ignore Raycast": return 2;
-				case "Water": return 4;
-				default: return -1;
-			}
-		}
 	}
 
 	public struct RaycastHit
@@ -210,13 +180,11 @@ namespace UnityEngine
 			set { transform.position = value; }
 		}
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-
-		public void AddForce(Vector3 force, ForceMode mode)
+		public void AddForce(Vector3 force)
 		{
 			if (isKinematic)
 				return;
-			velocity += VelocityChange(force, mode);
+			velocity += VelocityChange(force);
 		}
 
 		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
@@ -225,7 +193,7 @@ namespace UnityEngine
 		public void AddRelativeTorque(Vector3 torque)
 		{
 			if (!isKinematic)
-				angularVelocity += VelocityChange(transform.TransformDirection(torque), ForceMode.Force);
+				angularVelocity += VelocityChange(transform.TransformDirection(torque));
 		}
 
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
@@ -236,19 +204,13 @@ namespace UnityEngine
 				return;
 			float k = explosionRadius > 0f ? 1f - dist / explosionRadius : 1f;
 			Vector3 dir = dist > 1e-6f ? d / dist : Vector3.up;
-			AddForce(dir * explosionForce * k, ForceMode.Force);
+			AddForce(dir * explosionForce * k);
 		}
 
-		Vector3 VelocityChange(Vector3 f, ForceMode mode)
+		Vector3 VelocityChange(Vector3 f)
 		{
 			float m = mass > 0f ? mass : 1f;
-			switch (mode)
-			{
-				case ForceMode.Acceleration: return f * Time.deltaTime;
-				case ForceMode.Impulse: return f / m;
-				case ForceMode.VelocityChange: return f;
-				default: return f / m * Time.deltaTime;
-			}
+			return f / m * Time.deltaTime;
 		}
 
 		internal void Integrate(float dt)
@@ -293,9 +255,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 

@@ -191,9 +191,6 @@ namespace UnityEngine
 		public bool useWorldSpace { get; set; } = true;
 		public float startWidth { get; private set; } = 1f;
 		public float endWidth { get; private set; } = 1f;
-		public int positionCount { get { return m_Positions.Length; } }
-
-		public void SetVertexCount(int count) { Array.Resize(ref m_Positions, Math.Max(0, count)); }
 
 		public void SetPosition(int index, Vector3 position)
 		{
@@ -229,17 +226,7 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public bool emit { get; set; } = true;
 		public bool useWorldSpace { get; set; } = true;
-		public float minSize { get; set; } = 0.1f;
-		public float maxSize { get; set; } = 0.1f;
-		public float minEnergy { get; set; } = 3f;
-		public float maxEnergy { get; set; } = 3f;
-		public Vector3 worldVelocity { get; set; }
 		public Vector3 localVelocity { get; set; }
-		public int particleCount { get; private set; }
-
-		public void ClearParticles() { particleCount = 0; }
-		public void Emit() { particleCount++; }
-		public void Emit(int count) { particleCount += Math.Max(0, count); }
 
 		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)
 		{
@@ -247,11 +234,6 @@ namespace UnityEngine
 			enabled = s.enabled;
 			emit = s.emit;
 			useWorldSpace = s.useWorldSpace;
-			minSize = s.minSize;
-			maxSize = s.maxSize;
-			minEnergy = s.minEnergy;
-			maxEnergy = s.maxEnergy;
-			worldVelocity = s.worldVelocity;
 			localVelocity = s.localVelocity;
 		}
 	}

@@ -75,8 +75,6 @@ namespace UnityEngine
 
 		public int childCount { get { return m_Children.Count; } }
 
-		public Transform GetChild(int index) { return m_Children[index]; }
-
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (newParent == m_Parent)
@@ -122,7 +120,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 
