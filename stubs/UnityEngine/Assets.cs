@@ -16,7 +16,6 @@ namespace UnityEngine
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
@@ -100,8 +99,6 @@ namespace UnityEngine
 			}
 			return new AssetBundle { name = Path.GetFileNameWithoutExtension(key), m_Assets = assets, m_Key = key };
 		}
-
-		public bool Contains(string name) { return !m_Unloaded && Find(name) != null; }
 
 		public Object Load(string name) { return Load(name, typeof(Object)); }
 

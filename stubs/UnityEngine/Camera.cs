@@ -68,14 +68,6 @@ namespace UnityEngine
 			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
 		}
 
-		public Vector3 ViewportToWorldPoint(Vector3 position)
-		{
-			Transform t = transform;
-			Vector2 e = HalfExtent(position.z);
-			Vector3 c = new Vector3((position.x * 2f - 1f) * e.x, (position.y * 2f - 1f) * e.y, position.z);
-			return t.position + t.rotation * c;
-		}
-
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			Transform t = transform;

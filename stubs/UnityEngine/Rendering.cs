@@ -202,8 +202,6 @@ namespace UnityEngine
 			m_Positions[index] = position;
 		}
 
-		public Vector3 GetPosition(int index) { return m_Positions[index]; }
-
 		public void SetWidth(float start, float end)
 		{
 			startWidth = start;

@@ -5,7 +5,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
 		readonly int m_ReadyFrame;
 		readonly byte[] m_Bytes;
@@ -89,7 +89,5 @@ namespace UnityEngine
 				return m_Bundle;
 			}
 		}
-
-		public void Dispose() { }
 	}
 }
