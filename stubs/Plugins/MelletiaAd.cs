@@ -7,14 +7,10 @@ public class MelletiaAd : MonoBehaviour {
 	public float screen_height;
 
 	private static int s_uid;
-	private bool m_visible = false;
-	private bool m_created = false;
 
 	public static void SetMelletiaUID(int uid) { s_uid = uid; }
 
-	public bool IsVisible() { return m_visible; }
-
-	public void Create(string ad_id, int pos_type, int banner_height, bool parent_gate) { m_created = true; }
+	public void Create(string ad_id, int pos_type, int banner_height, bool parent_gate) { }
 
 	public void CalcRect(int orientation) { }
 
@@ -23,9 +19,9 @@ public class MelletiaAd : MonoBehaviour {
 
 	public void Draw() { }
 
-	public void Show() { m_visible = m_created; }
+	public void Show() { }
 
-	public void Hide() { m_visible = false; }
+	public void Hide() { }
 
 	// サーバーから広告の切り替え設定が来ないので、どの広告も無い
 	public MelletiaAdConf.AdType GetAdTypeFirst() { return null; }

@@ -113,7 +113,6 @@ namespace Game.Tests {
 
 			Assert.Equal(MelletiaReview.ConnectStatus.ERROR, MelletiaReview.ConnetStatus());
 			Assert.Equal(string.Empty, GameGlobal.ReviewURL());
-			Assert.False(GameObject.Find("MelletiaBannerView").GetComponent<MelletiaAd>().IsVisible());
 			Assert.Null(MelletiaIcon.GetIconList());
 			Assert.Equal(0, Host.ExceptionCount);
 		}

@@ -1,17 +1,11 @@
-using Func = System.Func<bool>;
 using System.Linq;
 using UnityEngine;
 using UnityPlayer;
 using Xunit;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests {
 	public class BossTests {
-		static void Until(Func cond, int frames = 3000) {
-			for (int i = 0; i < frames && !cond(); i++)
-				Host.Step();
-			Assert.True(cond());
-		}
-
 		// A boss chapter with its set loaded; the fight starts as Sequence starts it.
 		static T Chapter<T>(int chapter, string set, int mode = 0) where T : MonsterBase {
 			TestGame.Boot();

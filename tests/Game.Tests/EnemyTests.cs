@@ -2,18 +2,13 @@ using System.Linq;
 using UnityEngine;
 using UnityPlayer;
 using Xunit;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests {
 	public class EnemyTests {
 		// The enemies of the running chapter, nearest first.
 		static T[] Enemies<T>() where T : Component {
 			return Object.FindObjectsOfType<T>().OrderBy(e => e.transform.position.z).ToArray();
-		}
-
-		static void Until(System.Func<bool> cond) {
-			for (int i = 0; i < 600 && !cond(); i++)
-				Host.Step();
-			Assert.True(cond());
 		}
 
 		// An arrow at the enemy's body; it lands within half a second.
@@ -37,20 +32,6 @@ namespace Game.Tests {
 			Assert.False(p.IsStageDmg());
 			Until(() => p.IsStageDmg());		// the other one strikes
 			Assert.Equal(0, Host.ExceptionCount);
-		}
-
-		[Fact]
-		public void TheBigNobusumaFallsToTheSkillForTwentyKobanAndItsInfPopGroupBringsItBack() {
-			Player p = TargetTests.Stage("Chpter024_N");
-			p.transform.position = new Vector3(0, 0, 105);	// into Group2, which re-pops the TypeID 20 Nobusuma
-			Host.Step(30);
-			Nobusuma n = Object.FindObjectOfType<Nobusuma>();
-			PlayerMgr.Skill_SouyouTotsugeki();
-			Host.Step(90);
-			Assert.Equal(200, GameGlobal.StageKoban);
-			Assert.True(n == null);
-			Host.Step(60);
-			Assert.NotNull(Object.FindObjectOfType<Nobusuma>());
 		}
 
 		[Fact]

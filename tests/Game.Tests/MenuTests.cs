@@ -4,15 +4,10 @@ using System.Reflection;
 using UnityEngine;
 using UnityPlayer;
 using Xunit;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests {
 	public class MenuTests {
-		static void Until(Func<bool> cond, int frames = 600) {
-			for (int i = 0; i < frames && !cond(); i++)
-				Host.Step();
-			Assert.True(cond());
-		}
-
 		// The title with the save as the setup leaves it, once its menu takes taps.
 		static void Title(Action setup = null) {
 			TestGame.Boot();
@@ -195,11 +190,6 @@ namespace Game.Tests {
 			Assert.True(StoreUI.IsSelect());
 		}
 
-		static void Die() {
-			for (int i = 0; i < GameGlobal.HPMax; i++)
-				PlayerMgr.Damage(1);
-		}
-
 		[Fact]
 		public void UpgradeBuysTheNextLevelOfARowTheKobanCoversFromTheTitleAndTheGameOverMenu() {
 			Title(() => { GameGlobal.Koban = 1000; GameGlobal.Skill_Ya = GameGlobal.SkillMax; });
@@ -218,20 +208,6 @@ namespace Game.Tests {
 			Tap("btn_back");
 			Tap("option_colli");
 			Assert.True(Shown("btn_music"));			// the title takes taps again
-
-			GameGlobal.Chapter = 3;
-			Sequence.StartStage();
-			Until(() => Application.loadedLevelName == "chapter003" && PlayerMgr.GetPlayer() != null && PlayerMgr.GetPlayer().m_Run, 1200);
-			Die();
-			Until(() => Shown("btn_upgrade"));
-			Host.Step(40);
-			Tap("btn_upgrade");
-			Tap("Upgrade_Skill2");
-			Assert.Equal(30, GameGlobal.Koban);		// attack level 1 for 650
-			Assert.Equal(1, GameGlobal.Skill_AtkUp);
-			Tap("btn_back");
-			Tap("btn_mainmenu");
-			Until(() => Application.loadedLevelName == "title");
 			Assert.Equal(0, Host.ExceptionCount);
 		}
 

@@ -3,15 +3,10 @@ using System.Linq;
 using UnityEngine;
 using UnityPlayer;
 using Xunit;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests {
 	public class StageFlowTests {
-		internal static void Until(Func<bool> cond, int frames = 3000) {
-			for (int i = 0; i < frames && !cond(); i++)
-				Host.Step();
-			Assert.True(cond());
-		}
-
 		// Waits for a window's button, lets its animation end and taps it.
 		static void Tap(string button) {
 			Until(() => GameObject.Find(button) != null);
@@ -87,11 +82,6 @@ namespace Game.Tests {
 			Assert.Equal(0, Host.ExceptionCount);
 		}
 	
-		static void Die() {
-			for (int i = 0; i < GameGlobal.HPMax; i++)
-				PlayerMgr.Damage(1);
-		}
-
 		[Fact]
 		public void WhenHpRunsOutTheGameOverMenuRetriesOpensTheUpgradeScreenOrGoesToTheTitle() {
 			StartChapter(7);

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityPlayer;
 using Xunit;
@@ -12,6 +13,18 @@ namespace Game.Tests {
 			Scenes.Register();
 			Host.LoadScene(Scenes.Boot);
 			Host.Step(frames);
+		}
+
+		public static void Until(Func<bool> cond, int frames = 3000) {
+			for (int i = 0; i < frames && !cond(); i++)
+				Host.Step();
+			Assert.True(cond());
+		}
+
+		// The rider takes as many hits as it has HP.
+		public static void Die() {
+			for (int i = 0; i < GameGlobal.HPMax; i++)
+				PlayerMgr.Damage(1);
 		}
 	}
 }

@@ -2,11 +2,10 @@ using System;
 using UnityEngine;
 using UnityPlayer;
 using Xunit;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests {
 	public class TutorialTests {
-		static void Until(Func<bool> cond) { StageFlowTests.Until(cond); }
-
 		static bool Paused() { return Time.timeScale == 0f; }
 
 		static Player P { get { return PlayerMgr.GetPlayer(); } }
