@@ -191,7 +191,7 @@ namespace Game.Tests {
 		}
 
 		[Fact]
-		public void UpgradeBuysTheNextLevelOfARowTheKobanCoversFromTheTitleAndTheGameOverMenu() {
+		public void UpgradeBuysTheNextLevelOfARowTheKobanCovers() {
 			Title(() => { GameGlobal.Koban = 1000; GameGlobal.Skill_Ya = GameGlobal.SkillMax; });
 			Tap("update_colli");
 			Tap("Upgrade_Skill1");
