@@ -209,7 +209,7 @@ namespace UnityEngine
 				foreach (GameObject g in tree)
 					foreach (Component c in g.m_Components)
 						if (c is MonoBehaviour mb)
-							StopCoroutines(mb, k => true);
+							StopCoroutines(mb);
 		}
 
 		internal static List<GameObject> Subtree(GameObject go)
@@ -441,10 +441,10 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in s_Coroutines)
-				if (ReferenceEquals(c.m_Owner, owner) && match(c))
+				if (ReferenceEquals(c.m_Owner, owner))
 					c.m_Done = true;
 		}
 
