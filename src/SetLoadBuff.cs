@@ -34,6 +34,9 @@ public class SetLoadBuff {
 
 		Leader_SetLabel		= read.ReadString();
 		Leader_Comment		= read.ReadString();
+		if( save_version >= 201 ) {		// ver.201
+			read.ReadInt64();
+		}
 		Leader_name			= read.ReadString();
 		m_setNum			= read.ReadInt32();
 		m_setObjNum			= read.ReadInt32();
@@ -125,10 +128,10 @@ public class SetLoadBuff {
 		// 共通データ
 		data.setobject = new LBuffObject.LBuffSet();
 
-		data.setobject.type 			= read.ReadInt32();
 		if( save_version >= 200 ) {		// ver.200
 			data.setobject.m_Deptype		= read.ReadInt32();
 		}
+		data.setobject.type 			= read.ReadInt32();
 		if( save_version >= 110 ) {		// ver.110
 			data.setobject.m_TypeID			= read.ReadInt32();
 		}
@@ -141,7 +144,7 @@ public class SetLoadBuff {
 		if( save_version == 201 ) {		// ver.201
 			data.setobject.m_SetID			= read.ReadInt64();
 		}
-		if( save_version == 202 ) {		// ver.202
+		if( save_version >= 202 ) {		// ver.202
 			data.setobject.m_SetIDLow		= read.ReadInt32();
 			data.setobject.m_SetIDHigh		= read.ReadInt32();
 		}
@@ -214,9 +217,9 @@ public class SetLoadBuff {
 		data.setobject.m_WorkFloat2		= read.ReadSingle();
 		data.setobject.m_WorkFloat3		= read.ReadSingle();
 		if( save_version >= 200 ) {		// ver.200
-			data.setobject.m_WorkFloat4		= read.ReadInt32();
-			data.setobject.m_WorkFloat5		= read.ReadInt32();
-			data.setobject.m_WorkFloat6		= read.ReadInt32();
+			data.setobject.m_WorkFloat4		= read.ReadSingle();
+			data.setobject.m_WorkFloat5		= read.ReadSingle();
+			data.setobject.m_WorkFloat6		= read.ReadSingle();
 		}
 		if( save_version >= 110 ) {
 			data.setobject.m_WorkString1	= read.ReadString();

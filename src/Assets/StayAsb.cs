@@ -101,7 +101,7 @@ public class StayAsb : AsbLoadSupport {
 		Renderer[] renderers = obj.GetComponentsInChildren<Renderer>(true);
 		
 		foreach (Renderer r in renderers) {
-			Material[] mats = r.materials;
+			Material[] mats = r.sharedMaterials;
 			foreach (Material m in mats) {
 				m.shader = Shader.Find(m.shader.name);
 			}

@@ -1,8 +1,12 @@
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests {
 	public class SetSystemTests {
+		static string TempSet => Application.temporaryCachePath + "/tmp.set";
+
 		static GameObject Player(float z) {
 			GameObject p = new GameObject("Player");
 			p.AddComponent<Player>();
@@ -10,6 +14,38 @@ namespace Game.Tests {
 			p.AddComponent<Rigidbody>().isKinematic = true;
 			p.transform.position = new Vector3(0, 0, z);
 			return p;
+		}
+
+		// A version 203 file: group GroupA, the box collider ColliA and the tutorial object under the group.
+		static void WriteLegacySet() {
+			using (BinaryWriter w = new BinaryWriter(File.Create(TempSet))) {
+				w.Write(203); w.Write("ogutemp"); w.Write(""); w.Write(1L); w.Write("OldSet");
+				w.Write(3); w.Write(1); w.Write(0); w.Write(0); w.Write(0);
+				Record(w, "GroupA", "OldSet", 2, 0); w.Write(""); w.Write(false); w.Write(0);
+				Record(w, "ColliA", "OldSet", 3, 5); w.Write(0); w.Write(0);
+				foreach (float f in new float[] { 0, 0, 0, 10, 10, 2 }) w.Write(f);
+				w.Write(1); w.Write("GroupA");
+				Record(w, "Tuto", "GroupA", 0, 9); w.Write(3); w.Write("inst"); Transform(w, 0);
+			}
+		}
+
+		// depType 1, typeID 37, set ID (type + 1, 7), WorkInt1 3 on the object, WorkFloat4 1.5, WorkString1 "s", prefab path "p"
+		static void Record(BinaryWriter w, string name, string parent, int type, float z) {
+			w.Write(1); w.Write(name); w.Write(parent); Transform(w, z);
+			w.Write(1); w.Write(type); w.Write(37); w.Write(type + 1); w.Write(7); w.Write(type == 2 ? name : "");
+			for (int i = 0; i < 6; i++) w.Write(type == 0 && i == 0 ? 3 : 0);
+			for (int i = 0; i < 6; i++) w.Write(i == 3 ? 1.5f : 0f);
+			w.Write("s"); w.Write(""); w.Write(""); w.Write(0L); w.Write(0L); w.Write(0L); w.Write("p");
+		}
+
+		static void Transform(BinaryWriter w, float z) {
+			foreach (float f in new float[] { 0, 0, z, 0, 0, z, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0, 0, 1, 1, 1, 1 }) w.Write(f);
+		}
+
+		static GameObject Leader() {
+			GameObject go = new GameObject();
+			go.AddComponent<SetSystemLeader>();
+			return go;
 		}
 
 		[Fact]
@@ -59,10 +95,93 @@ namespace Game.Tests {
 			Host.Step();
 			Assert.True(SetSystemMgr.GetLeader("Chpter02_N") == null);
 			Assert.True(other != null);
+			Assert.True(SetSystemMgr.Load("Chpter02_N"));		// loaded again after its delete
+			Assert.True(SetSystemMgr.GetLeader("Chpter02_N") != null);
 			SetSystemMgr.AllDelete();
 			Host.Step();
 			Assert.True(other == null);
 			Assert.Null(SetSystemMgr.GetLeader("Chpter03_N"));
+		}
+
+		[Fact]
+		public void AGroupBuiltStepByStepHoldsItsChildren() {
+			TestGame.Boot();
+			SetSystemMgr.Load("Chpter02_N");
+			SetObjGroup group = SetSystemMgr.GetGroup("Chpter02_N", "Group1");
+			SetBuffToObject buffobj = SetSystemMgr.GetLeader("Chpter02_N").GetBuffObject();
+			buffobj.MakeGroupChildStepStart(group.m_SetIDLow, group.m_SetIDHigh);
+			while (!buffobj.MakeGroupChildStep(group.m_SetIDLow, group.m_SetIDHigh)) { }
+			SetObject mato = group.GetChildSetObject("Mato1");
+			Assert.NotNull(mato);
+			Assert.Same(group, mato.GetGroup());
+		}
+
+		[Fact]
+		public void TheBufferedLegacyReadersReadWhatTheDirectReaderReads() {
+			TestGame.Boot();
+			WriteLegacySet();
+			GameObject direct = Leader();
+			Assert.True(SetLoad.LoadBinary(TempSet, direct));
+			SetLoad.LoadBuff buff = new SetLoad.LoadBuff();
+			Assert.True(SetLoad.LoadBuffBinary(TempSet, buff));
+			GameObject buffered = Leader();
+			Assert.True(SetLoad.BuffToObject(buff, buffered));
+
+			foreach (GameObject leader in new[] { direct, buffered }) {
+				Assert.Equal("OldSet", leader.name);
+				SetObjGroup group = leader.GetComponentsInChildren<SetObjGroup>(true).Single();
+				Assert.Equal(new[] { 1, 37, 3, 7 }, new[] { group.m_Deptype, group.TypeID, group.m_SetIDLow, group.m_SetIDHigh });
+				Assert.Equal(1.5f, group.m_WorkFloat4);
+				Assert.Equal("s", group.m_WorkString1);
+				Assert.Equal("p", group.m_PrefabPath);
+				Assert.Equal(new Vector3(10, 10, 2), leader.GetComponentsInChildren<BoxCollider>(true).Single().size);
+				Tutorial placed = leader.GetComponentsInChildren<Tutorial>(true).Single();
+				Assert.Equal(3, placed.WorkInt1);
+				Assert.Equal(new Vector3(0, 0, 9), placed.transform.parent.position);
+			}
+
+			SetLoadBuff loose = new SetLoadBuff();
+			Assert.True(loose.LoadBuffBinary(TempSet));
+			Assert.Equal("OldSet", loose.Leader_name);
+			SetLoadBuff.LBuffObject.LBuffSet set = loose.game_object[0].setobject;
+			Assert.Equal(new[] { 1, 2, 37, 3, 7 }, new[] { set.m_Deptype, set.type, set.m_TypeID, set.m_SetIDLow, set.m_SetIDHigh });
+			Assert.Equal(1.5f, set.m_WorkFloat4);
+			Assert.Equal(3, loose.game_object[2].setobject.m_ObjectNo);
+		}
+
+		[Fact]
+		public void SetWorkReachesTheBridgeBehindAnotherScript() {
+			TestGame.Boot();
+			GameObject model = new GameObject("model");
+			model.AddComponent<Marker>();
+			Tutorial bridge = model.AddComponent<Tutorial>();
+			SetObjObject setobj = new GameObject("placed").AddComponent<SetObjObject>();
+			setobj.m_Object = model;
+			setobj.m_WorkInt1 = 2;
+			setobj.SetWork();
+			Assert.Equal(2, bridge.WorkInt1);
+		}
+
+		[Fact]
+		public void TheEditorsSetToolsKeepWhatTheyAreGiven() {
+			TestGame.Boot();
+			string assets = Host.AssetsPath;
+			string copy = Application.temporaryCachePath + "/Assets";
+			Directory.CreateDirectory(copy + "/StreamingAssets/SetSystem");
+			File.Copy(assets + "/StreamingAssets/SetSystem/SetSystemFile.csv", copy + "/StreamingAssets/SetSystem/SetSystemFile.csv", true);
+			Host.AssetsPath = copy;
+			try {
+				Assert.True(SetSystemFileMgr.AddSetFile("Extra", "extra", "Extra.set"));
+				SetSystemFileMgr.LoadSetSystemFile();
+				Assert.EndsWith("!/assets/SetSystem/Extra.set", SetSystemFileMgr.GetSetFile("Extra"));
+				Assert.Contains("Extra\textra\tExtra.set", File.ReadAllText(copy + "/StreamingAssets/SetSystem/SetSystemFile.csv"));
+			} finally {
+				Host.AssetsPath = assets;
+			}
+
+			SetSystemWork work = new SetSystemWork();
+			work.stay_flg = true;
+			Assert.True(work.DeepCopy().stay_flg);
 		}
 
 		[Fact]

@@ -785,6 +785,7 @@ public class SetLoad
 
 		// セーブバージョン読み込み
 		buff.save_version = read.ReadInt32();
+		save_version = buff.save_version;
 
 		if(buff.save_version != SetSystemMgr.save_version)
 		{
@@ -793,6 +794,10 @@ public class SetLoad
 		// リーダー設定読み込み
 		buff.Leader_SetLabel = read.ReadString();
 		buff.Leader_Comment = read.ReadString();
+		if(save_version >= 201)
+		{
+			read.ReadInt64();		// リーダーID
+		}
 		buff.Leader_name = read.ReadString();
 
 		buff.m_setNum = read.ReadInt32();			// セット数読み込み	
@@ -923,12 +928,11 @@ public class SetLoad
 		buff_set = new LoadBuff.LBuffObject.LBuffSet();
 		data.setobject = buff_set;
 		
-		buff_set.type = read.ReadInt32();
-		
 		if(save_version >= 200)
 		{
 			buff_set.m_Deptype = read.ReadInt32();
 		}
+		buff_set.type = read.ReadInt32();
 		if(save_version >= 110)
 		{
 			buff_set.m_TypeID = read.ReadInt32();			// 独自オブジェクトタイプ
@@ -951,7 +955,7 @@ public class SetLoad
 			buff_set.m_SetID = read.ReadInt64();		// セットＩＤ
 		}
 		
-		if(save_version == 202)
+		if(save_version >= 202)
 		{
 			buff_set.m_SetIDLow = read.ReadInt32();			// セットＩＤ
 			buff_set.m_SetIDHigh = read.ReadInt32();			// セットＩＤ
@@ -1233,6 +1237,7 @@ public class SetLoad
 	private bool _BuffToObject(LoadBuff buff, Object obj)
 	{		
 		GameObject game_object = obj as GameObject;
+		save_version = buff.save_version;
 
 		// セットセッティング読み込み
 		SetSystemLeader sys_leader = game_object.GetComponent<SetSystemLeader>();

@@ -487,7 +487,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 		
 		foreach(Renderer r in renderers)
 		{
-			Material[] mats = r.materials;
+			Material[] mats = r.sharedMaterials;
 			foreach(Material m in mats)
 			{
 				m.shader = Shader.Find(m.shader.name);

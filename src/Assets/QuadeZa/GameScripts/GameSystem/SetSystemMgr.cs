@@ -559,7 +559,9 @@ public class SetSystemMgr : MonoBehaviour {
 	//セットシステムに登録された全てのオブジェクトを破棄
 	private void _AllDelete() {
 		foreach(SetSystemLoadFile loadfile in m_LoadFileList) {
-			loadfile.GetBuffObject().AssetBundleDelete();
+			if(loadfile.GetBuffObject() != null) {
+				loadfile.GetBuffObject().AssetBundleDelete();
+			}
 			if(loadfile.GetLeader() != null) {
 				Destroy(loadfile.GetLeader().gameObject);
 			}
@@ -572,7 +574,10 @@ public class SetSystemMgr : MonoBehaviour {
 	private void _SetDelete(string setlabel) {
 		foreach(SetSystemLoadFile loadfile in m_LoadFileList) {
 			if(loadfile.Label().CompareTo(setlabel) == 0) {
-				Destroy(loadfile.GetLeader().gameObject);
+				if(loadfile.GetLeader() != null) {
+					Destroy(loadfile.GetLeader().gameObject);
+				}
+				m_LoadFileList.Remove(loadfile);
 				break;
 			}
 		}

@@ -329,11 +329,15 @@ public class SetBuffToObject
 		}
 		SetFileBuff.LBuffGroup.LBuffGroupChild lBuffGroupChild = groupData.m_ChildInfo[groupData.m_MakeIndex];
 		SetFileBuff.LBuffObject objectData = m_buff.GetObjectData(lBuffGroupChild.m_IDLow, lBuffGroupChild.m_IDHigh);
-		if (objectData == null)
+		if (objectData != null)
 		{
-			return true;
+			m_group = groupData.m_GroupObject.GetComponent<SetObjGroup>();
+			GameObject gameObject = _BuffToObject(m_leader.gameObject, groupData.m_GroupObject, objectData);
+			if (gameObject != null)
+			{
+				m_group.AddChildList(gameObject.GetComponent<SetObject>());
+			}
 		}
-		_BuffToObject(m_leader.gameObject, groupData.m_GroupObject, objectData);
 		groupData.m_MakeIndex++;
 		if (groupData.m_MakeIndex >= groupData.m_ChildInfo.Count)
 		{
@@ -776,7 +780,7 @@ public class SetBuffToObject
 		Renderer[] componentsInChildren = obj.GetComponentsInChildren<Renderer>(true);
 		foreach (Renderer renderer in componentsInChildren)
 		{
-			Material[] materials = renderer.materials;
+			Material[] materials = renderer.sharedMaterials;
 			foreach (Material material in materials)
 			{
 				material.shader = Shader.Find(material.shader.name);

@@ -259,7 +259,7 @@ public class SetObject : MonoBehaviour {
     /// </summary>
     public void SetWork()
     {
-        ISetSystemBridge work = m_Object.GetComponent<MonoBehaviour>() as ISetSystemBridge;
+        ISetSystemBridge work = m_Object.GetComponent(typeof(ISetSystemBridge)) as ISetSystemBridge;
         if (work != null)
         {
             work.WorkInt1 = m_WorkInt1;

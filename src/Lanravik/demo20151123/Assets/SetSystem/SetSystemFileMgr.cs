@@ -144,6 +144,12 @@ public class SetSystemFileMgr
             return false;
         }
 
+        SSetFile sf = new SSetFile();
+        sf.m_SetLabel = setlabel;
+        sf.m_Comment = comment;
+        sf.m_file = fileuri;
+        m_SetTbl.Add(sf);
+
         SaveSetSystemFile();
 
         return true;

@@ -173,6 +173,7 @@ public class SetSystemWork {
 			auther = this.auther,
 			name = this.name,
 			prefab_path = this.prefab_path,
+			stay_flg = this.stay_flg,
 			
 			asb_path1 = this.asb_path1,
 			asb_path2 = this.asb_path2,

@@ -89,6 +89,7 @@ public class SetSystemLoadFile {
             go = leader.gameObject;
         }
         m_leader = leader;
+        m_leader.m_LoadFile = this;
         CallLoadAsync();
 	}
 
@@ -114,6 +115,8 @@ public class SetSystemLoadFile {
         } else {
             go = leader.gameObject;
         }
+        m_leader = leader;
+        m_leader.m_LoadFile = this;
 	    
 	    if (SetLoad.LoadBinary(m_file, go) == false) {
 	        Debug.LogError("セットファイルから正しく復元できませんでした : " + m_label);
