@@ -118,6 +118,7 @@ public class MelletiaBannerView : MonoBehaviour {
 
 	void OnDestroy()
 	{
+		if(this != s_Instance){ return; }	// 重複して消されたものは表示中のバナーに触らない
 		AndroidAdMob.InVisible();
 		m_MelletiaAd.Hide();
 

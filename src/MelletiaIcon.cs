@@ -41,7 +41,7 @@ public class MelletiaIcon : MonoBehaviour
 	{
 	}
 
-	// 読み込み済みアイコン一覧
+	// 読み込み済みアイコン一覧 (読めなかった画像はnull)
 	public static Texture2D[] GetIconList()
 	{
 		if (s_inctance == null)
@@ -145,6 +145,10 @@ public class MelletiaIcon : MonoBehaviour
 					tex = www.texture;
 				}
 				m_IconList.Add(tex);
+			}
+			else
+			{
+				m_IconList.Add(null);	// 読めなかった画像も詰めずにファイル名の番号と揃える
 			}
 		}
 

@@ -16,8 +16,8 @@ public class MelletiaReview : MonoBehaviour
 
 	private static MelletiaReview s_inctance;
 
-	private List<Texture2D> m_IconList;
-	private List<string> m_IconListName;
+	private List<Texture2D> m_IconList = new List<Texture2D>();
+	private List<string> m_IconListName = new List<string>();
 	private int m_melletia_appli_uid;
 	private bool m_load;
 	private bool m_connect;
@@ -141,7 +141,7 @@ public class MelletiaReview : MonoBehaviour
 		{
 			displayname = displayname + m_IconListName[ii] + ",";
 		}
-		string clickfilename = m_IconListName[click_id];
+		string clickfilename = click_id < m_IconListName.Count ? m_IconListName[click_id] : string.Empty;
 		string aplliLang = Application.systemLanguage.ToString();
 		string target = Target();
 		string url_param = GetMelletiaIconTopURL() + string.Format("ad_icon_rediect.php?key={0}&version={1}&appliid={2}&displayname={3}&lange={4}&target={5}&clickname={6}", key, version, aplliId, displayname, aplliLang, target, clickfilename);

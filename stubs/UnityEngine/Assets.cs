@@ -74,6 +74,7 @@ namespace UnityEngine
 	public sealed class AssetBundle : Object
 	{
 		static readonly Dictionary<string, List<GameObject>> s_Cache = new Dictionary<string, List<GameObject>>();
+		static readonly HashSet<string> s_Open = new HashSet<string>();
 
 		List<GameObject> m_Assets;
 		string m_Key;
@@ -90,8 +91,14 @@ namespace UnityEngine
 			return FromText(full, File.ReadAllText(full, Encoding.UTF8));
 		}
 
+		// As in Unity, a bundle file can't be loaded again while it is loaded and not unloaded.
 		internal static AssetBundle FromText(string key, string text)
 		{
+			if (!s_Open.Add(key))
+			{
+				Debug.LogError("The AssetBundle '" + key + "' can't be loaded because another AssetBundle with the same files is already loaded.");
+				return null;
+			}
 			if (!s_Cache.TryGetValue(key, out List<GameObject> assets) || assets.Exists(a => a.m_Destroyed))
 			{
 				assets = Placeholder.ReadBundle(text, key);
@@ -126,6 +133,7 @@ namespace UnityEngine
 			if (m_Unloaded)
 				return;
 			m_Unloaded = true;
+			s_Open.Remove(m_Key);
 			if (unloadAllLoadedObjects)
 			{
 				foreach (GameObject go in m_Assets)
@@ -140,6 +148,7 @@ namespace UnityEngine
 				foreach (GameObject go in list)
 					Placeholder.Discard(go);
 			s_Cache.Clear();
+			s_Open.Clear();
 		}
 	}
 

@@ -39,7 +39,7 @@ namespace Game.Tests {
 			data[umaCheck] ^= 1;
 			File.WriteAllBytes(SavePath, data);
 
-			Host.Reset();
+			TestGame.Reset();
 			Host.SetDataFolders(dir, Path.GetTempPath());
 			UnityPlayer.Scenes.Register();
 			Host.LoadScene(UnityPlayer.Scenes.Boot);
@@ -85,7 +85,7 @@ namespace Game.Tests {
 
 		[Fact]
 		public void DeviceSpecFollowsTheDeviceAndPlatform() {
-			Host.Reset();
+			TestGame.Reset();
 			Host.SetPlatform(RuntimePlatform.IPhonePlayer);
 			Host.SetDeviceModel("iPhone3,1");
 			UnityPlayer.Scenes.Register();
@@ -116,6 +116,10 @@ namespace Game.Tests {
 			Assert.Equal(MelletiaReview.ConnectStatus.ERROR, MelletiaReview.ConnetStatus());
 			Assert.Equal(string.Empty, GameGlobal.ReviewURL());
 			Assert.Null(MelletiaIcon.GetIconList());
+			Assert.Empty(MelletiaReview.GetIconList());
+			MelletiaReview.ClickIcon(0);
+			Host.Step(2);
+			Assert.Equal(new[] { "http://vendor.example/" }, Host.OpenedURLs);
 			Assert.Equal(0, Host.ExceptionCount);
 		}
 

@@ -24,9 +24,17 @@ namespace Game.Tests {
 
 		static bool Shown(string path) { return GameObject.Find(path) != null; }
 
-		static string Sprite(string path) {
+		static string Sprite(string path) { return Sprite(GameObject.Find(path)); }
+
+		static string Sprite(GameObject go) {
 			FieldInfo f = typeof(tk2dSprite).GetField("m_SpriteName", BindingFlags.NonPublic | BindingFlags.Instance);
-			return (string)f.GetValue(GameObject.Find(path).GetComponent<tk2dSprite>());
+			return (string)f.GetValue(go.GetComponent<tk2dSprite>());
+		}
+
+		// Whether the button of the chapter (known by its picture) shows its first star.
+		static bool StarOn(int chapter) {
+			StageBtn btn = UnityEngine.Object.FindObjectsOfType<StageBtn>().First(b => Sprite(b.transform.Find("ss").gameObject) == "Menu_chss" + chapter.ToString("000"));
+			return btn.transform.Find("star1ON").gameObject.activeSelf;
 		}
 
 		// The open alert's text (a closed alert window stays where its animation would have moved it).
@@ -106,6 +114,20 @@ namespace Game.Tests {
 			Assert.True(Shown("StageSel(Clone)"));
 			Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<StageBtn>().Length);	// the prologue and chapters 1-2
 			Assert.Equal(0, Host.ExceptionCount);
+
+			// The last chapter open on the last map, before that mode's ending, shows that mode's stars.
+			Title(() => {
+				GameGlobal.FirstPlayFlg = GameGlobal.HardPlay = GameGlobal.NREDMovie = true;
+				Clear(GameGlobal.ResultDat, 26);
+				Clear(GameGlobal.HardResultDat, 20);
+			});
+			Tap("start_colli");
+			Tap("normal_colli");
+			Assert.True(StarOn(21));
+			Tap("back_colli");
+			Tap("start_colli");
+			Tap("hard_colli");
+			Assert.False(StarOn(21));
 		}
 
 		[Fact]

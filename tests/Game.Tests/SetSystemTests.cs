@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -159,6 +160,25 @@ namespace Game.Tests {
 			cam.transform.position = new Vector3(0, 0, 100);
 			Host.Step(2);
 			Assert.True(enemy.m_Object.activeSelf);
+
+			// A bundle of several assets, asked for one by one as a loader's list does: each comes from the bundle
+			// the first opened, by WWW, directly or from the uncompressed file.
+			string file = Application.temporaryCachePath + "/three.asb";
+			File.WriteAllText(file, "asset one\nasset two\nasset three\n");
+			string url = "file://" + file;
+			int called = 0;
+			AsbLoadMgr.LoadAsync("one", url, obj => called++);
+			AsbLoadMgr.LoadAsync("two", url, obj => called++);
+			Host.Step(2);
+			Assert.True(AsbLoadMgr.IsLoaded("one", url) && AsbLoadMgr.IsLoaded("two", url));
+			Assert.Equal(2, called);
+			Assert.Equal("three", AsbLoadMgr.DirectLoad("three", url).name);
+			AsbLoadMgr.Delete(url);
+			AsbLoadMgr.LoadUncomp("one", file, obj => called++);
+			AsbLoadMgr.LoadUncomp("two", file, obj => called++);
+			Assert.Equal(4, called);
+			Assert.True(AsbLoadMgr.IsLoaded("two", file));
+			AsbLoadMgr.Delete(file);
 		}
 	}
 }

@@ -20,5 +20,20 @@ namespace Game.Tests {
 			Host.Step();
 			Assert.DoesNotContain(src, s => s.isPlaying);
 		}
+
+		[Fact]
+		public void TheBgmAskedForAgainWhileItFadesOutPlaysOnAtFullVolume() {
+			TestGame.Boot();
+			AudioSource bgm = GameObject.Find("SoundMgr").GetComponent<AudioSource>();
+			SoundMgr.BGMPlay(SoundID.BGM_TITLE);
+			SoundMgr.BGMFStop();
+			Host.Step(30);
+			Assert.True(bgm.volume < 1f);
+
+			SoundMgr.BGMPlay(SoundID.BGM_TITLE);
+			Host.Step(60);
+			Assert.True(bgm.isPlaying);
+			Assert.Equal(1f, bgm.volume);
+		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using UnityPlayer;
 using Xunit;
@@ -9,10 +10,21 @@ namespace Game.Tests {
 	// Starts the game as the start does, on a clean engine.
 	static class TestGame {
 		public static void Boot(int frames = 5) {
-			Host.Reset();
+			Reset();
 			Scenes.Register();
 			Host.LoadScene(Scenes.Boot);
 			Host.Step(frames);
+		}
+
+		// A clean engine; the game's bundle cache lets go of the bundles that Host.Reset unloaded, as a new start has none.
+		public static void Reset() {
+			Host.Reset();
+			string root = Application.streamingAssetsPath + "/AssetBundle/";
+			foreach (string file in Directory.GetFiles(root, "*.asb", SearchOption.AllDirectories)) {
+				string rel = file.Substring(root.Length).Replace('\\', '/');
+				AsbLoadMgr.Delete(AsbLoadMgr.ConvertURL(rel, false));
+				AsbLoadMgr.Delete(AsbLoadMgr.ConvertURL(rel, true));
+			}
 		}
 
 		public static void Until(Func<bool> cond, int frames = 3000) {

@@ -49,6 +49,17 @@ namespace Game.Tests {
 			Commands.Swipe("down");
 			Host.Step(30);
 			Assert.True(Paused() && P.IsGround() && P.transform.position.z == z);
+			// a quick fling from one side of the screen to the other is no swipe up
+			Host.SetMousePosition(new Vector3(40, Screen.height / 2, 0));
+			Host.SetMouseButton(0, true);
+			Host.Step();
+			for (int i = 1; i <= 4; i++) {
+				Host.SetMousePosition(new Vector3(40 + (Screen.width - 80) * i / 4, Screen.height / 2, 0));
+				Host.Step();
+			}
+			Host.SetMouseButton(0, false);
+			Host.Step(30);
+			Assert.True(Paused() && P.IsGround() && P.transform.position.z == z);
 
 			Commands.Swipe("up");
 			Host.Step(2);

@@ -50,6 +50,7 @@ public class SoundBase : MonoBehaviour
 	{
 		if( !GameGlobal.MusicPlay ) return;
 		m_BgmFade = 0.0f;
+		m_Bgm.volume = 1.0f;
 		if( m_Bgm.clip == GetClip(no) && m_Bgm.isPlaying ) return;
 		Play(m_Bgm, no, 0.0f, true);
 	}

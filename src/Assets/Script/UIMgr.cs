@@ -197,7 +197,7 @@ public class UIMgr : MonoBehaviour {
 	public static float UIPosCnvCenterRight(float pos){
 		float ret;
 		
-		ret = -(UIScreenWidth-1) +pos;
+		ret = UIScreenWidth-1 -pos;
 		
 		return ret;
 	}	
@@ -206,7 +206,7 @@ public class UIMgr : MonoBehaviour {
 	public static float UIPosCnvCenterLeft(float pos){
 		float ret;
 
-		ret = UIScreenWidth-1 -pos;
+		ret = -(UIScreenWidth-1) +pos;
 		
 		return ret;
 	}

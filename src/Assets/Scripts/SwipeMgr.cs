@@ -38,7 +38,7 @@ public class SwipeMgr : MonoBehaviour
 		}
 		else if( Input.GetMouseButton(0))
 		{
-			if( Mathf.Abs(curPos.y - startPos.y) > comfortZone)
+			if( Mathf.Abs(curPos.x - startPos.x) > comfortZone)
 			{
 				couldBeSwipe = false;
 			}

@@ -111,7 +111,7 @@ public class BtnUtil {
 			if( Physics.Raycast( ray , out hit , Mathf.Infinity , layer_mask ) ){
 				BtnUI tBtn = hit.transform.GetComponent<BtnUI>();
 				if(( tBtn != null )&&( tmpTouchIdx == tBtn.BtnIndex )&&( tBtn.Depth == mDepth )){
-					if(( mTouchState == 2 )||( mTouchState == 4 )){	// ON / ON2
+					if(( mTouchState == 1 )||( mTouchState == 2 )||( mTouchState == 4 )){	// DOWN / ON / ON2
 						mTouchIdx = tBtn.BtnIndex;
 					}
 				}

@@ -43,10 +43,10 @@ public static class AsbLoadMgr {
 		m_Req.Add(req);
 	}
 
-	//非圧縮のバンドルをその場で読み込む
+	//非圧縮のバンドルをその場で読み込む 開いているバンドルはそれから読む
 	public static void LoadUncomp(string asset, string url, AssetLoadedDelegate d) {
 		if( !IsLoaded(asset, url) ) {
-			AssetBundle bundle = AssetBundle.CreateFromFile(url);
+			AssetBundle bundle = m_Bundle.ContainsKey(url) ? m_Bundle[url] : AssetBundle.CreateFromFile(url);
 			if( bundle == null ) {
 				return;
 			}
@@ -59,7 +59,7 @@ public static class AsbLoadMgr {
 
 	public static GameObject DirectLoad(string asset, string url) {
 		if( !IsLoaded(asset, url) ) {
-			AssetBundle bundle = AssetBundle.CreateFromFile(url.Replace("file://", ""));
+			AssetBundle bundle = m_Bundle.ContainsKey(url) ? m_Bundle[url] : AssetBundle.CreateFromFile(url.Replace("file://", ""));
 			if( bundle != null ) {
 				Keep(bundle, asset, url);
 			}
@@ -94,7 +94,7 @@ public static class AsbLoadMgr {
 		m_Asset.Remove(url);
 	}
 
-	//読み込みが終わったWWWを拾う
+	//読み込みが終わったWWWを拾う 同じURLのバンドルが開いていればそれから読む
 	static void Poll() {
 		for( int i = m_Req.Count - 1; i >= 0; i-- ) {
 			LoadReq req = m_Req[i];
@@ -102,11 +102,12 @@ public static class AsbLoadMgr {
 				continue;
 			}
 			m_Req.RemoveAt(i);
-			if( req.m_WWW.error != null || req.m_WWW.assetBundle == null ) {
+			AssetBundle bundle = m_Bundle.ContainsKey(req.m_Url) ? m_Bundle[req.m_Url] : req.m_WWW.assetBundle;
+			if( req.m_WWW.error != null || bundle == null ) {
 				Debug.LogError("アセットバンドルが読み込めません : " + req.m_Url + " " + req.m_WWW.error);
 				continue;
 			}
-			Keep(req.m_WWW.assetBundle, req.m_Asset, req.m_Url);
+			Keep(bundle, req.m_Asset, req.m_Url);
 			if( req.m_CallBack != null ) {
 				req.m_CallBack(m_Asset[req.m_Url][req.m_Asset]);
 			}

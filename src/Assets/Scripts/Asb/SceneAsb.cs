@@ -20,7 +20,10 @@ public class SceneAsb : AsbLoadSupport {
 
 	void OnDestroy()
 	{
-		instance = null;
+		if (instance == this)
+		{
+			instance = null;
+		}
 	}
 
 	//--------------------

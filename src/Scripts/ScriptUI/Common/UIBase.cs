@@ -16,7 +16,8 @@ public class UIBase {
 	};
 
 	int[] newTriangle = {
-		0, 1,
+		0, 1, 2,
+		2, 1, 3,
 	};
 
 	public void Init(MeshFilter filter, MeshRenderer r) {

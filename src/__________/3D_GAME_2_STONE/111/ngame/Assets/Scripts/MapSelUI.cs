@@ -107,7 +107,7 @@ public	void 	SetStarUpdate(){
         if( prologue ){
 		start=1;
 	}
-	if( epilogue ){
+	if( epilogue && GameGlobal.EDMovie ){
 		end=end-1;
 	}
         for( int cnt=start;cnt<end;cnt++ ){
