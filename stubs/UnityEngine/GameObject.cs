@@ -91,6 +91,8 @@ namespace UnityEngine
 			return c;
 		}
 
+		public Component AddComponent(string className) { return AddComponent(Placeholder.FindType(className)); }
+
 		internal void AttachComponent(Component c)
 		{
 			m_Components.Add(c);

@@ -219,7 +219,9 @@ namespace UnityEngine
 		}
 	}
 
-	public class ParticleEmitter : Component
+	// Abstract in the engine: AddComponent<ParticleEmitter>() adds nothing. The emitters that can be added
+	// have no script class in Unity 4 and are added by name, AddComponent("EllipsoidParticleEmitter").
+	public abstract class ParticleEmitter : Component
 	{
 		public bool enabled { get; set; } = true;
 		public bool emit { get; set; } = true;
@@ -234,5 +236,9 @@ namespace UnityEngine
 			useWorldSpace = s.useWorldSpace;
 			localVelocity = s.localVelocity;
 		}
+	}
+
+	sealed class EllipsoidParticleEmitter : ParticleEmitter
+	{
 	}
 }

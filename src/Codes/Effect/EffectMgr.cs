@@ -68,7 +68,7 @@ public static class EffectMgr
 	{
 		GameObject obj = new GameObject("Effect" + group + "_" + id);
 		EffectObj eff = obj.AddComponent<EffectObj>();
-		eff.m_Emit = obj.AddComponent<ParticleEmitter>();
+		eff.m_Emit = (ParticleEmitter)obj.AddComponent("EllipsoidParticleEmitter");
 		eff.Play(delay);
 		return eff;
 	}
