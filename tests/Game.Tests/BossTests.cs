@@ -106,9 +106,12 @@ namespace Game.Tests {
 			Hurt();		// the tail sweeps the rider's place
 			ShootMarkers();
 			Assert.True(a.IsPlaying("attackB3"));
-			GameGlobal.Skill_AtkUp = 445;		// 900 an arrow
+			GameGlobal.Skill_Taka = 43;		// the skill's 450 still hurts it after the missed breath
+			PlayerMgr.Skill_SouyouTotsugeki();
+			GameGlobal.Skill_AtkUp = 220;		// 450 an arrow: with the skill and the miss, below half its HP
 			Shoot(s, "Head");
 			Until(() => new[] { "attackA", "attackA2" }.Any(m => a.IsPlaying(m) && a[m].speed > 1f));
+			GameGlobal.Skill_AtkUp = 445;		// 900 an arrow
 			Shoot(s, "Head");
 			Assert.True(a.IsPlaying("deth"));
 			Victory(1500);

@@ -442,6 +442,7 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
 
     void BreathMiss()
     {
+        mBreathAtk = false;
         Damage(-3);
         // アイドルモーション
         mdl.animation["attackB3"].wrapMode = WrapMode.Once;
