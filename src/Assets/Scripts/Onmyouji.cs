@@ -743,6 +743,8 @@ public class Onmyouji : MonsterBase, ISetSystemBridge
 			}
 
 			BossSound.SEPlay( SoundID.ONMYOUJI_DEAD );
+			Destroy( mBeam );
+			mBeam = null;
 			ChangeMotion( "deth1" );
 			Ya.TargetDelete( mColli );
 			Rigidbody rigid = mdl.AddComponent< Rigidbody >();

@@ -39,6 +39,12 @@ public class MonsterBase : MonoBehaviour
 		m_DmgMat.color = Color.red;
 	}
 
+	void OnDestroy()
+	{
+		Destroy(m_NormalMat);
+		Destroy(m_DmgMat);
+	}
+
 	//--- ダメージ ---
 	protected virtual void Damage(int dmg, bool hit = true)
 	{

@@ -203,6 +203,7 @@ public class Suzaku : MonsterBase,ISetSystemBridge{
 		case (int)ESuzaku.DEAD2:									//落下開始
 			if( IsGround() ) {												//地面まで落ちたか調査
 				ChangeMotion( "deth3" );									//揺れる演出モーションに変更
+				mTim = 0f;													//タイマーを初期化
 				mState = (int)ESuzaku.DEAD_SHAKE;									
 			}
 			break;

@@ -239,6 +239,7 @@ public class TofuKozou : MonsterBase ,ISetSystemBridge
 		float dis =  PlayerMgr.GetPlayer().FrontPosition().z - mov_pos.z;
 		if(dis >= 8.0)
 		{
+			Destroy(toufu);
 			mState = (int)ETofuState.DESTROY;
 		}
 	}

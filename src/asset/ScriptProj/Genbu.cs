@@ -291,7 +291,11 @@ public class Genbu : MonsterBase, ISetSystemBridge
 		Vector3 bossnode = BossControl.GetObject().transform.localEulerAngles;
 		float sub = Util.SubAngDeg(bossnode.y,move.y);
 		//回転目標値と亀の角差分を取って回転する
-		move.y -= BossControl.GetSpeed()*3.0f*Time.deltaTime;
+		if(sub < 0.0f){
+			move.y -= BossControl.GetSpeed()*3.0f*Time.deltaTime;
+		}else{
+			move.y += BossControl.GetSpeed()*3.0f*Time.deltaTime;
+		}
 		if(sub < 0.0f && sub >= -45.0f){ //回転限界角チェック
 			WaitMotion();
 		}

@@ -157,7 +157,7 @@ public class JashinRock : MonoBehaviour {
 	// 砕け判定
 	private void HitCheck(){
 		Collider col = gameObject.GetComponent<Collider>();
-		if((col != null) && !col.enabled){
+		if((col != null) && !col.enabled && !m_Break){
 			BossSound.SEPlay(SoundID.JASHIN_ROCKDMG);
 			renderer.enabled = false;
 			Destroy(marker); marker = null;

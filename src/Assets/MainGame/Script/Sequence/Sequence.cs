@@ -186,6 +186,7 @@ public class Sequence : MonoBehaviour
 				instance.mNextChapter = GameGlobal.Chapter;
 				instance.mState = (int)ESeqState.ESEQ_SETDELETE;
 				instance.m_NextSecne = true;
+				instance.m_Tim = 0.0f;
 				FadeOut.On ();
 		}
 
@@ -201,6 +202,7 @@ public class Sequence : MonoBehaviour
 				instance.mNextChapter++;
 				instance.mState = (int)ESeqState.ESEQ_SETDELETE;
 				instance.m_NextSecne = true;
+				instance.m_Tim = 0.0f;
 				FadeOut.On ();
 		}
 		/// <summary>
@@ -222,6 +224,7 @@ public class Sequence : MonoBehaviour
 				GameGlobal.DamageNone = true;
 				instance.mState = (int)ESeqState.ESEQ_SETDELETE;
 				instance.m_NextSecne = true;
+				instance.m_Tim = 0.0f;
 				instance.mRetry = true;
 				GameGlobal.TutorialReset ();
 				FadeOut.On ();
