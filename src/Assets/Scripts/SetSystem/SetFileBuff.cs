@@ -348,22 +348,21 @@ public class SetFileBuff
 		prefab_names = new string[m_prefabNum];
 		for (int i = 0; i < m_prefabNum; i++)
 		{
-			string text = binaryReader.ReadString();
-			prefab_names[i] = text;
+			prefab_names[i] = binaryReader.ReadString();
 		}
 		check_sum = binaryReader.ReadInt32();
 		obj_prefab = new List<CPrefabData>();
 		enemy_prefab = new List<CPrefabData>();
 		_LoadBuffPrefabData(binaryReader);
 		group_info = new List<LBuffGroup>();
-		bool flag = _LoadBuffGroupInfo(binaryReader);
+		bool groupOk = _LoadBuffGroupInfo(binaryReader);
 		colli_info = new List<LBuffCollision>();
-		bool flag2 = _LoadBuffCollisionInfo(binaryReader);
+		bool colliOk = _LoadBuffCollisionInfo(binaryReader);
 		game_object = new List<LBuffObject>();
-		bool flag3 = _LoadBuffGameObject(binaryReader, m_setNum);
+		bool objectOk = _LoadBuffGameObject(binaryReader, m_setNum);
 		binaryReader.Close();
 		binaryReader = null;
-		if (!flag || !flag2 || !flag3)
+		if (!groupOk || !colliOk || !objectOk)
 		{
 			Debug.Log("セットファイルは、正常に読み込めませんでした。");
 		}
@@ -376,100 +375,100 @@ public class SetFileBuff
 		{
 			Debug.Log("ファイルロード時間 : " + stopwatch.ElapsedMilliseconds + "ミリ秒");
 		}
-		return flag3;
+		return objectOk;
 	}
 
 	private bool _LoadBuffPrefabData(BinaryReader read)
 	{
-		int num = read.ReadInt32();
-		int num2 = 0;
-		while (num2 < num)
+		int count = read.ReadInt32();
+		int i = 0;
+		while (i < count)
 		{
-			CPrefabData cPrefabData = new CPrefabData();
-			cPrefabData.m_id = read.ReadInt32();
-			cPrefabData.m_prefab_path = read.ReadString();
+			CPrefabData objPrefab = new CPrefabData();
+			objPrefab.m_id = read.ReadInt32();
+			objPrefab.m_prefab_path = read.ReadString();
 			if (save_version >= 304)
 			{
-				cPrefabData.m_asb_path1 = read.ReadString();
-				cPrefabData.m_asb_path2 = read.ReadString();
-				cPrefabData.m_asb_path3 = read.ReadString();
-				cPrefabData.m_asb_path4 = read.ReadString();
-				cPrefabData.m_asb_path5 = read.ReadString();
+				objPrefab.m_asb_path1 = read.ReadString();
+				objPrefab.m_asb_path2 = read.ReadString();
+				objPrefab.m_asb_path3 = read.ReadString();
+				objPrefab.m_asb_path4 = read.ReadString();
+				objPrefab.m_asb_path5 = read.ReadString();
 			}
 			if (save_version >= 306)
 			{
-				cPrefabData.m_effasb_path1 = read.ReadString();
-				cPrefabData.m_effasb_path2 = read.ReadString();
-				cPrefabData.m_effasb_path3 = read.ReadString();
-				cPrefabData.m_effasb_path4 = read.ReadString();
-				cPrefabData.m_effasb_path5 = read.ReadString();
-				cPrefabData.m_prefab_path1 = read.ReadString();
-				cPrefabData.m_prefab_path2 = read.ReadString();
-				cPrefabData.m_prefab_path3 = read.ReadString();
-				cPrefabData.m_prefab_path4 = read.ReadString();
-				cPrefabData.m_prefab_path5 = read.ReadString();
-				cPrefabData.m_effpre_path1 = read.ReadString();
-				cPrefabData.m_effpre_path2 = read.ReadString();
-				cPrefabData.m_effpre_path3 = read.ReadString();
-				cPrefabData.m_effpre_path4 = read.ReadString();
-				cPrefabData.m_effpre_path5 = read.ReadString();
+				objPrefab.m_effasb_path1 = read.ReadString();
+				objPrefab.m_effasb_path2 = read.ReadString();
+				objPrefab.m_effasb_path3 = read.ReadString();
+				objPrefab.m_effasb_path4 = read.ReadString();
+				objPrefab.m_effasb_path5 = read.ReadString();
+				objPrefab.m_prefab_path1 = read.ReadString();
+				objPrefab.m_prefab_path2 = read.ReadString();
+				objPrefab.m_prefab_path3 = read.ReadString();
+				objPrefab.m_prefab_path4 = read.ReadString();
+				objPrefab.m_prefab_path5 = read.ReadString();
+				objPrefab.m_effpre_path1 = read.ReadString();
+				objPrefab.m_effpre_path2 = read.ReadString();
+				objPrefab.m_effpre_path3 = read.ReadString();
+				objPrefab.m_effpre_path4 = read.ReadString();
+				objPrefab.m_effpre_path5 = read.ReadString();
 			}
-			obj_prefab.Add(cPrefabData);
-			num2++;
+			obj_prefab.Add(objPrefab);
+			i++;
 		}
-		num = read.ReadInt32();
-		num2 = 0;
-		while (num2 < num)
+		count = read.ReadInt32();
+		i = 0;
+		while (i < count)
 		{
-			CPrefabData cPrefabData2 = new CPrefabData();
-			cPrefabData2.m_id = read.ReadInt32();
-			cPrefabData2.m_prefab_path = read.ReadString();
+			CPrefabData enemyPrefab = new CPrefabData();
+			enemyPrefab.m_id = read.ReadInt32();
+			enemyPrefab.m_prefab_path = read.ReadString();
 			if (save_version >= 304)
 			{
-				cPrefabData2.m_asb_path1 = read.ReadString();
-				cPrefabData2.m_asb_path2 = read.ReadString();
-				cPrefabData2.m_asb_path3 = read.ReadString();
-				cPrefabData2.m_asb_path4 = read.ReadString();
-				cPrefabData2.m_asb_path5 = read.ReadString();
+				enemyPrefab.m_asb_path1 = read.ReadString();
+				enemyPrefab.m_asb_path2 = read.ReadString();
+				enemyPrefab.m_asb_path3 = read.ReadString();
+				enemyPrefab.m_asb_path4 = read.ReadString();
+				enemyPrefab.m_asb_path5 = read.ReadString();
 			}
 			if (save_version >= 306)
 			{
-				cPrefabData2.m_effasb_path1 = read.ReadString();
-				cPrefabData2.m_effasb_path2 = read.ReadString();
-				cPrefabData2.m_effasb_path3 = read.ReadString();
-				cPrefabData2.m_effasb_path4 = read.ReadString();
-				cPrefabData2.m_effasb_path5 = read.ReadString();
-				cPrefabData2.m_prefab_path1 = read.ReadString();
-				cPrefabData2.m_prefab_path2 = read.ReadString();
-				cPrefabData2.m_prefab_path3 = read.ReadString();
-				cPrefabData2.m_prefab_path4 = read.ReadString();
-				cPrefabData2.m_prefab_path5 = read.ReadString();
-				cPrefabData2.m_effpre_path1 = read.ReadString();
-				cPrefabData2.m_effpre_path2 = read.ReadString();
-				cPrefabData2.m_effpre_path3 = read.ReadString();
-				cPrefabData2.m_effpre_path4 = read.ReadString();
-				cPrefabData2.m_effpre_path5 = read.ReadString();
+				enemyPrefab.m_effasb_path1 = read.ReadString();
+				enemyPrefab.m_effasb_path2 = read.ReadString();
+				enemyPrefab.m_effasb_path3 = read.ReadString();
+				enemyPrefab.m_effasb_path4 = read.ReadString();
+				enemyPrefab.m_effasb_path5 = read.ReadString();
+				enemyPrefab.m_prefab_path1 = read.ReadString();
+				enemyPrefab.m_prefab_path2 = read.ReadString();
+				enemyPrefab.m_prefab_path3 = read.ReadString();
+				enemyPrefab.m_prefab_path4 = read.ReadString();
+				enemyPrefab.m_prefab_path5 = read.ReadString();
+				enemyPrefab.m_effpre_path1 = read.ReadString();
+				enemyPrefab.m_effpre_path2 = read.ReadString();
+				enemyPrefab.m_effpre_path3 = read.ReadString();
+				enemyPrefab.m_effpre_path4 = read.ReadString();
+				enemyPrefab.m_effpre_path5 = read.ReadString();
 			}
-			enemy_prefab.Add(cPrefabData2);
-			num2++;
+			enemy_prefab.Add(enemyPrefab);
+			i++;
 		}
 		return true;
 	}
 
 	private bool _LoadBuffGroupInfo(BinaryReader read)
 	{
-		int num = 0;
-		for (num = 0; num < m_setGrpNum; num++)
+		int i = 0;
+		for (i = 0; i < m_setGrpNum; i++)
 		{
-			LBuffGroup lBuffGroup = new LBuffGroup();
-			lBuffGroup.m_SetIDLow = read.ReadInt32();
-			lBuffGroup.m_SetIDHigh = read.ReadInt32();
+			LBuffGroup group = new LBuffGroup();
+			group.m_SetIDLow = read.ReadInt32();
+			group.m_SetIDHigh = read.ReadInt32();
 			if (save_version >= 301)
 			{
-				lBuffGroup.m_NoLoadFlg = read.ReadBoolean();
+				group.m_NoLoadFlg = read.ReadBoolean();
 			}
-			_LoadBuffGroupChild(read, lBuffGroup);
-			group_info.Add(lBuffGroup);
+			_LoadBuffGroupChild(read, group);
+			group_info.Add(group);
 		}
 		return true;
 	}
@@ -480,35 +479,35 @@ public class SetFileBuff
 		group.m_ChildNum = read.ReadInt32();
 		for (int i = 0; i < group.m_ChildNum; i++)
 		{
-			LBuffGroup.LBuffGroupChild lBuffGroupChild = new LBuffGroup.LBuffGroupChild();
-			lBuffGroupChild.m_IDLow = read.ReadInt32();
-			lBuffGroupChild.m_IDHigh = read.ReadInt32();
-			group.m_ChildInfo.Add(lBuffGroupChild);
+			LBuffGroup.LBuffGroupChild child = new LBuffGroup.LBuffGroupChild();
+			child.m_IDLow = read.ReadInt32();
+			child.m_IDHigh = read.ReadInt32();
+			group.m_ChildInfo.Add(child);
 		}
 		return true;
 	}
 
 	private bool _LoadBuffCollisionInfo(BinaryReader read)
 	{
-		int num = 0;
-		for (num = 0; num < m_setColliNum; num++)
+		int i = 0;
+		for (i = 0; i < m_setColliNum; i++)
 		{
-			LBuffCollision lBuffCollision = new LBuffCollision();
-			lBuffCollision.m_SetIDLow = read.ReadInt32();
-			lBuffCollision.m_SetIDHigh = read.ReadInt32();
-			colli_info.Add(lBuffCollision);
+			LBuffCollision colli = new LBuffCollision();
+			colli.m_SetIDLow = read.ReadInt32();
+			colli.m_SetIDHigh = read.ReadInt32();
+			colli_info.Add(colli);
 		}
 		return true;
 	}
 
 	private bool _LoadBuffGameObject(BinaryReader read, int setNum)
 	{
-		int num = 0;
+		int count = 0;
 		while (true)
 		{
 			if (Application.isPlaying)
 			{
-				if (num >= setNum)
+				if (count >= setNum)
 				{
 					break;
 				}
@@ -517,39 +516,39 @@ public class SetFileBuff
 			{
 				break;
 			}
-			LBuffObject lBuffObject = new LBuffObject();
-			game_object.Add(lBuffObject);
-			lBuffObject.object_type = read.ReadInt32();
-			lBuffObject.obj_name = read.ReadString();
-			lBuffObject.parent_name = read.ReadString();
-			lBuffObject.position.x = read.ReadSingle();
-			lBuffObject.position.y = read.ReadSingle();
-			lBuffObject.position.z = read.ReadSingle();
-			lBuffObject.localPosition.x = read.ReadSingle();
-			lBuffObject.localPosition.y = read.ReadSingle();
-			lBuffObject.localPosition.z = read.ReadSingle();
-			lBuffObject.eulerAngles.x = read.ReadSingle();
-			lBuffObject.eulerAngles.y = read.ReadSingle();
-			lBuffObject.eulerAngles.z = read.ReadSingle();
-			lBuffObject.localEulerAngles.x = read.ReadSingle();
-			lBuffObject.localEulerAngles.y = read.ReadSingle();
-			lBuffObject.localEulerAngles.z = read.ReadSingle();
-			lBuffObject.rotation.x = read.ReadSingle();
-			lBuffObject.rotation.y = read.ReadSingle();
-			lBuffObject.rotation.z = read.ReadSingle();
-			lBuffObject.rotation.w = read.ReadSingle();
-			lBuffObject.localRotation.x = read.ReadSingle();
-			lBuffObject.localRotation.y = read.ReadSingle();
-			lBuffObject.localRotation.z = read.ReadSingle();
-			lBuffObject.localRotation.w = read.ReadSingle();
-			lBuffObject.localScale.x = read.ReadSingle();
-			lBuffObject.localScale.y = read.ReadSingle();
-			lBuffObject.localScale.z = read.ReadSingle();
-			if (lBuffObject.object_type == 1)
+			LBuffObject data = new LBuffObject();
+			game_object.Add(data);
+			data.object_type = read.ReadInt32();
+			data.obj_name = read.ReadString();
+			data.parent_name = read.ReadString();
+			data.position.x = read.ReadSingle();
+			data.position.y = read.ReadSingle();
+			data.position.z = read.ReadSingle();
+			data.localPosition.x = read.ReadSingle();
+			data.localPosition.y = read.ReadSingle();
+			data.localPosition.z = read.ReadSingle();
+			data.eulerAngles.x = read.ReadSingle();
+			data.eulerAngles.y = read.ReadSingle();
+			data.eulerAngles.z = read.ReadSingle();
+			data.localEulerAngles.x = read.ReadSingle();
+			data.localEulerAngles.y = read.ReadSingle();
+			data.localEulerAngles.z = read.ReadSingle();
+			data.rotation.x = read.ReadSingle();
+			data.rotation.y = read.ReadSingle();
+			data.rotation.z = read.ReadSingle();
+			data.rotation.w = read.ReadSingle();
+			data.localRotation.x = read.ReadSingle();
+			data.localRotation.y = read.ReadSingle();
+			data.localRotation.z = read.ReadSingle();
+			data.localRotation.w = read.ReadSingle();
+			data.localScale.x = read.ReadSingle();
+			data.localScale.y = read.ReadSingle();
+			data.localScale.z = read.ReadSingle();
+			if (data.object_type == 1)
 			{
-				_LoadBuffSetObject(read, lBuffObject);
+				_LoadBuffSetObject(read, data);
 			}
-			num++;
+			count++;
 		}
 		return true;
 	}
