@@ -544,7 +544,7 @@ public class SetFileBuff
 			data.localScale.x = read.ReadSingle();
 			data.localScale.y = read.ReadSingle();
 			data.localScale.z = read.ReadSingle();
-			if (data.object_type == 1)
+			if (data.object_type == (int)SetSystemMgr.OBJ_TYPE.SETOBJECT)
 			{
 				_LoadBuffSetObject(read, data);
 			}
@@ -593,7 +593,7 @@ public class SetFileBuff
 			data.setobject.m_TBCullingFlg = false;
 			data.setobject.m_TBCullingArea = 0f;
 		}
-		if (data.setobject.type == 2)
+		if (data.setobject.type == (int)SetObject.SetType.ESET_GROUP)
 		{
 			data.setobject.m_Comment = read.ReadString();
 			data.setobject.m_Stay = read.ReadBoolean();
@@ -625,12 +625,12 @@ public class SetFileBuff
 			}
 			switch (data.setobject.m_GroupType)
 			{
-			case 1:
+			case (int)SetObjGroup.emGroupType.GTYPE_INFPOP:
 				_LoadBuffInfPop(read, data);
 				break;
 			}
 		}
-		else if (data.setobject.type == 3)
+		else if (data.setobject.type == (int)SetObject.SetType.ESET_COLLISION)
 		{
 			data.setobject.m_Collision = read.ReadInt32();
 			data.setobject.m_CollisionStartup = read.ReadInt32();
@@ -640,13 +640,13 @@ public class SetFileBuff
 			}
 			switch (data.setobject.m_Collision)
 			{
-			case 0:
+			case (int)SetObjCollider.emCollisionType.TYPE_BOX:
 				_LoadBuffBoxCollider(read, data);
 				break;
-			case 1:
+			case (int)SetObjCollider.emCollisionType.TYPE_SPHERE:
 				_LoadBuffSphereCollider(read, data);
 				break;
-			case 2:
+			case (int)SetObjCollider.emCollisionType.TYPE_CAPSUL:
 				_LoadBuffCapsuleCollider(read, data);
 				break;
 			}
@@ -657,7 +657,7 @@ public class SetFileBuff
 				data.setobject.m_GroupIDList[i] = read.ReadString();
 			}
 		}
-		else if (data.setobject.type == 4)
+		else if (data.setobject.type == (int)SetObject.SetType.ESET_BREAK)
 		{
 			data.setobject.m_ObjID = read.ReadInt32();
 			data.setobject.m_DropID = read.ReadInt32();
@@ -833,7 +833,7 @@ public class SetFileBuff
 		LBuffObject result = null;
 		foreach (LBuffObject item in game_object)
 		{
-			if (item.object_type == 0)
+			if (item.object_type == (int)SetSystemMgr.OBJ_TYPE.OBJECT)
 			{
 				continue;
 			}
