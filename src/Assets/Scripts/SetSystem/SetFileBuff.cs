@@ -898,16 +898,12 @@ public class SetFileBuff
 
 	public string GetObjectAsbName(int id, int no)
 	{
-		string result = string.Empty;
-		result = AsbSetLoadMgr.GetObjectAsbName(id, no);
-		return result;
+		return AsbSetLoadMgr.GetObjectAsbName(id, no);
 	}
 
 	public string GetObjectEffAsbName(int id, int no)
 	{
-		string result = string.Empty;
-		result = AsbSetLoadMgr.GetObjectEffAsbName(id, no);
-		return result;
+		return AsbSetLoadMgr.GetObjectEffAsbName(id, no);
 	}
 
 	public string GetObjectPrefabPath(int id, int no)
@@ -978,16 +974,12 @@ public class SetFileBuff
 
 	public string GetEnemyAsbName(int id, int no)
 	{
-		string result = string.Empty;
-		result = AsbSetLoadMgr.GetEnemyAsbName(id, no);
-		return result;
+		return AsbSetLoadMgr.GetEnemyAsbName(id, no);
 	}
 
 	public string GetEnemyEffAsbName(int id, int no)
 	{
-		string result = string.Empty;
-		result = AsbSetLoadMgr.GetEnemyEffAsbName(id, no);
-		return result;
+		return AsbSetLoadMgr.GetEnemyEffAsbName(id, no);
 	}
 
 	public string GetEnemyPrefabPath(int id, int no)
