@@ -29,19 +29,19 @@ public class SetBuffToObject
 	public bool BuffToObject(Object obj)
 	{
 		AsbSetLoadMgr.m_uncomp = SetSystemMgr.uncomp_asb;
-		GameObject gameObject = obj as GameObject;
-		SetSystemLeader component = gameObject.GetComponent<SetSystemLeader>();
-		if (component == null)
+		GameObject leaderObj = obj as GameObject;
+		SetSystemLeader leader = leaderObj.GetComponent<SetSystemLeader>();
+		if (leader == null)
 		{
 			return false;
 		}
-		m_leader = component;
-		component.m_SetVersion = m_buff.save_version;
-		component.m_SetLabel = m_buff.Leader_SetLabel;
-		component.m_Comment = m_buff.Leader_Comment;
-		component.m_setNum = m_buff.m_setNum;
-		gameObject.name = m_buff.Leader_name;
-		component.m_CullingSep = m_buff.Leader_CullingSep;
+		m_leader = leader;
+		leader.m_SetVersion = m_buff.save_version;
+		leader.m_SetLabel = m_buff.Leader_SetLabel;
+		leader.m_Comment = m_buff.Leader_Comment;
+		leader.m_setNum = m_buff.m_setNum;
+		leaderObj.name = m_buff.Leader_name;
+		leader.m_CullingSep = m_buff.Leader_CullingSep;
 		List<string> list = new List<string>();
 		for (int i = 0; i < m_buff.m_prefabNum; i++)
 		{
@@ -52,14 +52,14 @@ public class SetBuffToObject
 			AssetBundlePreLoad();
 		}
 		PrefabPreLoad();
-		bool flag = _BuffToGroup(gameObject);
-		bool flag2 = _BuffToCollision(gameObject);
-		bool flag3 = true;
-		if (!flag || !flag2)
+		bool groupOk = _BuffToGroup(leaderObj);
+		bool colliOk = _BuffToCollision(leaderObj);
+		bool result = true;
+		if (!groupOk || !colliOk)
 		{
-			flag3 = false;
+			result = false;
 		}
-		return flag3;
+		return result;
 	}
 
 	public bool DbgAllGroupMake()
@@ -74,31 +74,31 @@ public class SetBuffToObject
 
 	public void PrefabPreLoad()
 	{
-		float realtimeSinceStartup = Time.realtimeSinceStartup;
+		float startTime = Time.realtimeSinceStartup;
 		foreach (SetFileBuff.CPrefabData objPrefab in m_buff.obj_prefab)
 		{
-			float realtimeSinceStartup2 = Time.realtimeSinceStartup;
+			float loadStart = Time.realtimeSinceStartup;
 			Resources.Load(SetFileName.GetObjPath(objPrefab.m_prefab_path), typeof(GameObject));
-			float num = (Time.realtimeSinceStartup - realtimeSinceStartup2) * 1000f;
+			float msec = (Time.realtimeSinceStartup - loadStart) * 1000f;
 			if (usestopwatch)
 			{
-				Debug.Log("オブジェクト : " + objPrefab.m_prefab_path + " : " + num + "ミリ秒");
+				Debug.Log("オブジェクト : " + objPrefab.m_prefab_path + " : " + msec + "ミリ秒");
 			}
 		}
 		foreach (SetFileBuff.CPrefabData enemyPrefab in m_buff.enemy_prefab)
 		{
-			float realtimeSinceStartup3 = Time.realtimeSinceStartup;
+			float loadStart = Time.realtimeSinceStartup;
 			Resources.Load(SetFileName.GetEnemyPath(enemyPrefab.m_prefab_path), typeof(GameObject));
-			float num2 = (Time.realtimeSinceStartup - realtimeSinceStartup3) * 1000f;
+			float msec = (Time.realtimeSinceStartup - loadStart) * 1000f;
 			if (usestopwatch)
 			{
-				Debug.Log("エネミー : " + enemyPrefab.m_prefab_path + " : " + num2 + "ミリ秒");
+				Debug.Log("エネミー : " + enemyPrefab.m_prefab_path + " : " + msec + "ミリ秒");
 			}
 		}
 		if (usestopwatch)
 		{
-			float num3 = (Time.realtimeSinceStartup - realtimeSinceStartup) * 1000f;
-			Debug.Log("prefab事前ロードの時間 : " + num3 + "ミリ秒");
+			float msec = (Time.realtimeSinceStartup - startTime) * 1000f;
+			Debug.Log("prefab事前ロードの時間 : " + msec + "ミリ秒");
 		}
 	}
 
@@ -250,8 +250,8 @@ public class SetBuffToObject
 		}
 		groupData.m_MakeChild = false;
 		m_group = groupData.m_GroupObject.GetComponent<SetObjGroup>();
-		SetFileBuff.LBuffGroup.LBuffGroupChild lBuffGroupChild = groupData.m_ChildInfo[no];
-		SetFileBuff.LBuffObject objectData = m_buff.GetObjectData(lBuffGroupChild.m_IDLow, lBuffGroupChild.m_IDHigh);
+		SetFileBuff.LBuffGroup.LBuffGroupChild child = groupData.m_ChildInfo[no];
+		SetFileBuff.LBuffObject objectData = m_buff.GetObjectData(child.m_IDLow, child.m_IDHigh);
 		if (objectData == null)
 		{
 			return false;
@@ -327,8 +327,8 @@ public class SetBuffToObject
 		{
 			return true;
 		}
-		SetFileBuff.LBuffGroup.LBuffGroupChild lBuffGroupChild = groupData.m_ChildInfo[groupData.m_MakeIndex];
-		SetFileBuff.LBuffObject objectData = m_buff.GetObjectData(lBuffGroupChild.m_IDLow, lBuffGroupChild.m_IDHigh);
+		SetFileBuff.LBuffGroup.LBuffGroupChild child = groupData.m_ChildInfo[groupData.m_MakeIndex];
+		SetFileBuff.LBuffObject objectData = m_buff.GetObjectData(child.m_IDLow, child.m_IDHigh);
 		if (objectData != null)
 		{
 			m_group = groupData.m_GroupObject.GetComponent<SetObjGroup>();
@@ -420,11 +420,10 @@ public class SetBuffToObject
 		}
 		GameObject gameObject = new GameObject();
 		gameObject.name = gbuff.obj_name;
-		Transform transform;
-		transform = ((!(gobj == null)) ? Util.FindChild(gobj.transform, gbuff.parent_name) : Util.FindChild(obj.transform, gbuff.parent_name));
-		if (transform != null)
+		Transform parent = (gobj != null) ? Util.FindChild(gobj.transform, gbuff.parent_name) : Util.FindChild(obj.transform, gbuff.parent_name);
+		if (parent != null)
 		{
-			gameObject.transform.parent = transform;
+			gameObject.transform.parent = parent;
 		}
 		else if (obj.name.CompareTo(gbuff.parent_name) == 0)
 		{
@@ -436,19 +435,19 @@ public class SetBuffToObject
 		}
 		_BuffToTransData(gameObject, gbuff);
 		_BuffToSetObject(gameObject, gbuff);
-		SetObject component = gameObject.GetComponent<SetObject>();
-		_BuffToCommonWork(component, setobject);
-		component.m_CullingFlg = setobject.m_CullingFlg;
-		component.m_CullingMove = setobject.m_CullingMove;
-		component.m_CullingType = setobject.m_CullingType;
-		component.m_CullingChild = setobject.m_CullingChild;
-		component.m_CullingChildArea = setobject.m_CullingChildArea;
-		component.m_CullingCenter = setobject.m_CullingCenter;
-		component.m_CullingCenterBuff = component.m_CullingCenter;
-		component.m_CullingSize = setobject.m_CullingSize;
-		component.m_TBCullingFlg = setobject.m_TBCullingFlg;
-		component.m_TBCullingArea = setobject.m_TBCullingArea;
-		component.UpdateCullingCorner();
+		SetObject setobj = gameObject.GetComponent<SetObject>();
+		_BuffToCommonWork(setobj, setobject);
+		setobj.m_CullingFlg = setobject.m_CullingFlg;
+		setobj.m_CullingMove = setobject.m_CullingMove;
+		setobj.m_CullingType = setobject.m_CullingType;
+		setobj.m_CullingChild = setobject.m_CullingChild;
+		setobj.m_CullingChildArea = setobject.m_CullingChildArea;
+		setobj.m_CullingCenter = setobject.m_CullingCenter;
+		setobj.m_CullingCenterBuff = setobj.m_CullingCenter;
+		setobj.m_CullingSize = setobject.m_CullingSize;
+		setobj.m_TBCullingFlg = setobject.m_TBCullingFlg;
+		setobj.m_TBCullingArea = setobject.m_TBCullingArea;
+		setobj.UpdateCullingCorner();
 		switch (setobject.type)
 		{
 		case 0:
@@ -486,53 +485,53 @@ public class SetBuffToObject
 	private bool _BuffToSetObject(GameObject obj, SetFileBuff.LBuffObject gbuff)
 	{
 		SetFileBuff.LBuffObject.LBuffSet setobject = gbuff.setobject;
-		SetObject setObject = null;
+		SetObject setobj = null;
 		switch (setobject.type)
 		{
 		case 0:
 		{
 			SetObjObject setObjObject = obj.AddComponent<SetObjObject>();
 			setObjObject.m_Type = 0;
-			setObject = setObjObject;
+			setobj = setObjObject;
 			break;
 		}
 		case 1:
 		{
 			SetObjEnemy setObjEnemy = obj.AddComponent<SetObjEnemy>();
 			setObjEnemy.m_Type = 1;
-			setObject = setObjEnemy;
+			setobj = setObjEnemy;
 			break;
 		}
 		case 2:
 		{
 			SetObjGroup setObjGroup = obj.AddComponent<SetObjGroup>();
 			setObjGroup.m_Type = 2;
-			setObject = setObjGroup;
+			setobj = setObjGroup;
 			break;
 		}
 		case 3:
 		{
 			SetObjCollider setObjCollider = obj.AddComponent<SetObjCollider>();
 			setObjCollider.m_Type = 3;
-			setObject = setObjCollider;
+			setobj = setObjCollider;
 			break;
 		}
 		case 4:
 		{
 			SetObjBreak setObjBreak = obj.AddComponent<SetObjBreak>();
 			setObjBreak.m_Type = 4;
-			setObject = setObjBreak;
+			setobj = setObjBreak;
 			break;
 		}
 		}
-		setObject.m_Deptype = setobject.m_Deptype;
-		setObject.TypeID = setobject.m_TypeID;
-		setObject.SetID = setobject.m_SetID;
-		setObject.m_SetIDLow = setobject.m_SetIDLow;
-		setObject.m_SetIDHigh = setobject.m_SetIDHigh;
-		setObject.m_GroupID = setobject.m_GroupID;
-		setObject.Leader = m_leader;
-		setObject.Group = m_group;
+		setobj.m_Deptype = setobject.m_Deptype;
+		setobj.TypeID = setobject.m_TypeID;
+		setobj.SetID = setobject.m_SetID;
+		setobj.m_SetIDLow = setobject.m_SetIDLow;
+		setobj.m_SetIDHigh = setobject.m_SetIDHigh;
+		setobj.m_GroupID = setobject.m_GroupID;
+		setobj.Leader = m_leader;
+		setobj.Group = m_group;
 		return true;
 	}
 
@@ -755,10 +754,10 @@ public class SetBuffToObject
 
 	private void AddObjInfo(int low, int high)
 	{
-		CMakeObjInfo cMakeObjInfo = new CMakeObjInfo();
-		cMakeObjInfo.m_SetIDLow = low;
-		cMakeObjInfo.m_SetIDHigh = high;
-		m_InfoTbl.Add(cMakeObjInfo);
+		CMakeObjInfo info = new CMakeObjInfo();
+		info.m_SetIDLow = low;
+		info.m_SetIDHigh = high;
+		m_InfoTbl.Add(info);
 	}
 
 	private bool CheckObjInfo(int low, int high)
@@ -777,8 +776,8 @@ public class SetBuffToObject
 
 	public void AssetCallBack(GameObject obj)
 	{
-		Renderer[] componentsInChildren = obj.GetComponentsInChildren<Renderer>(true);
-		foreach (Renderer renderer in componentsInChildren)
+		Renderer[] renderers = obj.GetComponentsInChildren<Renderer>(true);
+		foreach (Renderer renderer in renderers)
 		{
 			Material[] materials = renderer.sharedMaterials;
 			foreach (Material material in materials)
