@@ -403,7 +403,7 @@ public class SetBuffToObject
 			{
 				continue;
 			}
-			if (game_object.setobject.type != 2)
+			if (game_object.setobject.type != (int)SetObject.SetType.ESET_GROUP)
 			{
 				_BuffToObject(obj, null, game_object);
 			}
@@ -450,19 +450,19 @@ public class SetBuffToObject
 		setobj.UpdateCullingCorner();
 		switch (setobject.type)
 		{
-		case 0:
+		case (int)SetObject.SetType.ESET_OBJECT:
 			_BuffToSetObjObject(gameObject, setobject);
 			break;
-		case 1:
+		case (int)SetObject.SetType.ESET_ENEMY:
 			_BuffToSetObjEnemy(gameObject, setobject);
 			break;
-		case 2:
+		case (int)SetObject.SetType.ESET_GROUP:
 			_BuffToSetObjGroup(gameObject, setobject);
 			break;
-		case 3:
+		case (int)SetObject.SetType.ESET_COLLISION:
 			_BuffToSetObjCollider(gameObject, setobject);
 			break;
-		case 4:
+		case (int)SetObject.SetType.ESET_BREAK:
 			_BuffToSetObjBreak(gameObject, setobject);
 			break;
 		}
@@ -488,38 +488,38 @@ public class SetBuffToObject
 		SetObject setobj = null;
 		switch (setobject.type)
 		{
-		case 0:
+		case (int)SetObject.SetType.ESET_OBJECT:
 		{
 			SetObjObject setObjObject = obj.AddComponent<SetObjObject>();
-			setObjObject.m_Type = 0;
+			setObjObject.m_Type = (int)SetObject.SetType.ESET_OBJECT;
 			setobj = setObjObject;
 			break;
 		}
-		case 1:
+		case (int)SetObject.SetType.ESET_ENEMY:
 		{
 			SetObjEnemy setObjEnemy = obj.AddComponent<SetObjEnemy>();
-			setObjEnemy.m_Type = 1;
+			setObjEnemy.m_Type = (int)SetObject.SetType.ESET_ENEMY;
 			setobj = setObjEnemy;
 			break;
 		}
-		case 2:
+		case (int)SetObject.SetType.ESET_GROUP:
 		{
 			SetObjGroup setObjGroup = obj.AddComponent<SetObjGroup>();
-			setObjGroup.m_Type = 2;
+			setObjGroup.m_Type = (int)SetObject.SetType.ESET_GROUP;
 			setobj = setObjGroup;
 			break;
 		}
-		case 3:
+		case (int)SetObject.SetType.ESET_COLLISION:
 		{
 			SetObjCollider setObjCollider = obj.AddComponent<SetObjCollider>();
-			setObjCollider.m_Type = 3;
+			setObjCollider.m_Type = (int)SetObject.SetType.ESET_COLLISION;
 			setobj = setObjCollider;
 			break;
 		}
-		case 4:
+		case (int)SetObject.SetType.ESET_BREAK:
 		{
 			SetObjBreak setObjBreak = obj.AddComponent<SetObjBreak>();
-			setObjBreak.m_Type = 4;
+			setObjBreak.m_Type = (int)SetObject.SetType.ESET_BREAK;
 			setobj = setObjBreak;
 			break;
 		}
@@ -625,7 +625,7 @@ public class SetBuffToObject
 		component.m_PutIntr = buff.m_PutIntr;
 		component.EnemyAtkNum = buff.m_EnemyAtkNum;
 		component.EnemyAtkIntr = buff.m_EnemyAtkIntr;
-		if (component.m_GroupType == 1)
+		if (component.m_GroupType == (int)SetObjGroup.emGroupType.GTYPE_INFPOP)
 		{
 			_BuffToSetObjInfpop(component, buff);
 			obj.AddComponent<SetInfPop>();
@@ -664,13 +664,13 @@ public class SetBuffToObject
 		component.m_CollisionStartup = buff.m_CollisionStartup;
 		switch (component.m_Collision)
 		{
-		case 0:
+		case (int)SetObjCollider.emCollisionType.TYPE_BOX:
 			_BuffToSetBoxCollider(obj, buff);
 			break;
-		case 1:
+		case (int)SetObjCollider.emCollisionType.TYPE_SPHERE:
 			_BuffToSetSphereCollider(obj, buff);
 			break;
-		case 2:
+		case (int)SetObjCollider.emCollisionType.TYPE_CAPSUL:
 			_BuffToSetCapsuleCollider(obj, buff);
 			break;
 		}
