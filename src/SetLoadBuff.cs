@@ -45,8 +45,7 @@ public class SetLoadBuff {
 		m_prefabNum			= read.ReadInt32();
 		prefab_names		= new string[m_prefabNum];
 		for( int i = 0; i < m_prefabNum; i++ ) {
-			string move_name	= read.ReadString();
-			prefab_names[i]		= move_name;
+			prefab_names[i]		= read.ReadString();
 		}
 
 		check_sum			= read.ReadInt32();
@@ -69,51 +68,51 @@ public class SetLoadBuff {
 	//
 	bool _LoadBuffGameObject(BinaryReader read,int setNum) {
 		for(int i = 0;read.PeekChar() != -1;i++) {
-			LBuffObject move_data = new LBuffObject();
-			game_object.Add(move_data);
+			LBuffObject data = new LBuffObject();
+			game_object.Add(data);
 
-			move_data.object_type	= read.ReadInt32();			
-			move_data.obj_name		= read.ReadString();			
-			move_data.parent_name	= read.ReadString();			
+			data.object_type	= read.ReadInt32();			
+			data.obj_name		= read.ReadString();			
+			data.parent_name	= read.ReadString();			
 
-			Vector3 move_vector;
-			move_vector.x = read.ReadSingle();
-			move_vector.y = read.ReadSingle();
-			move_vector.z = read.ReadSingle();
-			move_data.position	= move_vector;
-			move_vector.x = read.ReadSingle();
-			move_vector.y = read.ReadSingle();
-			move_vector.z = read.ReadSingle();
-			move_data.localPosition = move_vector;
+			Vector3 vector;
+			vector.x = read.ReadSingle();
+			vector.y = read.ReadSingle();
+			vector.z = read.ReadSingle();
+			data.position	= vector;
+			vector.x = read.ReadSingle();
+			vector.y = read.ReadSingle();
+			vector.z = read.ReadSingle();
+			data.localPosition = vector;
 
-			move_vector.x = read.ReadSingle();
-			move_vector.y = read.ReadSingle();
-			move_vector.z = read.ReadSingle();
-			move_data.eulerAngles	= move_vector;
-			move_vector.x = read.ReadSingle();
-			move_vector.y = read.ReadSingle();
-			move_vector.z = read.ReadSingle();
-			move_data.localEulerAngles = move_vector;
+			vector.x = read.ReadSingle();
+			vector.y = read.ReadSingle();
+			vector.z = read.ReadSingle();
+			data.eulerAngles	= vector;
+			vector.x = read.ReadSingle();
+			vector.y = read.ReadSingle();
+			vector.z = read.ReadSingle();
+			data.localEulerAngles = vector;
 
-			Quaternion move_quaternion;
-			move_quaternion.x = read.ReadSingle();
-			move_quaternion.y = read.ReadSingle();
-			move_quaternion.z = read.ReadSingle();
-			move_quaternion.w = read.ReadSingle();
-			move_data.rotation		 = move_quaternion;
-			move_quaternion.x = read.ReadSingle();
-			move_quaternion.y = read.ReadSingle();
-			move_quaternion.z = read.ReadSingle();
-			move_quaternion.w = read.ReadSingle();
-			move_data.localRotation = move_quaternion;
+			Quaternion quaternion;
+			quaternion.x = read.ReadSingle();
+			quaternion.y = read.ReadSingle();
+			quaternion.z = read.ReadSingle();
+			quaternion.w = read.ReadSingle();
+			data.rotation		 = quaternion;
+			quaternion.x = read.ReadSingle();
+			quaternion.y = read.ReadSingle();
+			quaternion.z = read.ReadSingle();
+			quaternion.w = read.ReadSingle();
+			data.localRotation = quaternion;
 
-			move_vector.x = read.ReadSingle();
-			move_vector.y = read.ReadSingle();
-			move_vector.z = read.ReadSingle();
-			move_data.localScale	 = move_vector;
+			vector.x = read.ReadSingle();
+			vector.y = read.ReadSingle();
+			vector.z = read.ReadSingle();
+			data.localScale	 = vector;
 
-			if( move_data.object_type == (int)SetSystemMgr.OBJ_TYPE.SETOBJECT ) {
-				if( !_LoadBuffSetObject(read,move_data) ) {
+			if( data.object_type == (int)SetSystemMgr.OBJ_TYPE.SETOBJECT ) {
+				if( !_LoadBuffSetObject(read,data) ) {
 				}
 			}
 		}
@@ -265,39 +264,39 @@ public class SetLoadBuff {
 	//	コリジョン(当たり判定)
 	//
 	bool _LoadBuffBoxCollider(BinaryReader read,LBuffObject data) {
-		Vector3 move_vector;
+		Vector3 vector;
 
-		move_vector.x = read.ReadSingle();
-		move_vector.y = read.ReadSingle();
-		move_vector.z = read.ReadSingle();
-		data.setobject.center			= move_vector;
-		move_vector.x = read.ReadSingle();
-		move_vector.y = read.ReadSingle();
-		move_vector.z = read.ReadSingle();
-		data.setobject.size				= move_vector;
+		vector.x = read.ReadSingle();
+		vector.y = read.ReadSingle();
+		vector.z = read.ReadSingle();
+		data.setobject.center			= vector;
+		vector.x = read.ReadSingle();
+		vector.y = read.ReadSingle();
+		vector.z = read.ReadSingle();
+		data.setobject.size				= vector;
 
 		return true;
 	}
 
 	bool _LoadBuffSphereCollider(BinaryReader read,LBuffObject data) {
-		Vector3 move_vector;
+		Vector3 vector;
 
-		move_vector.x = read.ReadSingle();
-		move_vector.y = read.ReadSingle();
-		move_vector.z = read.ReadSingle();
-		data.setobject.center			= move_vector;
+		vector.x = read.ReadSingle();
+		vector.y = read.ReadSingle();
+		vector.z = read.ReadSingle();
+		data.setobject.center			= vector;
 		data.setobject.radius			= read.ReadSingle();
 
 		return true;
 	}
 
 	bool _LoadBuffCapsuleCollider(BinaryReader read,LBuffObject data) {
-		Vector3 move_vector;
+		Vector3 vector;
 
-		move_vector.x = read.ReadSingle();
-		move_vector.y = read.ReadSingle();
-		move_vector.z = read.ReadSingle();
-		data.setobject.center			= move_vector;
+		vector.x = read.ReadSingle();
+		vector.y = read.ReadSingle();
+		vector.z = read.ReadSingle();
+		data.setobject.center			= vector;
 		data.setobject.radius			= read.ReadSingle();
 		data.setobject.height			= read.ReadSingle();
 		data.setobject.direction		= read.ReadInt32();
@@ -309,42 +308,42 @@ public class SetLoadBuff {
 	//	プレハブデータ
 	//
 	bool _LoadBuffPrefabData(BinaryReader read,LBuffObject data) {
-		Vector3 move_vector;
+		Vector3 vector;
 
-		move_vector.x = read.ReadSingle();
-		move_vector.y = read.ReadSingle();
-		move_vector.z = read.ReadSingle();
-		data.setobject.position			= move_vector;
-		move_vector.x = read.ReadSingle();
-		move_vector.y = read.ReadSingle();
-		move_vector.z = read.ReadSingle();
-		data.setobject.localPosition	= move_vector;
+		vector.x = read.ReadSingle();
+		vector.y = read.ReadSingle();
+		vector.z = read.ReadSingle();
+		data.setobject.position			= vector;
+		vector.x = read.ReadSingle();
+		vector.y = read.ReadSingle();
+		vector.z = read.ReadSingle();
+		data.setobject.localPosition	= vector;
 
-		move_vector.x = read.ReadSingle();
-		move_vector.y = read.ReadSingle();
-		move_vector.z = read.ReadSingle();
-		data.setobject.eulerAngles		= move_vector;
-		move_vector.x = read.ReadSingle();
-		move_vector.y = read.ReadSingle();
-		move_vector.z = read.ReadSingle();
-		data.setobject.localEulerAngles = move_vector;
+		vector.x = read.ReadSingle();
+		vector.y = read.ReadSingle();
+		vector.z = read.ReadSingle();
+		data.setobject.eulerAngles		= vector;
+		vector.x = read.ReadSingle();
+		vector.y = read.ReadSingle();
+		vector.z = read.ReadSingle();
+		data.setobject.localEulerAngles = vector;
 
-		Quaternion move_quaternion;
-		move_quaternion.x = read.ReadSingle();
-		move_quaternion.y = read.ReadSingle();
-		move_quaternion.z = read.ReadSingle();
-		move_quaternion.w = read.ReadSingle();
-		data.setobject.rotation			 = move_quaternion;
-		move_quaternion.x = read.ReadSingle();
-		move_quaternion.y = read.ReadSingle();
-		move_quaternion.z = read.ReadSingle();
-		move_quaternion.w = read.ReadSingle();
-		data.setobject.localRotation	 = move_quaternion;
+		Quaternion quaternion;
+		quaternion.x = read.ReadSingle();
+		quaternion.y = read.ReadSingle();
+		quaternion.z = read.ReadSingle();
+		quaternion.w = read.ReadSingle();
+		data.setobject.rotation			 = quaternion;
+		quaternion.x = read.ReadSingle();
+		quaternion.y = read.ReadSingle();
+		quaternion.z = read.ReadSingle();
+		quaternion.w = read.ReadSingle();
+		data.setobject.localRotation	 = quaternion;
 
-		move_vector.x = read.ReadSingle();
-		move_vector.y = read.ReadSingle();
-		move_vector.z = read.ReadSingle();
-		data.setobject.localScale		 = move_vector;
+		vector.x = read.ReadSingle();
+		vector.y = read.ReadSingle();
+		vector.z = read.ReadSingle();
+		data.setobject.localScale		 = vector;
 
 		return true;
 	}
