@@ -175,13 +175,13 @@ public class SetLoadBuff {
 			data.setobject.m_Collision			= read.ReadInt32();
 			data.setobject.m_CollisionStartup	= read.ReadInt32();
 			switch( data.setobject.m_Collision ) {
-			case 0:		// BOX
+			case (int)SetObjCollider.emCollisionType.TYPE_BOX:
 				_LoadBuffBoxCollider(read,data);
 				break;
-			case 1:		// SPHERE
+			case (int)SetObjCollider.emCollisionType.TYPE_SPHERE:
 				_LoadBuffSphereCollider(read,data);
 				break;
-			case 2:		// CAPSULE
+			case (int)SetObjCollider.emCollisionType.TYPE_CAPSUL:
 				_LoadBuffCapsuleCollider(read,data);
 				break;
 			}
