@@ -195,7 +195,7 @@ public class SetLoad
 		}
 		if(sys_leader.m_ID == 0)
 		{
-			sys_leader.m_ID = (long)System.DateTime.Now.Ticks;
+			sys_leader.m_ID = System.DateTime.Now.Ticks;
 		}
 		
 		sys_leader.m_File = filename;
@@ -489,7 +489,7 @@ public class SetLoad
 	private bool _LoadSetObjObject(BinaryReader read, GameObject data, GameObject top)
 	{
 		// 実体のクラスを取得
-		SetObjObject setobj = data.GetComponent<SetObjObject>() as SetObjObject;
+		SetObjObject setobj = data.GetComponent<SetObjObject>();
 		
 		// オブジェクト固有のパラメータ
 		// オブジェクト番号
@@ -516,7 +516,7 @@ public class SetLoad
 	private bool _LoadSetObjEnemy(BinaryReader read, GameObject data, GameObject top)
 	{
 		// 実体のクラスを取得
-		SetObjEnemy setobj = data.GetComponent<SetObjEnemy>() as SetObjEnemy;
+		SetObjEnemy setobj = data.GetComponent<SetObjEnemy>();
 		
 		// オブジェクト固有のパラメータ
 		// オブジェクト番号
@@ -545,7 +545,7 @@ public class SetLoad
 		bool ret = true;
 		
 		// 実体のクラスを取得
-		SetObjGroup group = data.GetComponent<SetObjGroup>() as SetObjGroup;
+		SetObjGroup group = data.GetComponent<SetObjGroup>();
 
 		// コメント
 		group.m_Comment = read.ReadString();
@@ -624,7 +624,7 @@ public class SetLoad
 	private bool _LoadSetObjCollider(BinaryReader read, GameObject data, GameObject top)
 	{
 		// 実体のクラスを取得
-		SetObjCollider setobj = data.GetComponent<SetObjCollider>() as SetObjCollider;
+		SetObjCollider setobj = data.GetComponent<SetObjCollider>();
 		
 		// オブジェクト固有のパラメータ
 		// コリジョンタイプ
@@ -1463,7 +1463,7 @@ public class SetLoad
 	private bool _BuffToSetObjObject(LoadBuff.LBuffObject.LBuffSet buff, GameObject obj)
 	{
 		// 実体のクラスを取得
-		SetObjObject setobj = obj.GetComponent<SetObjObject>() as SetObjObject;
+		SetObjObject setobj = obj.GetComponent<SetObjObject>();
 		
 		// オブジェクト固有のパラメータ
 		// オブジェクト番号
@@ -1484,7 +1484,7 @@ public class SetLoad
 	private bool _BuffToSetObjEnemy(LoadBuff.LBuffObject.LBuffSet buff, GameObject obj)
 	{
 		// 実体のクラスを取得
-		SetObjEnemy setobj = obj.GetComponent<SetObjEnemy>() as SetObjEnemy;
+		SetObjEnemy setobj = obj.GetComponent<SetObjEnemy>();
 		
 		// オブジェクト固有のパラメータ
 		// オブジェクト番号
@@ -1505,7 +1505,7 @@ public class SetLoad
 	private bool _BuffToSetObjGroup(LoadBuff.LBuffObject.LBuffSet buff, GameObject obj)
 	{
 		// 実体のクラスを取得
-		SetObjGroup group = obj.GetComponent<SetObjGroup>() as SetObjGroup;
+		SetObjGroup group = obj.GetComponent<SetObjGroup>();
 		
 		// オブジェクト固有のパラメータ
 		// コメント
@@ -1581,7 +1581,7 @@ public class SetLoad
 	private bool _BuffToSetObjCollider(LoadBuff.LBuffObject.LBuffSet buff, GameObject obj)
 	{
 		// 実体のクラスを取得
-		SetObjCollider setobj = obj.GetComponent<SetObjCollider>() as SetObjCollider;
+		SetObjCollider setobj = obj.GetComponent<SetObjCollider>();
 		
 		// オブジェクト固有のパラメータ
 		// コリジョンタイプ
