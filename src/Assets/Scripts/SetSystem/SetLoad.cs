@@ -354,7 +354,7 @@ public class SetLoad
 		// セットオブジェタイプ
 		switch(type)
 		{
-			case 0:												// オブジェクト
+			case (int)SetDef.SetObjectType.SETOBJ_OBJ:			// オブジェクト
 				SetObjObject setobj_object = data.AddComponent<SetObjObject>();
 				setobj_object.m_Type = (int)SetDef.SetObjectType.SETOBJ_OBJ;
 				setobj = setobj_object;
