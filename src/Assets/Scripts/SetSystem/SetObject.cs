@@ -59,12 +59,12 @@ public class SetObject : MonoBehaviour {
     public int m_WorkInt5 = 0;
     public int m_WorkInt6 = 0;
 
-    public float m_WorkFloat1 = (float)0.0;
-    public float m_WorkFloat2 = (float)0.0;
-    public float m_WorkFloat3 = (float)0.0;
-    public float m_WorkFloat4 = (float)0.0;
-    public float m_WorkFloat5 = (float)0.0;
-    public float m_WorkFloat6 = (float)0.0;
+    public float m_WorkFloat1 = 0.0f;
+    public float m_WorkFloat2 = 0.0f;
+    public float m_WorkFloat3 = 0.0f;
+    public float m_WorkFloat4 = 0.0f;
+    public float m_WorkFloat5 = 0.0f;
+    public float m_WorkFloat6 = 0.0f;
     public string m_WorkString1 = string.Empty;
     public string m_WorkString2 = string.Empty;
     public string m_WorkString3 = string.Empty;
@@ -85,7 +85,7 @@ public class SetObject : MonoBehaviour {
     public Vector3 m_CullingCenter = new Vector3();        // センター
     public Vector3 m_CullingSize = new Vector3();          // さいず
     public bool m_TBCullingFlg = false;          // トップビュー用で自分で決めるやつ
-    public float m_TBCullingArea = (float)0.0;           // とっぷびゅーようで自分で決めるやつ
+    public float m_TBCullingArea = 0.0f;                 // とっぷびゅーようで自分で決めるやつ
     public Vector3 m_CullingCenterBuff = new Vector3();    // Idle用バッファ
     Vector3[] m_CullingCorner = null;            // カリング点
     int m_CullingBuffSize = 0;                   // バッファサイズ
@@ -406,15 +406,15 @@ public class SetObject : MonoBehaviour {
                             outpos.z = k * GetLeaderEditor().m_CullingSep;
                         }
 
-                        if ((float)outpos.x > m_CullingSize.x)
+                        if (outpos.x > m_CullingSize.x)
                         {
                             outpos.x = m_CullingSize.x;
                         }
-                        if ((float)outpos.y > m_CullingSize.y)
+                        if (outpos.y > m_CullingSize.y)
                         {
                             outpos.y = m_CullingSize.y;
                         }
-                        if ((float)outpos.z > m_CullingSize.z)
+                        if (outpos.z > m_CullingSize.z)
                         {
                             outpos.z = m_CullingSize.z;
                         }  
