@@ -183,14 +183,12 @@ public class SetObject : MonoBehaviour {
 
     public SetSystemLeader GetLeader()
     {
-        SetSystemLeader leader = Leader;
-        return leader;
+        return Leader;
     }
 
     public SetObjGroup GetGroup()
     {
-        SetObjGroup group = Group;
-        return group;
+        return Group;
     }
 
     /// <summary>
@@ -818,9 +816,7 @@ public class SetObject : MonoBehaviour {
 
     private int GetCullingIdx(int xidx,int yidx,int zidx)
     {
-        int res = 0;
-        res = zidx * (m_CullSepY) * (m_CullSepX) + yidx * (m_CullSepX) + xidx;
-        return res;
+        return zidx * (m_CullSepY) * (m_CullSepX) + yidx * (m_CullSepX) + xidx;
     }
 
     /// <summary>
