@@ -200,12 +200,12 @@ public class SetSystemMgr : MonoBehaviour {
 
 	//自分のグループのStartSEDisableを返す
 	public static bool IsStartSEDisable(GameObject gameobj) {
-		bool bEnable = false;
+		bool bDisable = false;
 		SetObjGroup	group = GetMyGroup(gameobj);
 		if(group != null) {
-			bEnable = group.StartSEDisable;
+			bDisable = group.StartSEDisable;
 		}
-		return bEnable;
+		return bDisable;
 	}
 
 	//自分のリーダーを得る
