@@ -168,7 +168,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 			{
 				continue;
 			}
-			string[] asbname = GetAsbFile(obj.TypeID,0);
+			string[] asbname = GetAsbFile(obj.TypeID,(int)SetSystemMgr.SET_OBJTYPE.OBJ);
 
 			bool flg = true;
 			foreach(string s in asbname)
@@ -214,7 +214,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 			{
 				continue;
 			}
-			string[] asbname = GetAsbFile(obj.TypeID,1);
+			string[] asbname = GetAsbFile(obj.TypeID,(int)SetSystemMgr.SET_OBJTYPE.ENEMY);
 
 			bool flg = true;
 			foreach(string s in asbname)
@@ -313,7 +313,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 			FileLoad();
 		}
 
-		if(type == 0)
+		if(type == (int)SetSystemMgr.SET_OBJTYPE.OBJ)
 		{
 			list = m_ObjectList;
 		}
@@ -363,7 +363,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 			return;
 		}
 
-		string[] files = GetAsbFile(setObj.TypeID,0);
+		string[] files = GetAsbFile(setObj.TypeID,(int)SetSystemMgr.SET_OBJTYPE.OBJ);
 
 		bool flg = false;
 		foreach(string s in files)
@@ -405,7 +405,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 			return;
 		}
 		
-		string[] files = GetAsbFile(setObj.m_TypeID,1);
+		string[] files = GetAsbFile(setObj.m_TypeID,(int)SetSystemMgr.SET_OBJTYPE.ENEMY);
 		
 		bool flg = false;
 		foreach(string s in files)
@@ -438,7 +438,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 	{
 		SetObject setObj = obj.GetComponent<SetObject>();
 		
-		string[] files = GetAsbFile(setObj.TypeID,0);
+		string[] files = GetAsbFile(setObj.TypeID,(int)SetSystemMgr.SET_OBJTYPE.OBJ);
 
 		GameObject[] ret = new GameObject[files.Length];
 		int i=0;
@@ -463,7 +463,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 		
 		SetObject setObj = obj.GetComponent<SetObject>();
 		
-		string[] files = GetAsbFile(setObj.TypeID,1);
+		string[] files = GetAsbFile(setObj.TypeID,(int)SetSystemMgr.SET_OBJTYPE.ENEMY);
 
 		GameObject[] ret = new GameObject[files.Length];
 		int i=0;
