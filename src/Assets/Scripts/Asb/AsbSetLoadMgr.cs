@@ -448,8 +448,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 			if(s.CompareTo(string.Empty) != 0)
 			{
 				string uri = AsbLoadMgr.ConvertURL("SetSystem/Object/"+s+".asb",m_uncomp);
-				GameObject ld = AsbLoadMgr.DirectLoad(s,uri);
-				ret[i] = ld;
+				ret[i] = AsbLoadMgr.DirectLoad(s,uri);
 				i++;
 			}
 		}
@@ -472,8 +471,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 		{
 			if(s.CompareTo(string.Empty) != 0)
 			{
-				GameObject ld = AsbLoadMgr.DirectLoad(s,AsbLoadMgr.ConvertURL("SetSystem/Enemy/"+s+".asb",m_uncomp));
-				ret[i] = ld;
+				ret[i] = AsbLoadMgr.DirectLoad(s,AsbLoadMgr.ConvertURL("SetSystem/Enemy/"+s+".asb",m_uncomp));
 				i++;
 			}
 		}
