@@ -213,8 +213,6 @@ public class SetSystemWork {
 	
 	///<summary>プレハブ名のみを返す</summary>
 	public string GetPrefabName(){
-		string str = string.Empty;
-		str = Path.GetFileNameWithoutExtension(prefab_path);
-		return str;
+		return Path.GetFileNameWithoutExtension(prefab_path);
 	}
 }
