@@ -168,7 +168,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 			{
 				continue;
 			}
-			string[] asbname = GetAsbFile(obj.TypeID,0);
+			string[] asbname = GetAsbFile(obj.TypeID,(int)SetSystemMgr.SET_OBJTYPE.OBJ);
 
 			bool flg = true;
 			foreach(string s in asbname)
@@ -214,7 +214,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 			{
 				continue;
 			}
-			string[] asbname = GetAsbFile(obj.TypeID,1);
+			string[] asbname = GetAsbFile(obj.TypeID,(int)SetSystemMgr.SET_OBJTYPE.ENEMY);
 
 			bool flg = true;
 			foreach(string s in asbname)
@@ -313,7 +313,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 			FileLoad();
 		}
 
-		if(type == 0)
+		if(type == (int)SetSystemMgr.SET_OBJTYPE.OBJ)
 		{
 			list = m_ObjectList;
 		}
@@ -363,7 +363,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 			return;
 		}
 
-		string[] files = GetAsbFile(setObj.TypeID,0);
+		string[] files = GetAsbFile(setObj.TypeID,(int)SetSystemMgr.SET_OBJTYPE.OBJ);
 
 		bool flg = false;
 		foreach(string s in files)
@@ -405,7 +405,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 			return;
 		}
 		
-		string[] files = GetAsbFile(setObj.m_TypeID,1);
+		string[] files = GetAsbFile(setObj.m_TypeID,(int)SetSystemMgr.SET_OBJTYPE.ENEMY);
 		
 		bool flg = false;
 		foreach(string s in files)
@@ -438,7 +438,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 	{
 		SetObject setObj = obj.GetComponent<SetObject>();
 		
-		string[] files = GetAsbFile(setObj.TypeID,0);
+		string[] files = GetAsbFile(setObj.TypeID,(int)SetSystemMgr.SET_OBJTYPE.OBJ);
 
 		GameObject[] ret = new GameObject[files.Length];
 		int i=0;
@@ -448,8 +448,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 			if(s.CompareTo(string.Empty) != 0)
 			{
 				string uri = AsbLoadMgr.ConvertURL("SetSystem/Object/"+s+".asb",m_uncomp);
-				GameObject ld = AsbLoadMgr.DirectLoad(s,uri);
-				ret[i] = ld;
+				ret[i] = AsbLoadMgr.DirectLoad(s,uri);
 				i++;
 			}
 		}
@@ -463,7 +462,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 		
 		SetObject setObj = obj.GetComponent<SetObject>();
 		
-		string[] files = GetAsbFile(setObj.TypeID,1);
+		string[] files = GetAsbFile(setObj.TypeID,(int)SetSystemMgr.SET_OBJTYPE.ENEMY);
 
 		GameObject[] ret = new GameObject[files.Length];
 		int i=0;
@@ -472,8 +471,7 @@ public class AsbSetLoadMgr : MonoBehaviour {
 		{
 			if(s.CompareTo(string.Empty) != 0)
 			{
-				GameObject ld = AsbLoadMgr.DirectLoad(s,AsbLoadMgr.ConvertURL("SetSystem/Enemy/"+s+".asb",m_uncomp));
-				ret[i] = ld;
+				ret[i] = AsbLoadMgr.DirectLoad(s,AsbLoadMgr.ConvertURL("SetSystem/Enemy/"+s+".asb",m_uncomp));
 				i++;
 			}
 		}
