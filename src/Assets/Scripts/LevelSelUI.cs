@@ -50,20 +50,20 @@ hard_btn=Util.FindChild(lvselui.transform,"btn02").gameObject;
 void Start () {
 UICam = CameraMgr.GetCameraGameObject(CameraMgr.eCamID.UI).GetComponent<Camera>(); 
 
-Transform unko;
+Transform colli;
 BtnUI bui;
 
-unko=Util.FindChild(this.transform,"normal_colli");
-unko.parent=normal_btn.transform;
-unko.localPosition=Vector3.zero;
-bui=unko.gameObject.AddComponent<BtnUI>();
+colli=Util.FindChild(this.transform,"normal_colli");
+colli.parent=normal_btn.transform;
+colli.localPosition=Vector3.zero;
+bui=colli.gameObject.AddComponent<BtnUI>();
 bui.BtnIndex=11;
 bui.Depth=1;
 
-unko=Util.FindChild(this.transform,"hard_colli");
-unko.parent=hard_btn.transform;
-unko.localPosition=Vector3.zero;
-bui=unko.gameObject.AddComponent<BtnUI>();
+colli=Util.FindChild(this.transform,"hard_colli");
+colli.parent=hard_btn.transform;
+colli.localPosition=Vector3.zero;
+bui=colli.gameObject.AddComponent<BtnUI>();
 bui.BtnIndex=12;
 bui.Depth=1;
 

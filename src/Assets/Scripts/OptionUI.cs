@@ -80,12 +80,12 @@ UIMgr.UIPosCnvLeft(option_ui.transform);
 UIMgr.UIPosCnvBottom(option_ui.transform);
 
 musicbtn=Util.FindChild(ctl_ui.transform,"btn_music").gameObject;
-Transform unko;
+Transform colli;
 BtnUI bui;
-unko=Util.FindChild(this.transform,"music_colli");
-unko.parent=musicbtn.transform;
-unko.localPosition=Vector3.zero;
-bui=unko.gameObject.AddComponent<BtnUI>();
+colli=Util.FindChild(this.transform,"music_colli");
+colli.parent=musicbtn.transform;
+colli.localPosition=Vector3.zero;
+bui=colli.gameObject.AddComponent<BtnUI>();
 bui.BtnIndex=4;
 bui.Depth=1;
 
@@ -93,10 +93,10 @@ music_off=Util.FindChild(ctl_ui.transform,"btn_musicOFF").gameObject;
 music_on=Util.FindChild(ctl_ui.transform,"btn_musicON").gameObject;
 
 soundbtn=Util.FindChild(ctl_ui.transform,"btn_sound").gameObject;
-unko=Util.FindChild(this.transform,"sound_colli");
-unko.parent=soundbtn.transform;
-unko.localPosition=Vector3.zero;
-bui=unko.gameObject.AddComponent<BtnUI>();
+colli=Util.FindChild(this.transform,"sound_colli");
+colli.parent=soundbtn.transform;
+colli.localPosition=Vector3.zero;
+bui=colli.gameObject.AddComponent<BtnUI>();
 bui.BtnIndex=5;
 bui.Depth=1;
 
@@ -105,10 +105,10 @@ sound_on=Util.FindChild(ctl_ui.transform,"btn_soundON").gameObject;
 
 if( CustomActivity.CheckUIActivityClass() ){
 sharebtn=Util.FindChild(ctl_ui.transform,"btn_share").gameObject;
-unko=Util.FindChild(this.transform,"share_colli");
-unko.parent=sharebtn.transform;
-unko.localPosition=Vector3.zero;
-bui=unko.gameObject.AddComponent<BtnUI>();
+colli=Util.FindChild(this.transform,"share_colli");
+colli.parent=sharebtn.transform;
+colli.localPosition=Vector3.zero;
+bui=colli.gameObject.AddComponent<BtnUI>();
 bui.BtnIndex=7;
 bui.Depth=1;
 Util.FindChild(ctl_ui.transform,"btn_shareOFF").gameObject.SetActive(false);
