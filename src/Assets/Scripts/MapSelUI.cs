@@ -251,15 +251,15 @@ void Update () {
 	if( mGesture==null ){
 		return;
 	}
-	Vector3 uhyo=mNullSet.transform.localPosition;
+	Vector3 pos=mNullSet.transform.localPosition;
 	mGesture.DeltaTim=Time.deltaTime;
 	if( mGesture.IsScroll ){
-		uhyo.y=ypos+mGesture.MoveYPos;
+		pos.y=ypos+mGesture.MoveYPos;
 	}
 	if( mGesture.IsMov ){
 		StageSelUI.BtnCancel();
 	}
-	mNullSet.transform.localPosition=uhyo;
+	mNullSet.transform.localPosition=pos;
 }
 void SetPosition(){
 Vector3 pos1=this.transform.localPosition;
