@@ -162,7 +162,6 @@ public	bool	IsScroll(){
 }
 
 void Awake () {
-GameObject tmp1;
 BtnUI	bui;
 int cnt=0;
 int stage=0;
