@@ -8,9 +8,9 @@ private GameObject 	obj_numb;
 private GameObject 	obj_star1;
 private GameObject 	obj_star2;
 private GameObject 	obj_star3;
-private GameObject 	obj_sraron1;
-private GameObject 	obj_sraron2;
-private GameObject	obj_sraron3;
+private GameObject 	obj_staron1;
+private GameObject 	obj_staron2;
+private GameObject	obj_staron3;
 private GameObject 	obj_ss;
 private GameObject	obj_arrow;
 
@@ -72,13 +72,13 @@ public void	SelectOut	(){
 obj_btnon.SetActive(false);
 }
 public void 	SetStar1	(bool flg){
-	obj_sraron1.SetActive(flg);
+	obj_staron1.SetActive(flg);
 }
 public void 	SetStar2	(bool flg){
-	obj_sraron2.SetActive(flg);
+	obj_staron2.SetActive(flg);
 }
 public void 	SetStar3	(bool flg){
-    obj_sraron3.SetActive(flg);
+    obj_staron3.SetActive(flg);
   }
 
 void Awake () {
@@ -87,13 +87,13 @@ BoxCollider b;
 	b.center=BoxCenter;
 	b.size=BoxSize;
 
-	obj_sraron1 = Util.FindChild(this.transform,"star1ON").gameObject;
-	obj_sraron2 = Util.FindChild(this.transform,"star2ON").gameObject;
-	obj_sraron3 = Util.FindChild(this.transform,"star3ON").gameObject;
+	obj_staron1 = Util.FindChild(this.transform,"star1ON").gameObject;
+	obj_staron2 = Util.FindChild(this.transform,"star2ON").gameObject;
+	obj_staron3 = Util.FindChild(this.transform,"star3ON").gameObject;
 
-	obj_sraron1.SetActive(false);
-	obj_sraron2.SetActive(false);
-	obj_sraron3.SetActive(false);
+	obj_staron1.SetActive(false);
+	obj_staron2.SetActive(false);
+	obj_staron3.SetActive(false);
 }
 
 void Start () {
