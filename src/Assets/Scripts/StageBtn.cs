@@ -126,7 +126,7 @@ void Start () {
 	obj_star2.SetActive(false);
 	obj_star3.SetActive(false);
 	}
-	SetChaterNum(m_chapter+1);
+	SetChapterNum(m_chapter+1);
         tk2dSprite tksp=obj_ss.GetComponent<tk2dSprite>();
         if( tksp!=null ){
 			      tksp.SetSprite(ss_name[m_chapter]);
@@ -138,7 +138,7 @@ void Start () {
 
 void Update () {
 }
-void SetChaterNum(int chapter){
+void SetChapterNum(int chapter){
 	if( chapter<10 ){
 		tk2dSprite tksp=obj_num.GetComponent<tk2dSprite>();
 		if( tksp!=null ){
