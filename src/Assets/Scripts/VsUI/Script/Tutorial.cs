@@ -40,7 +40,7 @@ public class Tutorial : MonoBehaviour, ISetSystemBridge
 			JumpTutorial();
 			break;
 		case 1:// 二段ジャンプ
-			WJumpTurorial();
+			WJumpTutorial();
 			break;
 		case 2:// 攻撃
 			AttackTutorial();
@@ -119,7 +119,7 @@ public class Tutorial : MonoBehaviour, ISetSystemBridge
 	/// <summary>
 	/// 二段ジャンプチュートリアル
 	/// </summary>
-	void WJumpTurorial()
+	void WJumpTutorial()
 	{
 		switch ( mState )
 		{
