@@ -104,8 +104,8 @@ break;
 }
 }
                 private void BtnTouch(){
-			if( TitleUI.GetBtnUtil().TouchState()==2
-				  || TitleUI.GetBtnUtil().TouchState()==4 ){
+			if( TitleUI.GetBtnUtil().TouchState()==BtnUtil.BTN_IN
+				  || TitleUI.GetBtnUtil().TouchState()==BtnUtil.BTN_STC ){
 				switch( TitleUI.GetBtnUtil().TouchIndex() ){
 				case 11:
 				BtnOn(normal_btn);
@@ -125,7 +125,7 @@ break;
                                 }
 			}
 
-			if( TitleUI.GetBtnUtil().TouchState()==5 ){
+			if( TitleUI.GetBtnUtil().TouchState()==BtnUtil.BTN_CLICK ){
 				switch( TitleUI.GetBtnUtil().TouchIndex() ){
 				case 11:
 					SoundMgr.ComSEPlay(SoundID.SE_ARROW_SEL);

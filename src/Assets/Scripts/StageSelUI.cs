@@ -339,7 +339,7 @@ public class StageSelUI : MonoBehaviour {
 	// Buttonタッチ
 	private void BtnTouch() {
 		// 押してる
-		if ( (mBtnUtil.TouchState() == 2) || (mBtnUtil.TouchState() == 4) ) {
+		if ( (mBtnUtil.TouchState() == BtnUtil.BTN_IN) || (mBtnUtil.TouchState() == BtnUtil.BTN_STC) ) {
 			if ( mBtnUtil.TouchIndex() == 1 ) {
 				backbtn_ON.SetActive( true );
 			}
@@ -383,7 +383,7 @@ public class StageSelUI : MonoBehaviour {
 		}
 
 		// 離してる
-		if ( mBtnUtil.TouchState() == 5 ) {
+		if ( mBtnUtil.TouchState() == BtnUtil.BTN_CLICK ) {
 			switch ( mBtnUtil.TouchIndex() ) {
 			case 1:		// 戻る
 				SoundMgr.ComSEPlay( SoundID.SE_BACKBTN );

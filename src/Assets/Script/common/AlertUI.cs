@@ -193,7 +193,7 @@ public class AlertUI : MonoBehaviour
 	
 	private void BtnTouch()
 	{
-		if( mBtnUtil.TouchState() == 5 )	// タッチ確定
+		if( mBtnUtil.TouchState() == BtnUtil.BTN_CLICK )	// タッチ確定
 		{
 			switch( mBtnUtil.TouchIndex() )
 			{

@@ -192,13 +192,13 @@ public class GameOverUI : MonoBehaviour
 	 *****************************************/
 	private void BtnTouch()
 	{
-		if( (mBtnUtil.TouchState() == 2)||(mBtnUtil.TouchState() == 4) )	// ON / ON2
+		if( (mBtnUtil.TouchState() == BtnUtil.BTN_IN)||(mBtnUtil.TouchState() == BtnUtil.BTN_STC) )	// ON / ON2
 		{
 			SelectBtn( mBtnUtil.TouchIndex() );
 		}else{
 			SelectOut( mBtnUtil.TouchFirst() );
 		}
-		if( mBtnUtil.TouchState() == 5 )	// TOUCH
+		if( mBtnUtil.TouchState() == BtnUtil.BTN_CLICK )	// TOUCH
 		{
 			switch( mBtnUtil.TouchIndex() )
 			{

@@ -231,14 +231,14 @@ public class TitleUI : MonoBehaviour
 	
 	void BtnTouch()
 	{
-		if ( mBtnUtil.TouchState() == 2 || mBtnUtil.TouchState() == 4) {
+		if ( mBtnUtil.TouchState() == BtnUtil.BTN_IN || mBtnUtil.TouchState() == BtnUtil.BTN_STC) {
 			SelectBtn(mBtnUtil.TouchIndex());
 		}
 		else {
 			SelectOut(mBtnUtil.TouchFirst());
 		}
 		
-		if ( mBtnUtil.TouchState() == 5 ) {
+		if ( mBtnUtil.TouchState() == BtnUtil.BTN_CLICK ) {
 			switch ( mBtnUtil.TouchIndex() )
 			{
 			case 1:// start
