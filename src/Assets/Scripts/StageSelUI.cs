@@ -559,7 +559,7 @@ public class StageSelUI : MonoBehaviour {
 		}
 
 		// swipe
-		mGesture.SetSwipeX( -(mMapEnableNum-1)*3.5f , 0.0f , 3.5f , MapSelectIdx , mMapEnableNum );
+		mGesture.SetSwipeX( -(mMapEnableNum-1)*MapNullIntr , 0.0f , MapNullIntr , MapSelectIdx , mMapEnableNum );
 		MapNullBaseX = (-MapNullIntr*MapSelectIdx);
 		SetArrow();
 		NullBasePos();
