@@ -140,8 +140,8 @@ public class BtnUtil {
 	{
 		Vector2 result;
 		Vector2 resultV = new Vector2( 0.0f , 0.0f );
-		resultV.x = (float)inputpos.x - Screen.width/2;
-		resultV.y = (float)inputpos.y - Screen.height/2;
+		resultV.x = inputpos.x - Screen.width/2;
+		resultV.y = inputpos.y - Screen.height/2;
 		Vector2 convRate = new Vector2( Screen.width/2 , Screen.height/2);
 		result = new Vector2( resultV.x/convRate.x , resultV.y/convRate.y );
 		result.x *= ScreenRate.x;
