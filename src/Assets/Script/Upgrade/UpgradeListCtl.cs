@@ -101,15 +101,15 @@ public class UpgradeListCtl : MonoBehaviour {
 			btn[i].transform.parent = UpgradeUI.GetNullObject(i);
 			btn[i].transform.localPosition = Vector3.zero;
 
-			GameObject clider = Instantiate(mUpgradeColli) as GameObject;
-			clider.SetActive(true);
+			GameObject colli = Instantiate(mUpgradeColli) as GameObject;
+			colli.SetActive(true);
 			Transform trn = Util.FindChild(btn[i].transform,"btn");
-			clider.transform.parent = trn;
-			BtnUI bui = clider.gameObject.AddComponent<BtnUI>();
+			colli.transform.parent = trn;
+			BtnUI bui = colli.gameObject.AddComponent<BtnUI>();
 			bui.BtnIndex = 10 +i;
 			bui.Depth = 3;
 			
-			clider.transform.localPosition = Vector3.zero;
+			colli.transform.localPosition = Vector3.zero;
 			
 			sup.SetSkillIndex(i);
 			sup.SetEffPrefab(eff_prefab);
