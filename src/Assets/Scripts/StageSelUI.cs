@@ -80,7 +80,7 @@ public class StageSelUI : MonoBehaviour {
 	public static float GetNullPos( int idx ) {
 		return instance._GetNullPos( idx );
 	}
-	public static float GetNulllocalPos( int idx ) { return instance._GetNulllocalPos( idx ); }
+	public static float GetNullLocalPos( int idx ) { return instance._GetNullLocalPos( idx ); }
 	public static Transform GetNullObject( int idx ) { return instance._GetNullObject( idx ); }
 
 	public static void SelectEnable() {
@@ -583,7 +583,7 @@ public class StageSelUI : MonoBehaviour {
 
 		return pos;
 	}
-	private float _GetNulllocalPos( int idx ) {
+	private float _GetNullLocalPos( int idx ) {
 		float pos = 0;
 		idx++;
 		Transform work = Util.FindChild( stgselui.transform , "null" + idx );
