@@ -80,7 +80,7 @@ public class StageSelUI : MonoBehaviour {
 	public static float GetNullPos( int idx ) {
 		return instance._GetNullPos( idx );
 	}
-	public static float GetNulllocalPos( int idx ) { return instance._GetNulllocalPos( idx ); }
+	public static float GetNullLocalPos( int idx ) { return instance._GetNullLocalPos( idx ); }
 	public static Transform GetNullObject( int idx ) { return instance._GetNullObject( idx ); }
 
 	public static void SelectEnable() {
@@ -339,7 +339,7 @@ public class StageSelUI : MonoBehaviour {
 	// Buttonタッチ
 	private void BtnTouch() {
 		// 押してる
-		if ( (mBtnUtil.TouchState() == 2) || (mBtnUtil.TouchState() == 4) ) {
+		if ( (mBtnUtil.TouchState() == BtnUtil.BTN_IN) || (mBtnUtil.TouchState() == BtnUtil.BTN_STC) ) {
 			if ( mBtnUtil.TouchIndex() == 1 ) {
 				backbtn_ON.SetActive( true );
 			}
@@ -383,7 +383,7 @@ public class StageSelUI : MonoBehaviour {
 		}
 
 		// 離してる
-		if ( mBtnUtil.TouchState() == 5 ) {
+		if ( mBtnUtil.TouchState() == BtnUtil.BTN_CLICK ) {
 			switch ( mBtnUtil.TouchIndex() ) {
 			case 1:		// 戻る
 				SoundMgr.ComSEPlay( SoundID.SE_BACKBTN );
@@ -559,7 +559,7 @@ public class StageSelUI : MonoBehaviour {
 		}
 
 		// swipe
-		mGesture.SetSwipeX( -(mMapEnableNum-1)*3.5f , 0.0f , 3.5f , MapSelectIdx , mMapEnableNum );
+		mGesture.SetSwipeX( -(mMapEnableNum-1)*MapNullIntr , 0.0f , MapNullIntr , MapSelectIdx , mMapEnableNum );
 		MapNullBaseX = (-MapNullIntr*MapSelectIdx);
 		SetArrow();
 		NullBasePos();
@@ -583,7 +583,7 @@ public class StageSelUI : MonoBehaviour {
 
 		return pos;
 	}
-	private float _GetNulllocalPos( int idx ) {
+	private float _GetNullLocalPos( int idx ) {
 		float pos = 0;
 		idx++;
 		Transform work = Util.FindChild( stgselui.transform , "null" + idx );
