@@ -109,23 +109,23 @@ public static class BackUp
 		int load_hash_seed = stRead.ReadInt32();
 
 		//コイン
-		GameGlobal.Koban = (ReadLong(stRead, ref err, load_hash_seed, (long)0, BackUp.version));
+		GameGlobal.Koban = (ReadLong(stRead, ref err, load_hash_seed, 0, BackUp.version));
 
 		//タカ,ヤ,ウマ
-		GameGlobal.Skill_Taka = (ReadInt(stRead, ref err, load_hash_seed, (1), BackUp.version));
-		GameGlobal.Skill_Ya = (ReadInt(stRead, ref err, load_hash_seed, (int)0, BackUp.version));
-		GameGlobal.Skill_Uma = (ReadInt(stRead, ref err, load_hash_seed, (int)0, BackUp.version));
+		GameGlobal.Skill_Taka = (ReadInt(stRead, ref err, load_hash_seed, 1, BackUp.version));
+		GameGlobal.Skill_Ya = (ReadInt(stRead, ref err, load_hash_seed, 0, BackUp.version));
+		GameGlobal.Skill_Uma = (ReadInt(stRead, ref err, load_hash_seed, 0, BackUp.version));
 		
 		//威力
-		GameGlobal.Skill_AtkUp = (ReadInt(stRead, ref err, load_hash_seed, (int)0, BackUp.version));
+		GameGlobal.Skill_AtkUp = (ReadInt(stRead, ref err, load_hash_seed, 0, BackUp.version));
 		//再装填時間
-		GameGlobal.Skill_CoolTime = (ReadInt(stRead, ref err, load_hash_seed, (int)0, BackUp.version));
+		GameGlobal.Skill_CoolTime = (ReadInt(stRead, ref err, load_hash_seed, 0, BackUp.version));
 		//随時装填
-		GameGlobal.SKill_Rensya = (ReadInt(stRead, ref err, load_hash_seed, (int)0, BackUp.version));
+		GameGlobal.SKill_Rensya = (ReadInt(stRead, ref err, load_hash_seed, 0, BackUp.version));
 		//弓
-		GameGlobal.Weapon_Yumi= (ReadInt(stRead, ref err, load_hash_seed, (int)0, BackUp.version));
+		GameGlobal.Weapon_Yumi= (ReadInt(stRead, ref err, load_hash_seed, 0, BackUp.version));
 		//矢
-		GameGlobal.Weapon_Ya = (ReadInt(stRead, ref err, load_hash_seed, (int)0, BackUp.version));
+		GameGlobal.Weapon_Ya = (ReadInt(stRead, ref err, load_hash_seed, 0, BackUp.version));
 
 		block_Max = (ReadInt(stRead, ref err, load_hash_seed, GameGlobal.AllStage, BackUp.version));
 		for ( int i = 0; i < block_Max; i++){		
