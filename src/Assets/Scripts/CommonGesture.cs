@@ -384,8 +384,6 @@ public class CommonGesture : MonoBehaviour
 		
 		for(int i = 0 ; i < m_DecMovNum ; i++)
 		{
-			Vector2 vec = m_DecMov[i];
-			
 			if( XScroll )
 			{
 				if( Screen.width/10f >= m_DecMov[i].x )
