@@ -417,7 +417,7 @@ public class CommonGesture : MonoBehaviour
 			}
 		}
 		
-		all /= 5;
+		all /= m_DecMovNum;
 		
 		return all;
 	}
