@@ -64,7 +64,7 @@ public class CommonGesture : MonoBehaviour
 		IsScroll = false;
 		IsMov = false;
 		m_TouchFlg = false;
-		DevMovClr();
+		DecMovClr();
 		MoveXPos = SwipeIntr * PageIndex;
 	}
 	
@@ -81,7 +81,7 @@ public class CommonGesture : MonoBehaviour
 		IsScroll = false;
 		IsMov = false;
 		m_TouchFlg = false;
-		DevMovClr();
+		DecMovClr();
 	}
 
 	public void SetSwipePage(int pageidx)
@@ -97,7 +97,7 @@ public class CommonGesture : MonoBehaviour
 		IsScroll = false;
 		IsMov = false;
 		m_TouchFlg = false;
-		DevMovClr();
+		DecMovClr();
 	}
 
 	public void SetEnable( bool flg )
@@ -133,7 +133,7 @@ public class CommonGesture : MonoBehaviour
 			Vector2 norm = GetScreenNorm(Input.mousePosition);
 			if(IsTouchArea(norm))
 			{
-				DevMovClr();
+				DecMovClr();
 				m_TouchFree = false;
 				m_FirstTouch = norm;
 				m_PageMov = false;
@@ -299,7 +299,7 @@ public class CommonGesture : MonoBehaviour
 			Vector2 norm = GetScreenNorm(Input.mousePosition);
 			if(IsTouchArea(norm))
 			{
-				DevMovClr();
+				DecMovClr();
 				m_TouchFree = false;
 				m_FirstTouch = norm;
 				m_OldTouch = norm;
@@ -358,7 +358,7 @@ public class CommonGesture : MonoBehaviour
 	}
 	
 	
-	private void DevMovClr()
+	private void DecMovClr()
 	{
 		m_DecMov = new Vector2[m_DecMovNum];
 		for(int i = 0 ; i < m_DecMovNum ; i++)
