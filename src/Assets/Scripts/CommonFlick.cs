@@ -137,10 +137,6 @@ public class CommonFlick : MonoBehaviour {
 		bool bFlag = false;
 		if( m_MoveOK && Input.GetMouseButton(0) )
 		{
-			Vector3 tPos = Input.mousePosition;
-			tPos.x /= Screen.height;
-			tPos.y = 1.0f - tPos.y / Screen.height;
-			tPos.z /= Screen.height;
 			if( isRectOK )
 			{
 				bFlag = true;
