@@ -112,12 +112,12 @@ public class Ya : MonoBehaviour
 
 				Ray ray = mycamera.camera.ScreenPointToRay( Input.mousePosition );
 				RaycastHit hit;
-				int RAcastLayer =
+				int layerMask =
 					(1 << 8) |
 					(1 << 13) |
 					(1 << 18);
 
-				if (Physics.Raycast(ray,out hit,Mathf.Infinity, RAcastLayer)){
+				if (Physics.Raycast(ray,out hit,Mathf.Infinity, layerMask)){
 					if (!PlayerMgr.GetPlayer().FinishFlg){
 						KaburayaFlg = false;
 						HasshaOKFlg = false;
