@@ -96,9 +96,9 @@ public class Ougi : MonoBehaviour, ISetSystemBridge
 	bool IsPlayerNear(float area)
 	{
 		bool ret = false;
-		Vector3 posPlayer = movobj.transform.position;
+		Vector3 posOugi = movobj.transform.position;
 
-		float dist = posPlayer.z - PlayerMgr.GetPlayer().FrontPosition().z;
+		float dist = posOugi.z - PlayerMgr.GetPlayer().FrontPosition().z;
 
 		if( dist > 0.0f && dist < area ){
 			ret = true;
