@@ -92,10 +92,7 @@ public class Mato : MonoBehaviour, ISetSystemBridge
 		if ( PlayerMgr.IsSkillDmg() ) {
 			Camera cam = CameraMgr.GetCameraGameObject(CameraMgr.eCamID.Main).GetComponent<Camera>();
 			if( cam != null && mdl != null ){
-				Vector3 _screenPos;
-				Vector3 _wordPos;
-				_wordPos = mdl.transform.position;
-				_screenPos = cam.WorldToViewportPoint(_wordPos);
+				Vector3 _screenPos = cam.WorldToViewportPoint(mdl.transform.position);
 				if( _screenPos.x > 0 && _screenPos.x < 1 && _screenPos.y > 0 && _screenPos.y < 1 && _screenPos.z > 0 && _screenPos.z < 50 ){
 					ApplyDamage(PlayerMgr.SkillDamage(), false);
 				}

@@ -156,10 +156,7 @@ public class Ougi : MonoBehaviour, ISetSystemBridge
 
 			Camera cam = CameraMgr.GetCameraGameObject(CameraMgr.eCamID.Main).GetComponent<Camera>();
 			if( cam != null ){
-				Vector3 _screenPos;
-				Vector3 _wordPos;
-				_wordPos = m_OugiCol.transform.position;
-				_screenPos = cam.WorldToViewportPoint(_wordPos);
+				Vector3 _screenPos = cam.WorldToViewportPoint(m_OugiCol.transform.position);
 				if( _screenPos.x > 0 && _screenPos.x < 1 && _screenPos.y > 0 && _screenPos.y < 1 && _screenPos.z > 0 && _screenPos.z < 50 ){
 					SoundMgr.SEPlay( SoundID.SE_OUGIHIT );
 					Damage();
