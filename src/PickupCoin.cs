@@ -12,7 +12,7 @@ public class PickupCoin : MonoBehaviour
 	private int index = 0;
 	Get m_getFunc = null;
 
-	public void GetDelegate(int idx, Get func)
+	public void SetDelegate(int idx, Get func)
 	{
 		index = idx;
 		m_getFunc = func;
