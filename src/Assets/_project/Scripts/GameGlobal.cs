@@ -176,19 +176,19 @@ public class GameGlobal : MonoBehaviour {
 	{
 		get{ 
 		    if( GameMode == HARD){
-				return StageSelPageNormal; 
+				return StageSelPageHard; 
 		    }
 		    else{
-				return StageSelPageHard;
+				return StageSelPageNormal;
 		    }
 		}
 
 		set{ 
 			if( GameMode == HARD ){
-				 StageSelPageNormal = value;
+				 StageSelPageHard = value;
 			}
 			else{
-				 StageSelPageHard = value;
+				 StageSelPageNormal = value;
 			}
 		}
 	} 				///< ステージ選択した章
