@@ -163,13 +163,13 @@ public class Baketorii : MonsterBase , ISetSystemBridge
 			if(ya != null && ya.GetTraget() == gameObject){
 				ya.SetTarget(null);
 
-				if(m_Param.IdDead()){
+				if(m_Param.IsDead()){
 					return;
 				}
 
 				Damage( PlayerMgr.AtkDamage(), true );
 
-				if(!m_Param.IdDead()){
+				if(!m_Param.IsDead()){
 					ya.Delete();
 				}
 			}
@@ -192,7 +192,7 @@ public class Baketorii : MonsterBase , ISetSystemBridge
 		}
 		
 		m_Param.CalcHp(dmg);
-		if(m_Param.IdDead())
+		if(m_Param.IsDead())
 		{
 			Collider col = gameObject.GetComponent<Collider>();
 			if(col != null){

@@ -290,12 +290,12 @@ public class Nobusuma : MonsterBase, ISetSystemBridge
 				return;
 			}
 			sonic.SetTarget(null);
-			if (m_Param.IdDead())
+			if (m_Param.IsDead())
 			{
 				return;
 			}
 			Damage(PlayerMgr.AtkDamage());
-			if (!m_Param.IdDead())
+			if (!m_Param.IsDead())
 			{
 				sonic.Delete();
 			}
@@ -326,7 +326,7 @@ public class Nobusuma : MonsterBase, ISetSystemBridge
 		
 		m_Param.CalcHp(dmg);
 		
-		if (m_Param.IdDead())
+		if (m_Param.IsDead())
 		{
 			this.DeadEffect();
 			SoundMgr.VoicePlay(SoundID.VO_NOBUSUMA_DEAD);

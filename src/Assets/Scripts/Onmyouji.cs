@@ -703,7 +703,7 @@ public class Onmyouji : MonsterBase, ISetSystemBridge
 	{
 		if (collider.gameObject.tag.CompareTo("ya") == 0)
 		{
-			if( m_Param.IdDead() == true )
+			if( m_Param.IsDead() == true )
 			{
 				collider.gameObject.GetComponent< Sonic >().SetTarget( null );
 				collider.gameObject.GetComponent< Sonic >().Delete();
@@ -730,7 +730,7 @@ public class Onmyouji : MonsterBase, ISetSystemBridge
 		SoundMgr.SEPlay( SoundID.SE_ENEMYHIT );
 		DagameStart();
 		m_Param.CalcHp( dmg );
-		if( m_Param.IdDead() )
+		if( m_Param.IsDead() )
 		{
 			BossControl.Dead();
 

@@ -614,7 +614,7 @@ public class Genbu : MonsterBase, ISetSystemBridge
 			Sonic sonic = collider.gameObject.GetComponent<Sonic>();
 			if(sonic != null){
 				if((sonic.GetTraget() == mHeadColli) || (sonic.GetTraget() == mWeekColli)){
-					if(mGuardFlg || m_Param.IdDead()){	//消去済み
+					if(mGuardFlg || m_Param.IsDead()){	//消去済み
 						sonic.SetTarget(null);
 						return;
 					}
@@ -634,7 +634,7 @@ public class Genbu : MonsterBase, ISetSystemBridge
 		if(collider.gameObject.tag.CompareTo("ya") == 0){
 			Sonic sonic = collider.gameObject.GetComponent<Sonic>();
 			if(sonic != null){
-				if(m_Param.IdDead()){	//消去済み
+				if(m_Param.IsDead()){	//消去済み
 					sonic.SetTarget(null);
 					return;
 				}
@@ -666,7 +666,7 @@ public class Genbu : MonsterBase, ISetSystemBridge
 		SoundMgr.SEPlay(SoundID.SE_ENEMYHIT);
 		DagameStart();
 		m_Param.CalcHp(dmg);
-		if(m_Param.IdDead()){	//撤退シーケンスへ
+		if(m_Param.IsDead()){	//撤退シーケンスへ
 			BossControl.Dead();
 			mHeadColli.GetComponent<Collider>().enabled = false;
 			mBodyColli.GetComponent<Collider>().enabled = false;

@@ -252,7 +252,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 		mBossCtl.Update();
 		if(mBossCtl.IsAction()){
 
-			if(m_Param.IdDead()){
+			if(m_Param.IsDead()){
 				mLastAtk = true;
 				HandPressStart();
 				return;
@@ -568,7 +568,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 				if(sonic.GetTraget() == mColli){
 					Damage(PlayerMgr.AtkDamage());
 					sonic.Delete();
-					if(m_Param.IdDead()){
+					if(m_Param.IsDead()){
 						sonic.SetTarget(null);
 					}
 				}
@@ -581,7 +581,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 		SoundMgr.SEPlay(SoundID.SE_ENEMYHIT);
 		DagameStart();
 		m_Param.CalcHp(dmg);
-		if(m_Param.IdDead()){
+		if(m_Param.IsDead()){
 			Ya.TargetDelete(gameObject);
 		}
 	}

@@ -203,7 +203,7 @@ public class JashinRock : MonoBehaviour {
 				if(sonic.GetTraget() == gameObject){
 					sonic.SetTarget( null );
 					Damage(PlayerMgr.AtkDamage());
-					if(!mParam.IdDead()){
+					if(!mParam.IsDead()){
 						sonic.Delete();
 					}
 				}
@@ -214,7 +214,7 @@ public class JashinRock : MonoBehaviour {
 	private void Damage(int dmg){
 		EffectObj eff = EffectMgr.PlayOneShot(EffectMgr.COMMON,EffectMgr.HITMARK_EFF,gameObject,0.2f);
 		mParam.CalcHp(dmg);
-		if(mParam.IdDead()){
+		if(mParam.IsDead()){
 			if(mIwaType == 1){
 				DropItem(10);
 				eff.SizeScale(2.0f);

@@ -58,7 +58,7 @@ public class MonsterBase : MonoBehaviour
 	/// 必殺技のダメージ (画面内にいたら１回)
 	protected void SkillCheck()
 	{
-		if( !PlayerMgr.IsSkillDmg() || m_Param.IdDead() ){
+		if( !PlayerMgr.IsSkillDmg() || m_Param.IsDead() ){
 			return;
 		}
 		Camera cam = CameraMgr.GetCameraGameObject(CameraMgr.eCamID.Main).GetComponent<Camera>();

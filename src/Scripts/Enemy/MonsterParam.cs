@@ -20,7 +20,7 @@ public class MonsterParam
 		m_Hp += dmg;
 	}
 
-	public bool IdDead()
+	public bool IsDead()
 	{
 		return m_Hp <= 0;
 	}

@@ -361,7 +361,7 @@ public class Suzaku : MonsterBase,ISetSystemBridge{
 			Sonic ya;
 			ya = collider.gameObject.GetComponent<Sonic>();
 			if( ya != null ) {
-				if( m_Param.IdDead() ) {
+				if( m_Param.IsDead() ) {
 					ya.SetTarget( null );
 					return;
 				}
@@ -382,7 +382,7 @@ public class Suzaku : MonsterBase,ISetSystemBridge{
 		DagameStart();										//色変更
 		
 		m_Param.CalcHp( dmg );								//ダメージによるHP消費
-		if( m_Param.IdDead() ) {								//HPゼロ以下なら
+		if( m_Param.IsDead() ) {								//HPゼロ以下なら
 			BossControl.Dead();								//ボス死亡フラグスイッチオン
 			BossSound.SEPlay( SoundID.SUZAKU_DEAD );		//やられ声
 			if(GameGlobal.GameMode == GameGlobal.NORMAL)
@@ -429,6 +429,6 @@ public class Suzaku : MonsterBase,ISetSystemBridge{
     }
 	
 	public bool IsDead() {
-		return m_Param.IdDead();
+		return m_Param.IsDead();
 	}
 }

@@ -270,9 +270,9 @@ public class Tensyou : MonsterBase,ISetSystemBridge {
 			if( ya != null ) {
 				if( ya.GetTraget() == gameObject ) {
 					ya.SetTarget( null );
-					if( m_Param.IdDead() ) return;
+					if( m_Param.IsDead() ) return;
 					Damage(PlayerMgr.AtkDamage(), true);
-					if( !m_Param.IdDead() ) {
+					if( !m_Param.IsDead() ) {
 						ya.Delete();
 					}
 				}
@@ -298,7 +298,7 @@ public class Tensyou : MonsterBase,ISetSystemBridge {
 			anime.Stop();
 		}
 		m_Param.CalcHp( dmg );
-		if( m_Param.IdDead() ) {
+		if( m_Param.IsDead() ) {
 			//やられた
 			DeadEffect();		//特殊なやられ演出エフェクト
 			

@@ -284,13 +284,13 @@ public class TofuKozou : MonsterBase ,ISetSystemBridge
 				if(ss.GetTraget() == gameObject)
 					{
 					ss.SetTarget(null);
-					if(m_Param.IdDead())
+					if(m_Param.IsDead())
 					{
 						return;
 					}
 					
 					Damage(PlayerMgr.AtkDamage());
-					if(!m_Param.IdDead())
+					if(!m_Param.IsDead())
 					{
 						ss.Delete();	
 					}
@@ -319,7 +319,7 @@ public class TofuKozou : MonsterBase ,ISetSystemBridge
 		}
 
 		m_Param.CalcHp(dmg);
-		if(m_Param.IdDead())
+		if(m_Param.IsDead())
 		{
 			DeadEffect();
 			if (GameGlobal.GameMode == GameGlobal.NORMAL)

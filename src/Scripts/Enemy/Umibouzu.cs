@@ -339,13 +339,13 @@ public class Umibouzu : MonsterBase ,ISetSystemBridge
 				if(ss.GetTraget() == gameObject)
 					{
 					ss.SetTarget(null);
-					if(m_Param.IdDead())
+					if(m_Param.IsDead())
 					{
 						return;
 					}
 					
 					Damage(PlayerMgr.AtkDamage());
-					if(!m_Param.IdDead())
+					if(!m_Param.IsDead())
 					{
 						ss.Delete();	
 					}
@@ -370,7 +370,7 @@ public class Umibouzu : MonsterBase ,ISetSystemBridge
 		}
 		
 		m_Param.CalcHp(dmg);
-		if(m_Param.IdDead())
+		if(m_Param.IsDead())
 		{
 			DeadEffect();
 			SoundMgr.VoicePlay(SoundID.VO_BOSS_DEAD);

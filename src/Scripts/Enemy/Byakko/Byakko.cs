@@ -227,7 +227,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 		case 6:
 			if( DiveEnd () ) {
 				
-				if( m_Param.IdDead() ) {
+				if( m_Param.IsDead() ) {
 					ChangeMotion("deth");
 					mState = 7;
 				} else {
@@ -412,7 +412,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 
 		Damage(-3,true);
 	
-		if( m_Param.IdDead() ) {
+		if( m_Param.IsDead() ) {
 			return;
 		}
 		
@@ -469,7 +469,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 			
 			if( sonic != null ) {
 
-				if( m_Param.IdDead() ) {
+				if( m_Param.IsDead() ) {
 					sonic.SetTarget( null );
 				} else {
 					sonic.Delete();
@@ -505,7 +505,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 		
 		m_Param.CalcHp(dmg);
 
-		if( m_Param.IdDead() ) {
+		if( m_Param.IsDead() ) {
 			BossControl.Dead();
 			
 			if( GameGlobal.GameMode == GameGlobal.NORMAL ) {

@@ -191,11 +191,11 @@ public class Otoroshi : MonsterBase , ISetSystemBridge{
 
                     bow.SetTarget(null);
 
-                    if (m_Param.IdDead())
+                    if (m_Param.IsDead())
                         return;
 
                     Damage(PlayerMgr.AtkDamage());
-                    if (!m_Param.IdDead())
+                    if (!m_Param.IsDead())
                         bow.Delete();
                 }
             }
@@ -230,7 +230,7 @@ public class Otoroshi : MonsterBase , ISetSystemBridge{
         m_Param.CalcHp(dmg);
 
         //残り体力が無くなったら
-        if (m_Param.IdDead())
+        if (m_Param.IsDead())
         {
 
             Ya.TargetDelete(this.gameObject);

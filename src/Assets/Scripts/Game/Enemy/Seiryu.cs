@@ -501,7 +501,7 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
                 eff.SizeScale(2.0f);
                 eff.VelocityScale(-5.0f);
 
-                if( m_Param.IdDead() )
+                if( m_Param.IsDead() )
                 {
                     bow.SetTarget(null);
                     return;
@@ -559,7 +559,7 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
         DagameStart();
 
         m_Param.CalcHp(dmg);
-        if (m_Param.IdDead())
+        if (m_Param.IsDead())
         {
             // 討伐時はBossControlにアクセス
             BossControl.Dead();
