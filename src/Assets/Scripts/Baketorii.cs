@@ -183,7 +183,7 @@ public class Baketorii : MonsterBase , ISetSystemBridge
 		pos.y += 3.77f;
 		eff.transform.localPosition = pos;
 
-		DagameStart();
+		DamageStart();
 		SoundMgr.SEPlay( SoundID.SE_ENEMYHIT );
 
 		Animation ani = gameObject.GetComponent<Animation>();

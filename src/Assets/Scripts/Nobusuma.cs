@@ -314,7 +314,7 @@ public class Nobusuma : MonsterBase, ISetSystemBridge
 			EffectMgr.PlayOneShot(EffectMgr.COMMON, EffectMgr.HITMARK_EFF, this.gameObject, 0.2f);
 		}
 
-		DagameStart();
+		DamageStart();
 		SoundMgr.SEPlay(SoundID.SE_ENEMYHIT);
 
 		Animation asset2 = this.gameObject.GetComponent<Animation>();

@@ -728,7 +728,7 @@ public class Onmyouji : MonsterBase, ISetSystemBridge
 			EffectMgr.PlayOneShot(EffectMgr.COMMON, EffectMgr.HITMARK_EFF, effect_circle, 0.2f);
 		}
 		SoundMgr.SEPlay( SoundID.SE_ENEMYHIT );
-		DagameStart();
+		DamageStart();
 		m_Param.CalcHp( dmg );
 		if( m_Param.IsDead() )
 		{

@@ -664,7 +664,7 @@ public class Genbu : MonsterBase, ISetSystemBridge
 	protected override void Damage(int dmg,bool hit = false)
 	{
 		SoundMgr.SEPlay(SoundID.SE_ENEMYHIT);
-		DagameStart();
+		DamageStart();
 		m_Param.CalcHp(dmg);
 		if(m_Param.IsDead()){	//撤退シーケンスへ
 			BossControl.Dead();

@@ -579,7 +579,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 	// ダメージ演出
 	protected void Damage(int dmg){
 		SoundMgr.SEPlay(SoundID.SE_ENEMYHIT);
-		DagameStart();
+		DamageStart();
 		m_Param.CalcHp(dmg);
 		if(m_Param.IsDead()){
 			Ya.TargetDelete(gameObject);

@@ -51,7 +51,7 @@ public class MonsterBase : MonoBehaviour
 		if( hit ){
 			EffectMgr.PlayOneShot(EffectMgr.COMMON, EffectMgr.HITMARK_EFF, gameObject, 0.2f);
 		}
-		DagameStart();
+		DamageStart();
 		m_Param.CalcHp(dmg);
 	}
 
@@ -69,7 +69,7 @@ public class MonsterBase : MonoBehaviour
 	}
 
 	/// ダメージで赤くする
-	protected void DagameStart()
+	protected void DamageStart()
 	{
 		m_DmgTim = DMG_TIM;
 		ChangeMat(m_DmgMat);

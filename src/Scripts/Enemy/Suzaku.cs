@@ -379,7 +379,7 @@ public class Suzaku : MonsterBase,ISetSystemBridge{
 			em.VelocityScale( -10f );
 		}
 		SoundMgr.SEPlay( SoundID.SE_ENEMYHIT );				//ヒット音
-		DagameStart();										//色変更
+		DamageStart();										//色変更
 		
 		m_Param.CalcHp( dmg );								//ダメージによるHP消費
 		if( m_Param.IsDead() ) {								//HPゼロ以下なら

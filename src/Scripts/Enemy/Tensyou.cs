@@ -290,7 +290,7 @@ public class Tensyou : MonsterBase,ISetSystemBridge {
 		if( hit ) {
 			EffectMgr.PlayOneShot( EffectMgr.COMMON, EffectMgr.HITMARK_EFF, gameObject, 0.2f );		//ヒット
 		}
-		DagameStart();										//色変更
+		DamageStart();										//色変更
 		SoundMgr.SEPlay( SoundID.SE_ENEMYHIT );				//ヒット音
 		Animation anime;
 		anime = gameObject.GetComponent<Animation>();

@@ -310,7 +310,7 @@ public class TofuKozou : MonsterBase ,ISetSystemBridge
 			obj.transform.localPosition = pos;
 		}
 		
-		DagameStart();
+		DamageStart();
 		SoundMgr.SEPlay(SoundID.SE_ENEMYHIT);
 		Animation anim = gameObject.GetComponent<Animation>();
 		if(anim != null)

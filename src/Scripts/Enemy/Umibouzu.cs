@@ -361,7 +361,7 @@ public class Umibouzu : MonsterBase ,ISetSystemBridge
 			EffectMgr.PlayOneShot(EffectMgr.COMMON,EffectMgr.HITMARK_EFF,gameObject,0.2f);
 		}
 		
-		DagameStart();
+		DamageStart();
 		SoundMgr.SEPlay(SoundID.SE_ENEMYHIT);
 		Animation anim = gameObject.GetComponent<Animation>();
 		if(anim != null)

@@ -501,7 +501,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 		
 		SoundMgr.SEPlay( SoundID.SE_ENEMYHIT );
 		
-		DagameStart();
+		DamageStart();
 		
 		m_Param.CalcHp(dmg);
 

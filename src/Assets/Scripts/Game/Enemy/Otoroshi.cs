@@ -219,7 +219,7 @@ public class Otoroshi : MonsterBase , ISetSystemBridge{
             eff.transform.localPosition = mpos;
         }
         //ダメージ発生
-        DagameStart();
+        DamageStart();
 
         SoundMgr.SEPlay(SoundID.SE_ENEMYHIT);
 

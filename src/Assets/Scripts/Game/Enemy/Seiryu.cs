@@ -510,7 +510,7 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
                 SoundMgr.SEPlay(SoundID.SE_ENEMYHIT);
 
                 // ダメージ発生
-                DagameStart();
+                DamageStart();
                 bow.Delete();
 
                 // ダメージ
@@ -556,7 +556,7 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
         SoundMgr.SEPlay(SoundID.SE_ENEMYHIT);
 
         //ダメージ発生
-        DagameStart();
+        DamageStart();
 
         m_Param.CalcHp(dmg);
         if (m_Param.IsDead())
