@@ -497,31 +497,31 @@ public class Onmyouji : MonsterBase, ISetSystemBridge
 		{
 		case (int)ELaserPtn.R_ATK:
 			mLaserTim = 0.8f;
-			BossControl.DmageOn( 0.9f, 1.1f );
+			BossControl.DamageOn( 0.9f, 1.1f );
 			ChangeMotion( "R_attack" );
 			break;
 
 		case (int)ELaserPtn.L_ATK:
 			mLaserTim = 0.9f;
-			BossControl.DmageOn( 1.0f, 1.2f );
+			BossControl.DamageOn( 1.0f, 1.2f );
 			ChangeMotion( "L_attack" );
 			break;
 
 		case (int)ELaserPtn.R_FAKE:
 			mLaserTim = 2.0f;
-			BossControl.DmageOn( 2.1f, 2.3f );
+			BossControl.DamageOn( 2.1f, 2.3f );
 			ChangeMotion( "R_fake" );
 			break;
 
 		case (int)ELaserPtn.L_FAKE:
 			mLaserTim = 1.8f;
-			BossControl.DmageOn( 1.9f, 2.1f );
+			BossControl.DamageOn( 1.9f, 2.1f );
 			ChangeMotion( "L_fake" );
 			break;
 
 		case (int)ELaserPtn.W_FAKE:
 			mLaserTim = 3.8f;
-			BossControl.DmageOn( 3.9f, 4.1f );
+			BossControl.DamageOn( 3.9f, 4.1f );
 			ChangeMotion( "W_fake" );
 			break;
 

@@ -165,7 +165,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 					EffectObj eff = EffectMgr.PlayOneShot(EffectMgr.PRIVATE,EffectMgr.JASHIN_SMORK,obj,0.2f);			
 					BossSound.SEPlay(SoundID.JASHIN_HANDPRESS);
 					CameraMgr.Shake(CameraMgr.eCamID.Main,0.5f,1.5f,0.5f);
-					BossControl.DmageOn(0.5f,2.0f);
+					BossControl.DamageOn(0.5f,2.0f);
 					ChangeMotion("L_handpress2");
 					mState = 2;
 				}
@@ -435,7 +435,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 		CameraMgr.Shake(CameraMgr.eCamID.Main,0.0f,0.7f,0.4f);
 		GameObject obj = BossControl.GetNode();
 		EffectMgr.PlayOneShot(EffectMgr.PRIVATE,EffectMgr.JASHIN_BOMB,obj);
-		BossControl.DmageOn(0.0f,0.5f);
+		BossControl.DamageOn(0.0f,0.5f);
 	}
 	
 	private void BeamBomb(){

@@ -99,7 +99,7 @@ public class MonsterBase : MonoBehaviour
 	}
 
 	/// 攻撃判定を start 秒後から end 秒後まで出す
-	protected void DmageOn(GameObject colli, float start, float end)
+	protected void DamageOn(GameObject colli, float start, float end)
 	{
 		m_AtkColli = colli;
 		m_AtkStart = start;

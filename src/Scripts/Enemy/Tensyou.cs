@@ -151,7 +151,7 @@ public class Tensyou : MonsterBase,ISetSystemBridge {
 				gameObject.layer = 8;
 				
 				SoundMgr.SEPlay( SoundID.SE_SWING_ATK, 0.2f );
-				DmageOn( mAtkColli, 0.8f, 1.2f );
+				DamageOn( mAtkColli, 0.8f, 1.2f );
 				PlayMotion( "attack" );
 				mState = (int)ETensyouState.EATK;
 			}
@@ -336,7 +336,7 @@ public class Tensyou : MonsterBase,ISetSystemBridge {
 		mdl.transform.localScale = new Vector3(0.7f,0.7f,0.7f);
 		gameObject.layer = 8;										//プレイヤーにめりこませないように
 		SoundMgr.SEPlay( SoundID.SE_SWING_ATK, 0.2f );
-		DmageOn( mAtkColli, 0.8f, 1.2f );
+		DamageOn( mAtkColli, 0.8f, 1.2f );
 		ChangeMotion( "attack" );
 		mState = (int)ETensyouState.EATK;
 	}

@@ -62,7 +62,7 @@ public class BossControl : MonoBehaviour {
 /// <summary>
 /// start秒後からend秒後まで、プレイヤーのいる所に攻撃が当たる
 /// </summary>
-	public static void DmageOn( float start, float end ) {
+	public static void DamageOn( float start, float end ) {
 		instance.m_DmgStart = start;
 		instance.m_DmgEnd = end;
 	}

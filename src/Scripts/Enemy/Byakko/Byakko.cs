@@ -303,7 +303,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 
 	private void TumeStart() {
 
-		BossControl.DmageOn(2.1f/mMotionSpd, 2.4f/mMotionSpd);
+		BossControl.DamageOn(2.1f/mMotionSpd, 2.4f/mMotionSpd);
 		
 		mdl.animation[EAct.TUME.ToString().ToLower()].speed = mMotionSpd;
 		
@@ -330,7 +330,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 
 	private void KibaStart() {
 
-		BossControl.DmageOn(2.9f/mMotionSpd, 3.2f/mMotionSpd);
+		BossControl.DamageOn(2.9f/mMotionSpd, 3.2f/mMotionSpd);
 		
 		mdl.animation["kiba"].speed = mMotionSpd;
 		

@@ -229,7 +229,7 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
                 if (BreathWait())
                 {
                     SetBreathEff();
-                    BossControl.DmageOn(0.6f, 1.2f);
+                    BossControl.DamageOn(0.6f, 1.2f);
                     // ブレス攻撃
                     mBreathAtk = false;
                     mBreathTim = 0.0f;
