@@ -288,7 +288,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 
 		if(IsAnimationEnd()){
 			mHandPress = false;
-			MakerDelete();
+			MarkerDelete();
 			end = true;
 		}
 		return end;
@@ -359,7 +359,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 		}
 		if(IsAnimationEnd()){
 			mBeamFlg = false;
-			MakerDelete();
+			MarkerDelete();
 			end = true;
 		}
 		return end;
@@ -590,7 +590,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 	private void SkillDamage(){
 		if(mHandPress || mBeamFlg){
 			if(PlayerMgr.IsSkillDmg()){
-				MakerDelete();
+				MarkerDelete();
 			}
 		}else{
 			SkillCheck();

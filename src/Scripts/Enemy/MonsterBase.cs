@@ -234,7 +234,7 @@ public class MonsterBase : MonoBehaviour
 	/// num 個のマーカーをモデルの node に付ける、wait 秒後に出る
 	protected void MarkerInit(int num, string[] node, float wait, MonsterColli.MC_TriggerParam trg)
 	{
-		MakerDelete();
+		MarkerDelete();
 		m_MarkerNum = num;
 		m_MarkerNode = node;
 		m_MarkerWait = wait;
@@ -251,7 +251,7 @@ public class MonsterBase : MonoBehaviour
 	/// マーカーを作る (wait 秒後に見える)
 	protected void MarkerStart()
 	{
-		MakerDelete();
+		MarkerDelete();
 		m_Marker = new GameObject[m_MarkerNum];
 		for( int i = 0; i < m_MarkerNum; i++ ){
 			int idx = i;
@@ -312,7 +312,7 @@ public class MonsterBase : MonoBehaviour
 	}
 
 	/// マーカーを全部消す
-	protected void MakerDelete()
+	protected void MarkerDelete()
 	{
 		if( m_Marker == null ){
 			return;

@@ -206,7 +206,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 				mDiveAtk = false;
 				
 				PlayerMgr.Damage(1);
-				MakerDelete();
+				MarkerDelete();
 				
 				mState = 5;
 			}
@@ -527,7 +527,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 	private void SkillDamage() {
 		if( mDiveAtk ) {
 			if( PlayerMgr.IsSkillDmg() ) {
-				MakerDelete();
+				MarkerDelete();
 			}
 		} else {
 			SkillCheck();

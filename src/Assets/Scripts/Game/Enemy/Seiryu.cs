@@ -234,7 +234,7 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
                     mBreathAtk = false;
                     mBreathTim = 0.0f;
                     // マーカー削除
-                    MakerDelete();
+                    MarkerDelete();
 
                     // ブレスモーション
                     mdl.animation["attackB2"].wrapMode = WrapMode.Once;
@@ -599,7 +599,7 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
         {
             if (PlayerMgr.IsSkillDmg())
             {
-                MakerDelete();
+                MarkerDelete();
             }
         }
         else SkillCheck();
