@@ -121,8 +121,8 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 		base.Start();
 
 		// モデルをデータ化
-		GameObject mldAsb = AsbUtil.GetAsbGameObject(gameObject,0);
-		mdl = Instantiate(mldAsb) as GameObject;
+		GameObject mdlAsb = AsbUtil.GetAsbGameObject(gameObject,0);
+		mdl = Instantiate(mdlAsb) as GameObject;
 		mdl.transform.parent = gameObject.transform;
 		mdl.transform.localPosition = Vector3.zero;
 
@@ -532,13 +532,13 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 
 	// 岩作成
 	private void IwaMake(int type,int target){
-		GameObject mdl;
+		GameObject prefab;
 		if(type == 0){
-			mdl = AsbUtil.GetAsbGameObject(gameObject,2);
+			prefab = AsbUtil.GetAsbGameObject(gameObject,2);
 		}else{
-			mdl = AsbUtil.GetAsbGameObject(gameObject,3);
+			prefab = AsbUtil.GetAsbGameObject(gameObject,3);
 		}
-		GameObject iwaObj = Instantiate(mdl) as GameObject;
+		GameObject iwaObj = Instantiate(prefab) as GameObject;
 		iwaObj.transform.parent = BossControl.GetNode("RockNode1").transform;
 		iwaObj.transform.localPosition = Vector3.zero;
 
