@@ -191,8 +191,8 @@ public class Nobusuma : MonsterBase, ISetSystemBridge
 		//==============================
 		//アセットＳＹＳ
 
-		GameObject ao_ex = AsbUtil.GetAsbGameObject( this.gameObject, 0 );
-		mdl = Instantiate( ao_ex ) as GameObject;
+		GameObject prefab = AsbUtil.GetAsbGameObject( this.gameObject, 0 );
+		mdl = Instantiate( prefab ) as GameObject;
 		mdl.transform.parent = this.gameObject.transform;
 		mdl.transform.localPosition = Vector3.zero;
 		mdl.transform.localScale = Vector3.one;
@@ -317,11 +317,11 @@ public class Nobusuma : MonsterBase, ISetSystemBridge
 		DamageStart();
 		SoundMgr.SEPlay(SoundID.SE_ENEMYHIT);
 
-		Animation asset2 = this.gameObject.GetComponent<Animation>();
+		Animation anim = this.gameObject.GetComponent<Animation>();
 		
-		if (asset2 != null)
+		if (anim != null)
 		{
-			asset2.Stop();
+			anim.Stop();
 		}
 		
 		m_Param.CalcHp(dmg);
