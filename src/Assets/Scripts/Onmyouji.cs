@@ -230,8 +230,8 @@ public class Onmyouji : MonsterBase, ISetSystemBridge
 		//==============================
 		//アセットＳＹＳ
 		
-		GameObject ao_ex = AsbUtil.GetAsbGameObject( this.gameObject, 0 );
-		mdl = Instantiate( ao_ex ) as GameObject;
+		GameObject prefab = AsbUtil.GetAsbGameObject( this.gameObject, 0 );
+		mdl = Instantiate( prefab ) as GameObject;
 		mdl.transform.parent = this.gameObject.transform;
 		mdl.transform.localPosition = Vector3.zero;
 
@@ -663,7 +663,7 @@ public class Onmyouji : MonsterBase, ISetSystemBridge
 		tensyoObj.name = "Tensyo" + idx;
 		SetObjEnemy setObjEnemy = tensyoObj.AddComponent< SetObjEnemy >();
 		
-		setObjEnemy.m_Type = 1;
+		setObjEnemy.m_Type = (int)SetSystemMgr.SET_OBJTYPE.ENEMY;
 		setObjEnemy.m_TypeID = 31;
 		setObjEnemy.LoadPrefab( mTensyoPath );
 		
@@ -724,8 +724,8 @@ public class Onmyouji : MonsterBase, ISetSystemBridge
 	{
 		if (hit)
 		{
-			GameObject effect_circle = Util.FindChild(mdl.transform, "koshi").gameObject;
-			EffectMgr.PlayOneShot(EffectMgr.COMMON, EffectMgr.HITMARK_EFF, effect_circle, 0.2f);
+			GameObject koshi = Util.FindChild(mdl.transform, "koshi").gameObject;
+			EffectMgr.PlayOneShot(EffectMgr.COMMON, EffectMgr.HITMARK_EFF, koshi, 0.2f);
 		}
 		SoundMgr.SEPlay( SoundID.SE_ENEMYHIT );
 		DamageStart();
