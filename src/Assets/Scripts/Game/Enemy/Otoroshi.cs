@@ -48,8 +48,8 @@ public class Otoroshi : MonsterBase , ISetSystemBridge{
             m_Param = new MonsterParam(EnemyGlobal.OTO_HP);
 
 
-        var stone = AsbUtil.GetAsbGameObject(gameObject, 0);
-        mdl = Instantiate(stone) as GameObject;
+        var prefab = AsbUtil.GetAsbGameObject(gameObject, 0);
+        mdl = Instantiate(prefab) as GameObject;
         mdl.transform.parent = gameObject.transform;
         mdl.transform.localPosition = Vector3.zero;
         mdl.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
@@ -184,19 +184,19 @@ public class Otoroshi : MonsterBase , ISetSystemBridge{
         if ( collider.gameObject.tag.CompareTo("ya") == 0 )
         {
             // 弓矢を所有しているなら
-            var bow = collider.GetComponent<Sonic>();
-            if ( bow != null )
+            var sonic = collider.GetComponent<Sonic>();
+            if ( sonic != null )
             {
-                if( bow.GetTraget() == this.gameObject ){
+                if( sonic.GetTraget() == this.gameObject ){
 
-                    bow.SetTarget(null);
+                    sonic.SetTarget(null);
 
                     if (m_Param.IsDead())
                         return;
 
                     Damage(PlayerMgr.AtkDamage());
                     if (!m_Param.IsDead())
-                        bow.Delete();
+                        sonic.Delete();
                 }
             }
         }
