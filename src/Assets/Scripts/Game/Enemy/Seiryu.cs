@@ -102,8 +102,8 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
         base.Start();
 
         // ボスのモデル取得
-        var stone = AsbUtil.GetAsbGameObject(gameObject, 0);
-        mdl = Instantiate(stone) as GameObject;
+        var prefab = AsbUtil.GetAsbGameObject(gameObject, 0);
+        mdl = Instantiate(prefab) as GameObject;
         mdl.transform.parent = gameObject.transform;
         mdl.transform.localPosition = Vector3.zero;
         mdl.transform.localScale = Vector3.one;
@@ -118,8 +118,8 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
         movobj = SetSystemMgr.GetSetObject(this.gameObject).gameObject;
 
         // 流し尻尾攻撃エフェクト取得
-        stone = AsbUtil.GetAsbGameObject(gameObject, 2);
-        mSippoEff = Instantiate(stone) as GameObject;
+        prefab = AsbUtil.GetAsbGameObject(gameObject, 2);
+        mSippoEff = Instantiate(prefab) as GameObject;
         mSippoEff.transform.parent = Util.FindChild(mdl.transform, "J_sippo03");
         mSippoEff.transform.localPosition = Vector3.zero;
 
@@ -138,23 +138,23 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
     {
         // 頭部当たり判定
         mHeadColli = Util.FindChild(transform, "Head").gameObject;
-        MonsterColli mColli = mHeadColli.AddComponent<MonsterColli>();
+        MonsterColli colli = mHeadColli.AddComponent<MonsterColli>();
         mHeadColli.transform.parent = Util.FindChild(mdl.transform, "J_atama");
         mHeadColli.transform.localPosition = Vector3.zero;
         mHeadColli.layer = 8;
-        mColli.SetTrg(WeekHit);
+        colli.SetTrg(WeekHit);
 
         mWeekColli = new GameObject[5];
         for (var i = 1; i < 6; i++)
         {
             // 体当たり判定
             var obj = Util.FindChild(transform, "Week" + i).gameObject;
-            mColli = obj.AddComponent<MonsterColli>();
+            colli = obj.AddComponent<MonsterColli>();
             obj.transform.parent = Util.FindChild(mdl.transform, "HIT_null00" + i);
             obj.name = "HIT_null00" + i;
             obj.transform.localPosition = Vector3.zero;
             obj.layer = 8;
-            mColli.SetTrg(WeekHit);
+            colli.SetTrg(WeekHit);
             mWeekColli[i - 1] = obj;
         }
 
@@ -488,14 +488,14 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
         if (collider.gameObject.tag.CompareTo("ya") == 0)
         {
             // 弓矢を所有しているなら
-            var bow = collider.GetComponent<Sonic>();
-            if (bow != null)
+            var sonic = collider.GetComponent<Sonic>();
+            if (sonic != null)
             {
                 // ダメージ食らった時のエフェクト
                 var eff = EffectMgr.PlayOneShot(
                     EffectMgr.COMMON,
                     EffectMgr.HITMARK_EFF,
-                    bow.GetTraget(),
+                    sonic.GetTraget(),
                     0.2f);
 
                 eff.SizeScale(2.0f);
@@ -503,7 +503,7 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
 
                 if( m_Param.IsDead() )
                 {
-                    bow.SetTarget(null);
+                    sonic.SetTarget(null);
                     return;
                 }
                 // ダメージ音
@@ -511,7 +511,7 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
 
                 // ダメージ発生
                 DamageStart();
-                bow.Delete();
+                sonic.Delete();
 
                 // ダメージ
                 Damage(PlayerMgr.AtkDamage());
@@ -525,10 +525,10 @@ public class Seiryu : MonsterBase , ISetSystemBridge {
         if (collider.gameObject.tag.CompareTo("ya") == 0)
         {
             // 弓矢を所有しているなら
-            var bow = collider.GetComponent<Sonic>();
-            if (bow != null)
+            var sonic = collider.GetComponent<Sonic>();
+            if (sonic != null)
             {
-                if (bow.GetTraget() == GetMarker(param))
+                if (sonic.GetTraget() == GetMarker(param))
                 {
                     // ダメージ食らった時のエフェクト
                     MarkerHitEffect(GetMarker(param));
