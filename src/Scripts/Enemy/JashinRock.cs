@@ -17,7 +17,7 @@ public class JashinRock : MonoBehaviour {
 
 	private GameObject mZeniObject = null;
 	private DropItem mZeniDrop = null;
-	private DropItem mKobamDrop = null;
+	private DropItem mKobanDrop = null;
 	private string zeni_prefab = "SetSystem/Object/koban_auto.asb";
 	private string koban_prefab = "SetSystem/Object/koban_auto_L.asb";
 	
@@ -70,9 +70,9 @@ public class JashinRock : MonoBehaviour {
 		mRid.useGravity = false;
 		mRid.isKinematic = false;
 
-		SphereCollider box = gameObject.AddComponent<SphereCollider>();
-		box.isTrigger = true;
-		box.radius = 3.5f;
+		SphereCollider col = gameObject.AddComponent<SphereCollider>();
+		col.isTrigger = true;
+		col.radius = 3.5f;
 
 		gameObject.tag = "pldmg";
 		gameObject.layer = 13;
@@ -90,8 +90,8 @@ public class JashinRock : MonoBehaviour {
 		zeni.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
 		mZeniDrop = zeni.AddComponent<DropItem>();
 		mZeniDrop.enabled = false;
-		mKobamDrop = zeni.AddComponent<DropItem>();
-		mKobamDrop.enabled = false;		
+		mKobanDrop = zeni.AddComponent<DropItem>();
+		mKobanDrop.enabled = false;		
 		
 		mZeniObject = zeni;
 	}
@@ -253,10 +253,10 @@ public class JashinRock : MonoBehaviour {
 
 		if(koban != 0){
 			GameObject obj = AsbLoadMgr.GetGameObject("koban_auto_L",koban_prefab);
-			mKobamDrop.enabled = true;
-			mKobamDrop.SetCoinNum(koban);
-			mKobamDrop.SetMdlObject(obj);
-			mKobamDrop.SetZeni(10);
+			mKobanDrop.enabled = true;
+			mKobanDrop.SetCoinNum(koban);
+			mKobanDrop.SetMdlObject(obj);
+			mKobanDrop.SetZeni(10);
 		}
 		if(zeni != 0){
 			GameObject obj = AsbLoadMgr.GetGameObject("koban_auto",zeni_prefab);
