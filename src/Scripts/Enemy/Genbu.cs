@@ -277,8 +277,8 @@ public class Genbu : MonsterBase, ISetSystemBridge
 	private void RotStart()
 	{
 		ChangeMotion("run");
-		Vector3 no = BossControl.GetObject().transform.localEulerAngles;
-		mNextAngle = no.y + 45.0f;	//回転後の移動点
+		Vector3 objP = BossControl.GetObject().transform.localEulerAngles;
+		mNextAngle = objP.y + 45.0f;	//回転後の移動点
 		mState = (int)EGenbuState.EG_ROT;	//回転ステートに移行
 	}
 	
