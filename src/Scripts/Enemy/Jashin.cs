@@ -139,7 +139,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 
 		mBossCtl = new BossCtl(BossCtl.eChara.JASHIN);
 		movobj = SetSystemMgr.GetSetObject(gameObject).gameObject;
-		mState = 0;
+		mState = (int)EAct.NONE;
 	}
 	
 	// Update is called once per frame
@@ -156,10 +156,10 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 		SkillDamage();
 
 		switch(mState){
-			case 0:
+			case (int)EAct.NONE:
 				JashinAI();				
 				break;
-			case 1:
+			case (int)EAct.HAND_PRESS:
 				if(HandPressExe()){
 					GameObject obj = BossControl.GetNode();
 					EffectObj eff = EffectMgr.PlayOneShot(EffectMgr.PRIVATE,EffectMgr.JASHIN_SMORK,obj,0.2f);			
@@ -167,66 +167,66 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 					CameraMgr.Shake(CameraMgr.eCamID.Main,0.5f,1.5f,0.5f);
 					BossControl.DamageOn(0.5f,2.0f);
 					ChangeMotion("L_handpress2");
-					mState = 2;
+					mState = (int)EAct.HAND_PRESS2;
 				}
 				break;
-			case 2:
+			case (int)EAct.HAND_PRESS2:
 				if(IsAnimationEnd()){
 					ChangeMotion("idle");
-					mState = 0;
+					mState = (int)EAct.NONE;
 				}
 				break;
-			case 3:
+			case (int)EAct.HAND_PRESS_REJECT:
 				if(IsAnimationEnd()){
 					ChangeMotion("idle");
-					mState = 0;
+					mState = (int)EAct.NONE;
 				}
 				break;
-			case 4: // 岩投げ
+			case (int)EAct.IWA_THROW: // 岩投げ
 				IwaExe();
 				if(IsAnimationEnd()){
 					ChangeMotion("idle");
-					mState = 0;
+					mState = (int)EAct.NONE;
 				}
 				break;
-			case 5: // 目ビーム
+			case (int)EAct.EYE_BEAM: // 目ビーム
 				if(EyeBeamExe()){
 					Beam();
 					ChangeMotion("eye2");
-					mState = 6;
+					mState = (int)EAct.EYE_BEAM_ATK;
 				}
 				break;
-			case 6: // 目ビーム
+			case (int)EAct.EYE_BEAM_ATK: // 目ビーム
 				BeamExe();
 				if(IsAnimationEnd()){
 					ChangeMotion("idle");
-					mState = 0;
+					mState = (int)EAct.NONE;
 				}
 				break;
-			case 7:
+			case (int)EAct.EYE_BEAM_REJECT:
 				if(IsAnimationEnd()){
 					ChangeMotion("idle");
-					mState = 0;
+					mState = (int)EAct.NONE;
 				}
 				break;
-			case 8: // 撃破
+			case (int)EAct.DEAD: // 撃破
 				CameraMgr.Shake(CameraMgr.eCamID.Main,0.0f,6.0f,0.5f);
 				BossSound.BgmStop();
 				GameUI.UIDisable();
 				BossSound.SEPlay(SoundID.JASHIN_DEAD);
 				ResultTextUI.In(ResultTextUI.VICTORY);
 				mTim = 0.0f;
-				mState = 9;
+				mState = (int)EAct.DEADACT;
 				break;
-			case 9: // 撃破演出
+			case (int)EAct.DEADACT: // 撃破演出
 				mTim += Time.deltaTime;
 				if(mTim >= 5.0f){
 					GameGlobal.ClearSave();		
 					Sequence.NextScene();
-					mState = 10;
+					mState = (int)EAct.DESTROY;
 				}
 				break;
-			case 10:
+			case (int)EAct.DESTROY:
 				break;
 		}
 
