@@ -160,7 +160,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 
 		movobj = SetSystemMgr.GetSetObject(this.gameObject).gameObject;
 		mMotionSpd = 1.0f;
-		mState = 0;
+		mState = (int)EAct.NONE;
 	}
 	
 	private void Update () {
@@ -176,74 +176,74 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 		SkillDamage();
 
 		switch( mState ) {
-		case 0: //待機
+		case (int)EAct.NONE: //待機
 			ByakkoAI();
 			break;
 			
-		case 1://爪攻撃
+		case (int)EAct.TUME://爪攻撃
 			if( Tume () ) {
 				mdl.animation["run"].time = 0;
 				ChangeMotion("run");
-				mState = 0;
+				mState = (int)EAct.NONE;
 			}
 			break;
 			
-		case 2://噛み付き
+		case (int)EAct.KIBA://噛み付き
 			
 			if( Kiba () ) {
 				mdl.animation["run"].time = 0;
 				ChangeMotion("run");
-				mState = 0;
+				mState = (int)EAct.NONE;
 			}
 			break;
 
-		case 3://急降下攻撃
+		case (int)EAct.DIVEIN://急降下攻撃
 			Dive();
 			break;
 			
-		case 4:
+		case (int)EAct.DIVEDOWN:
 			if( DiveHit () ) {
 				mDiveAtk = false;
 				
 				PlayerMgr.Damage(1);
 				MarkerDelete();
 				
-				mState = 5;
+				mState = (int)EAct.DIVEHIT;
 			}
 			break;
 			
 		
-		case 5:
+		case (int)EAct.DIVEHIT:
 			if( DiveEnd() ) {
 				MainCollisionEnable();
 				
 				mdl.animation["run"].time = 0;
 				ChangeMotion("run");
 				
-				mState = 0;
+				mState = (int)EAct.NONE;
 			}
 			break;
 			
-		case 6:
+		case (int)EAct.DIVEMISS:
 			if( DiveEnd () ) {
 				
 				if( m_Param.IsDead() ) {
 					ChangeMotion("deth");
-					mState = 7;
+					mState = (int)EAct.DEAD;
 				} else {
 					MainCollisionEnable();
 					mdl.animation["run"].speed = mMotionSpd;
 					ChangeMotion("run");
-					mState = 0;
+					mState = (int)EAct.NONE;
 				}
 			}
 			break;
 			
-		case 7:
+		case (int)EAct.DEAD:
 			Dead();
 			break;
 
-		case 8:
+		case (int)EAct.DEADSHAKE:
 			mTim += Time.deltaTime;
 
 			if( mTim >= 0.5f ) {
@@ -251,11 +251,11 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 				Sequence.BossResult();
 				SoundMgr.SEPlay(SoundID.SE_IYO);
 				ResultTextUI.In(ResultTextUI.VICTORY);
-				mState = 9;
+				mState = (int)EAct.END;
 			}
 			break;
 			
-		case 9:
+		case (int)EAct.END:
 			break;
 		}
 	}
@@ -312,7 +312,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 		//攻撃SE
 		BossSound.SEPlay(SoundID.BYAKKO_TUME, 1.6f/mMotionSpd);
 		
-		mState = 1;
+		mState = (int)EAct.TUME;
 	}
 
 	private bool Tume() { 
@@ -339,7 +339,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 		//攻撃SE
 		BossSound.SEPlay(SoundID.BYAKKO_KAMI);
 		
-		mState = 2;
+		mState = (int)EAct.KIBA;
 	}
 
 	private bool Kiba() {
@@ -369,7 +369,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 		
 		MainCollisionDisable();
 		
-		mState = 3;
+		mState = (int)EAct.DIVEIN;
 	}
 	
 	private void Dive() {
@@ -385,7 +385,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 			mdl.animation["dive_hit"].speed = mMotionSpd;
 			ChangeMotion("dive_hit");
 			
-			mState = 4;
+			mState = (int)EAct.DIVEDOWN;
 		}
 	}
 	
@@ -423,7 +423,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 		mdl.animation["dive_miss"].speed = mMotionSpd;
 		ChangeMotion("dive_miss");
 		
-		mState = 6;
+		mState = (int)EAct.DIVEMISS;
 	}
 	
 	private bool DiveEnd() {
@@ -443,7 +443,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 		mTim = 0;
 		CameraMgr.Shake(CameraMgr.eCamID.Main, 1.0f);
 
-		mState = 8;
+		mState = (int)EAct.DEADSHAKE;
 	}
 
 	private void MainCollisionDisable() {
@@ -520,7 +520,7 @@ public class Byakko : MonsterBase, ISetSystemBridge {
 			
 			BossSound.SEPlay(SoundID.BYAKKO_DEAD);
 			ChangeMotion("deth");
-			mState = 7;
+			mState = (int)EAct.DEAD;
 		}
 	}
 
