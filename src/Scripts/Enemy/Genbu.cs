@@ -377,12 +377,12 @@ public class Genbu : MonsterBase, ISetSystemBridge
 			CameraMgr.Shake(CameraMgr.eCamID.Main,0,0.5f,0.1f);
 			
 			GameObject s = AsbUtil.GetAsbGameObject(gameObject,1);
-			GameObject Sonic = (GameObject)GameObject.Instantiate(s);
-			Sonic.transform.parent = gameObject.transform;
-			Sonic.transform.localPosition = Vector3.zero;
+			GameObject wave = (GameObject)GameObject.Instantiate(s);
+			wave.transform.parent = gameObject.transform;
+			wave.transform.localPosition = Vector3.zero;
 			mSonicFlg = true;
 			//波動ストック登録
-			AddSonic(Sonic);
+			AddSonic(wave);
 			if(mIkariMode){
 				mIkariCount++;
 				if(mIkariCount >= 3){
