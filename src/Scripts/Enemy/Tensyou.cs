@@ -21,7 +21,7 @@ public class Tensyou : MonsterBase,ISetSystemBridge {
 
 	private float	diff_y;						//高さ違いを調整するための
 	private float	mTim;
-	private bool	Onmyouji;					//陰陽師バージョンのフラグ
+	private bool	mOnmyoujiVer;					//陰陽師バージョンのフラグ
 	private GameObject node;					//陰陽師バージョンだった時に飛んでく先
 	private Vector3 mOnmyoujiOldPos;			//ノードの召喚前のVector
 	float	pl_area = 15f;						//プレイヤーとの距離
@@ -99,13 +99,13 @@ public class Tensyou : MonsterBase,ISetSystemBridge {
 		
 		if(SetSystemMgr.GetSetObject(this.gameObject).TypeID == 30)
 		{
-			Onmyouji = false;
+			mOnmyoujiVer = false;
 		}
 		else
 		{
 			//陰陽師バージョンだった時の最終到達地点を取得
 			node = BossControl.GetNode("TensyoNextNode");
-			Onmyouji = true;
+			mOnmyoujiVer = true;
 			mState = (int)ETensyouState.EMOV;
 			mOnmyoujiOldPos = node.transform.position;
 		}
@@ -129,7 +129,7 @@ public class Tensyou : MonsterBase,ISetSystemBridge {
 			break;
 			
 		case (int)ETensyouState.EMOV:								//突進
-			if(Onmyouji)
+			if(mOnmyoujiVer)
 			{
 			}
 			else
@@ -158,7 +158,7 @@ public class Tensyou : MonsterBase,ISetSystemBridge {
 			break;
 			
 		case (int)ETensyouState.EATK:								//攻撃
-			if(Onmyouji)
+			if(mOnmyoujiVer)
 			{
 			}
 			else
@@ -179,7 +179,7 @@ public class Tensyou : MonsterBase,ISetSystemBridge {
 			break;
 			
 		case (int)ETensyouState.DEAD:								//さよなら
-			if(Onmyouji)
+			if(mOnmyoujiVer)
 			{
 			}
 			else
@@ -207,7 +207,7 @@ public class Tensyou : MonsterBase,ISetSystemBridge {
 		Vector3 movrot = movobj.transform.localEulerAngles;
 		Vector3 velo;
 		
-		if(Onmyouji)
+		if(mOnmyoujiVer)
 		{
 			velo = BossControl.GetNode("TensyoNextNode").transform.position;
 			velo.y += 0.2f;
@@ -223,7 +223,7 @@ public class Tensyou : MonsterBase,ISetSystemBridge {
 			movobj.transform.Translate( 0, 0, speed * 0.5f * Time.deltaTime );
 		}
 		
-		if(Onmyouji)
+		if(mOnmyoujiVer)
 		{
 			Vector3 rot = movobj.transform.localEulerAngles;
 			rot.x = movrot.x;
@@ -240,7 +240,7 @@ public class Tensyou : MonsterBase,ISetSystemBridge {
 		}
 		
 		Vector3 dpos = movobj.transform.position;
-		if( Mathf.Abs(PlayerMgr.GetPlayer().FrontPosition().z - 1f - dpos.z) <= 1 && !Onmyouji )
+		if( Mathf.Abs(PlayerMgr.GetPlayer().FrontPosition().z - 1f - dpos.z) <= 1 && !mOnmyoujiVer )
 		{
 			rt = true;
 		}
