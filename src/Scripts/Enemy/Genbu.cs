@@ -551,9 +551,7 @@ public class Genbu : MonsterBase, ISetSystemBridge
 	/// <returns>移動終了</returns>
 	private bool Gravity()
 	{
-		bool ret = false;
-		ret = JumpExe();	//重力処理
-		return ret;
+		return JumpExe();	//重力処理
 	}
 	
 	/// <summary>
