@@ -191,8 +191,8 @@ public class Nobusuma : MonsterBase, ISetSystemBridge
 		//==============================
 		//アセットＳＹＳ
 
-		GameObject ao_ex = AsbUtil.GetAsbGameObject( this.gameObject, 0 );
-		mdl = Instantiate( ao_ex ) as GameObject;
+		GameObject prefab = AsbUtil.GetAsbGameObject( this.gameObject, 0 );
+		mdl = Instantiate( prefab ) as GameObject;
 		mdl.transform.parent = this.gameObject.transform;
 		mdl.transform.localPosition = Vector3.zero;
 		mdl.transform.localScale = Vector3.one;
@@ -290,12 +290,12 @@ public class Nobusuma : MonsterBase, ISetSystemBridge
 				return;
 			}
 			sonic.SetTarget(null);
-			if (m_Param.IdDead())
+			if (m_Param.IsDead())
 			{
 				return;
 			}
 			Damage(PlayerMgr.AtkDamage());
-			if (!m_Param.IdDead())
+			if (!m_Param.IsDead())
 			{
 				sonic.Delete();
 			}
@@ -314,19 +314,19 @@ public class Nobusuma : MonsterBase, ISetSystemBridge
 			EffectMgr.PlayOneShot(EffectMgr.COMMON, EffectMgr.HITMARK_EFF, this.gameObject, 0.2f);
 		}
 
-		DagameStart();
+		DamageStart();
 		SoundMgr.SEPlay(SoundID.SE_ENEMYHIT);
 
-		Animation asset2 = this.gameObject.GetComponent<Animation>();
+		Animation anim = this.gameObject.GetComponent<Animation>();
 		
-		if (asset2 != null)
+		if (anim != null)
 		{
-			asset2.Stop();
+			anim.Stop();
 		}
 		
 		m_Param.CalcHp(dmg);
 		
-		if (m_Param.IdDead())
+		if (m_Param.IsDead())
 		{
 			this.DeadEffect();
 			SoundMgr.VoicePlay(SoundID.VO_NOBUSUMA_DEAD);

@@ -230,8 +230,8 @@ public class Onmyouji : MonsterBase, ISetSystemBridge
 		//==============================
 		//アセットＳＹＳ
 		
-		GameObject ao_ex = AsbUtil.GetAsbGameObject( this.gameObject, 0 );
-		mdl = Instantiate( ao_ex ) as GameObject;
+		GameObject prefab = AsbUtil.GetAsbGameObject( this.gameObject, 0 );
+		mdl = Instantiate( prefab ) as GameObject;
 		mdl.transform.parent = this.gameObject.transform;
 		mdl.transform.localPosition = Vector3.zero;
 
@@ -497,31 +497,31 @@ public class Onmyouji : MonsterBase, ISetSystemBridge
 		{
 		case (int)ELaserPtn.R_ATK:
 			mLaserTim = 0.8f;
-			BossControl.DmageOn( 0.9f, 1.1f );
+			BossControl.DamageOn( 0.9f, 1.1f );
 			ChangeMotion( "R_attack" );
 			break;
 
 		case (int)ELaserPtn.L_ATK:
 			mLaserTim = 0.9f;
-			BossControl.DmageOn( 1.0f, 1.2f );
+			BossControl.DamageOn( 1.0f, 1.2f );
 			ChangeMotion( "L_attack" );
 			break;
 
 		case (int)ELaserPtn.R_FAKE:
 			mLaserTim = 2.0f;
-			BossControl.DmageOn( 2.1f, 2.3f );
+			BossControl.DamageOn( 2.1f, 2.3f );
 			ChangeMotion( "R_fake" );
 			break;
 
 		case (int)ELaserPtn.L_FAKE:
 			mLaserTim = 1.8f;
-			BossControl.DmageOn( 1.9f, 2.1f );
+			BossControl.DamageOn( 1.9f, 2.1f );
 			ChangeMotion( "L_fake" );
 			break;
 
 		case (int)ELaserPtn.W_FAKE:
 			mLaserTim = 3.8f;
-			BossControl.DmageOn( 3.9f, 4.1f );
+			BossControl.DamageOn( 3.9f, 4.1f );
 			ChangeMotion( "W_fake" );
 			break;
 
@@ -663,7 +663,7 @@ public class Onmyouji : MonsterBase, ISetSystemBridge
 		tensyoObj.name = "Tensyo" + idx;
 		SetObjEnemy setObjEnemy = tensyoObj.AddComponent< SetObjEnemy >();
 		
-		setObjEnemy.m_Type = 1;
+		setObjEnemy.m_Type = (int)SetSystemMgr.SET_OBJTYPE.ENEMY;
 		setObjEnemy.m_TypeID = 31;
 		setObjEnemy.LoadPrefab( mTensyoPath );
 		
@@ -703,7 +703,7 @@ public class Onmyouji : MonsterBase, ISetSystemBridge
 	{
 		if (collider.gameObject.tag.CompareTo("ya") == 0)
 		{
-			if( m_Param.IdDead() == true )
+			if( m_Param.IsDead() == true )
 			{
 				collider.gameObject.GetComponent< Sonic >().SetTarget( null );
 				collider.gameObject.GetComponent< Sonic >().Delete();
@@ -724,13 +724,13 @@ public class Onmyouji : MonsterBase, ISetSystemBridge
 	{
 		if (hit)
 		{
-			GameObject effect_circle = Util.FindChild(mdl.transform, "koshi").gameObject;
-			EffectMgr.PlayOneShot(EffectMgr.COMMON, EffectMgr.HITMARK_EFF, effect_circle, 0.2f);
+			GameObject koshi = Util.FindChild(mdl.transform, "koshi").gameObject;
+			EffectMgr.PlayOneShot(EffectMgr.COMMON, EffectMgr.HITMARK_EFF, koshi, 0.2f);
 		}
 		SoundMgr.SEPlay( SoundID.SE_ENEMYHIT );
-		DagameStart();
+		DamageStart();
 		m_Param.CalcHp( dmg );
-		if( m_Param.IdDead() )
+		if( m_Param.IsDead() )
 		{
 			BossControl.Dead();
 

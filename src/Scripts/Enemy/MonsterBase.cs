@@ -51,14 +51,14 @@ public class MonsterBase : MonoBehaviour
 		if( hit ){
 			EffectMgr.PlayOneShot(EffectMgr.COMMON, EffectMgr.HITMARK_EFF, gameObject, 0.2f);
 		}
-		DagameStart();
+		DamageStart();
 		m_Param.CalcHp(dmg);
 	}
 
 	/// 必殺技のダメージ (画面内にいたら１回)
 	protected void SkillCheck()
 	{
-		if( !PlayerMgr.IsSkillDmg() || m_Param.IdDead() ){
+		if( !PlayerMgr.IsSkillDmg() || m_Param.IsDead() ){
 			return;
 		}
 		Camera cam = CameraMgr.GetCameraGameObject(CameraMgr.eCamID.Main).GetComponent<Camera>();
@@ -69,7 +69,7 @@ public class MonsterBase : MonoBehaviour
 	}
 
 	/// ダメージで赤くする
-	protected void DagameStart()
+	protected void DamageStart()
 	{
 		m_DmgTim = DMG_TIM;
 		ChangeMat(m_DmgMat);
@@ -99,7 +99,7 @@ public class MonsterBase : MonoBehaviour
 	}
 
 	/// 攻撃判定を start 秒後から end 秒後まで出す
-	protected void DmageOn(GameObject colli, float start, float end)
+	protected void DamageOn(GameObject colli, float start, float end)
 	{
 		m_AtkColli = colli;
 		m_AtkStart = start;
@@ -234,7 +234,7 @@ public class MonsterBase : MonoBehaviour
 	/// num 個のマーカーをモデルの node に付ける、wait 秒後に出る
 	protected void MarkerInit(int num, string[] node, float wait, MonsterColli.MC_TriggerParam trg)
 	{
-		MakerDelete();
+		MarkerDelete();
 		m_MarkerNum = num;
 		m_MarkerNode = node;
 		m_MarkerWait = wait;
@@ -251,7 +251,7 @@ public class MonsterBase : MonoBehaviour
 	/// マーカーを作る (wait 秒後に見える)
 	protected void MarkerStart()
 	{
-		MakerDelete();
+		MarkerDelete();
 		m_Marker = new GameObject[m_MarkerNum];
 		for( int i = 0; i < m_MarkerNum; i++ ){
 			int idx = i;
@@ -312,7 +312,7 @@ public class MonsterBase : MonoBehaviour
 	}
 
 	/// マーカーを全部消す
-	protected void MakerDelete()
+	protected void MarkerDelete()
 	{
 		if( m_Marker == null ){
 			return;

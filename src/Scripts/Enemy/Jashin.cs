@@ -121,8 +121,8 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 		base.Start();
 
 		// モデルをデータ化
-		GameObject mldAsb = AsbUtil.GetAsbGameObject(gameObject,0);
-		mdl = Instantiate(mldAsb) as GameObject;
+		GameObject mdlAsb = AsbUtil.GetAsbGameObject(gameObject,0);
+		mdl = Instantiate(mdlAsb) as GameObject;
 		mdl.transform.parent = gameObject.transform;
 		mdl.transform.localPosition = Vector3.zero;
 
@@ -139,7 +139,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 
 		mBossCtl = new BossCtl(BossCtl.eChara.JASHIN);
 		movobj = SetSystemMgr.GetSetObject(gameObject).gameObject;
-		mState = 0;
+		mState = (int)EAct.NONE;
 	}
 	
 	// Update is called once per frame
@@ -156,77 +156,77 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 		SkillDamage();
 
 		switch(mState){
-			case 0:
+			case (int)EAct.NONE:
 				JashinAI();				
 				break;
-			case 1:
+			case (int)EAct.HAND_PRESS:
 				if(HandPressExe()){
 					GameObject obj = BossControl.GetNode();
 					EffectObj eff = EffectMgr.PlayOneShot(EffectMgr.PRIVATE,EffectMgr.JASHIN_SMORK,obj,0.2f);			
 					BossSound.SEPlay(SoundID.JASHIN_HANDPRESS);
 					CameraMgr.Shake(CameraMgr.eCamID.Main,0.5f,1.5f,0.5f);
-					BossControl.DmageOn(0.5f,2.0f);
+					BossControl.DamageOn(0.5f,2.0f);
 					ChangeMotion("L_handpress2");
-					mState = 2;
+					mState = (int)EAct.HAND_PRESS2;
 				}
 				break;
-			case 2:
+			case (int)EAct.HAND_PRESS2:
 				if(IsAnimationEnd()){
 					ChangeMotion("idle");
-					mState = 0;
+					mState = (int)EAct.NONE;
 				}
 				break;
-			case 3:
+			case (int)EAct.HAND_PRESS_REJECT:
 				if(IsAnimationEnd()){
 					ChangeMotion("idle");
-					mState = 0;
+					mState = (int)EAct.NONE;
 				}
 				break;
-			case 4: // 岩投げ
+			case (int)EAct.IWA_THROW: // 岩投げ
 				IwaExe();
 				if(IsAnimationEnd()){
 					ChangeMotion("idle");
-					mState = 0;
+					mState = (int)EAct.NONE;
 				}
 				break;
-			case 5: // 目ビーム
+			case (int)EAct.EYE_BEAM: // 目ビーム
 				if(EyeBeamExe()){
 					Beam();
 					ChangeMotion("eye2");
-					mState = 6;
+					mState = (int)EAct.EYE_BEAM_ATK;
 				}
 				break;
-			case 6: // 目ビーム
+			case (int)EAct.EYE_BEAM_ATK: // 目ビーム
 				BeamExe();
 				if(IsAnimationEnd()){
 					ChangeMotion("idle");
-					mState = 0;
+					mState = (int)EAct.NONE;
 				}
 				break;
-			case 7:
+			case (int)EAct.EYE_BEAM_REJECT:
 				if(IsAnimationEnd()){
 					ChangeMotion("idle");
-					mState = 0;
+					mState = (int)EAct.NONE;
 				}
 				break;
-			case 8: // 撃破
+			case (int)EAct.DEAD: // 撃破
 				CameraMgr.Shake(CameraMgr.eCamID.Main,0.0f,6.0f,0.5f);
 				BossSound.BgmStop();
 				GameUI.UIDisable();
 				BossSound.SEPlay(SoundID.JASHIN_DEAD);
 				ResultTextUI.In(ResultTextUI.VICTORY);
 				mTim = 0.0f;
-				mState = 9;
+				mState = (int)EAct.DEADACT;
 				break;
-			case 9: // 撃破演出
+			case (int)EAct.DEADACT: // 撃破演出
 				mTim += Time.deltaTime;
 				if(mTim >= 5.0f){
 					GameGlobal.ClearSave();		
 					Sequence.NextScene();
-					mState = 10;
+					mState = (int)EAct.DESTROY;
 				}
 				break;
-			case 10:
+			case (int)EAct.DESTROY:
 				break;
 		}
 
@@ -252,7 +252,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 		mBossCtl.Update();
 		if(mBossCtl.IsAction()){
 
-			if(m_Param.IdDead()){
+			if(m_Param.IsDead()){
 				mLastAtk = true;
 				HandPressStart();
 				return;
@@ -288,7 +288,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 
 		if(IsAnimationEnd()){
 			mHandPress = false;
-			MakerDelete();
+			MarkerDelete();
 			end = true;
 		}
 		return end;
@@ -359,7 +359,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 		}
 		if(IsAnimationEnd()){
 			mBeamFlg = false;
-			MakerDelete();
+			MarkerDelete();
 			end = true;
 		}
 		return end;
@@ -435,7 +435,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 		CameraMgr.Shake(CameraMgr.eCamID.Main,0.0f,0.7f,0.4f);
 		GameObject obj = BossControl.GetNode();
 		EffectMgr.PlayOneShot(EffectMgr.PRIVATE,EffectMgr.JASHIN_BOMB,obj);
-		BossControl.DmageOn(0.0f,0.5f);
+		BossControl.DamageOn(0.0f,0.5f);
 	}
 	
 	private void BeamBomb(){
@@ -532,13 +532,13 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 
 	// 岩作成
 	private void IwaMake(int type,int target){
-		GameObject mdl;
+		GameObject prefab;
 		if(type == 0){
-			mdl = AsbUtil.GetAsbGameObject(gameObject,2);
+			prefab = AsbUtil.GetAsbGameObject(gameObject,2);
 		}else{
-			mdl = AsbUtil.GetAsbGameObject(gameObject,3);
+			prefab = AsbUtil.GetAsbGameObject(gameObject,3);
 		}
-		GameObject iwaObj = Instantiate(mdl) as GameObject;
+		GameObject iwaObj = Instantiate(prefab) as GameObject;
 		iwaObj.transform.parent = BossControl.GetNode("RockNode1").transform;
 		iwaObj.transform.localPosition = Vector3.zero;
 
@@ -568,7 +568,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 				if(sonic.GetTraget() == mColli){
 					Damage(PlayerMgr.AtkDamage());
 					sonic.Delete();
-					if(m_Param.IdDead()){
+					if(m_Param.IsDead()){
 						sonic.SetTarget(null);
 					}
 				}
@@ -579,9 +579,9 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 	// ダメージ演出
 	protected void Damage(int dmg){
 		SoundMgr.SEPlay(SoundID.SE_ENEMYHIT);
-		DagameStart();
+		DamageStart();
 		m_Param.CalcHp(dmg);
-		if(m_Param.IdDead()){
+		if(m_Param.IsDead()){
 			Ya.TargetDelete(gameObject);
 		}
 	}
@@ -590,7 +590,7 @@ public class Jashin : MonsterBase, ISetSystemBridge {
 	private void SkillDamage(){
 		if(mHandPress || mBeamFlg){
 			if(PlayerMgr.IsSkillDmg()){
-				MakerDelete();
+				MarkerDelete();
 			}
 		}else{
 			SkillCheck();

@@ -277,8 +277,8 @@ public class Genbu : MonsterBase, ISetSystemBridge
 	private void RotStart()
 	{
 		ChangeMotion("run");
-		Vector3 no = BossControl.GetObject().transform.localEulerAngles;
-		mNextAngle = no.y + 45.0f;	//回転後の移動点
+		Vector3 objP = BossControl.GetObject().transform.localEulerAngles;
+		mNextAngle = objP.y + 45.0f;	//回転後の移動点
 		mState = (int)EGenbuState.EG_ROT;	//回転ステートに移行
 	}
 	
@@ -377,12 +377,12 @@ public class Genbu : MonsterBase, ISetSystemBridge
 			CameraMgr.Shake(CameraMgr.eCamID.Main,0,0.5f,0.1f);
 			
 			GameObject s = AsbUtil.GetAsbGameObject(gameObject,1);
-			GameObject Sonic = (GameObject)GameObject.Instantiate(s);
-			Sonic.transform.parent = gameObject.transform;
-			Sonic.transform.localPosition = Vector3.zero;
+			GameObject wave = (GameObject)GameObject.Instantiate(s);
+			wave.transform.parent = gameObject.transform;
+			wave.transform.localPosition = Vector3.zero;
 			mSonicFlg = true;
 			//波動ストック登録
-			AddSonic(Sonic);
+			AddSonic(wave);
 			if(mIkariMode){
 				mIkariCount++;
 				if(mIkariCount >= 3){
@@ -551,9 +551,7 @@ public class Genbu : MonsterBase, ISetSystemBridge
 	/// <returns>移動終了</returns>
 	private bool Gravity()
 	{
-		bool ret = false;
-		ret = JumpExe();	//重力処理
-		return ret;
+		return JumpExe();	//重力処理
 	}
 	
 	/// <summary>
@@ -614,7 +612,7 @@ public class Genbu : MonsterBase, ISetSystemBridge
 			Sonic sonic = collider.gameObject.GetComponent<Sonic>();
 			if(sonic != null){
 				if((sonic.GetTraget() == mHeadColli) || (sonic.GetTraget() == mWeekColli)){
-					if(mGuardFlg || m_Param.IdDead()){	//消去済み
+					if(mGuardFlg || m_Param.IsDead()){	//消去済み
 						sonic.SetTarget(null);
 						return;
 					}
@@ -634,7 +632,7 @@ public class Genbu : MonsterBase, ISetSystemBridge
 		if(collider.gameObject.tag.CompareTo("ya") == 0){
 			Sonic sonic = collider.gameObject.GetComponent<Sonic>();
 			if(sonic != null){
-				if(m_Param.IdDead()){	//消去済み
+				if(m_Param.IsDead()){	//消去済み
 					sonic.SetTarget(null);
 					return;
 				}
@@ -664,9 +662,9 @@ public class Genbu : MonsterBase, ISetSystemBridge
 	protected override void Damage(int dmg,bool hit = false)
 	{
 		SoundMgr.SEPlay(SoundID.SE_ENEMYHIT);
-		DagameStart();
+		DamageStart();
 		m_Param.CalcHp(dmg);
-		if(m_Param.IdDead()){	//撤退シーケンスへ
+		if(m_Param.IsDead()){	//撤退シーケンスへ
 			BossControl.Dead();
 			mHeadColli.GetComponent<Collider>().enabled = false;
 			mBodyColli.GetComponent<Collider>().enabled = false;
