@@ -663,7 +663,7 @@ public class Onmyouji : MonsterBase, ISetSystemBridge
 		tensyoObj.name = "Tensyo" + idx;
 		SetObjEnemy setObjEnemy = tensyoObj.AddComponent< SetObjEnemy >();
 		
-		setObjEnemy.m_Type = (int)SetSystemMgr.SET_OBJTYPE.ENEMY;
+		setObjEnemy.m_Type = (int)SetObject.SetType.ESET_ENEMY;
 		setObjEnemy.m_TypeID = 31;
 		setObjEnemy.LoadPrefab( mTensyoPath );
 		
